@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BBSaveGameAction : MonoBehaviour {
+
+	void doTouchUp()
+	{
+		BBGameController.instance.autoSave();
+	}
+	
+}

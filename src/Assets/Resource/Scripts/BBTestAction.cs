@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class BBTestAction : MonoBehaviour {
+
+	void doTouchUp()
+	{
+		print("touch UP!!");
+	}
+	
+	void doTouchDown()
+	{
+		print ("touch Down!!");
+	}
+	
+}

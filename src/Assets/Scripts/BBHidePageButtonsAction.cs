@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BBHidePageButtonsAction : MonoBehaviour {
+	
+	void OnClick()
+	{
+		BBNotificationServer.instance.postNotification("BBHidePageButtons");
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BBOrientationImageRotator : MonoBehaviour {
+
+  void Start () {
+  
+  }
+  
+  void Update () {
+  
+  }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BBOrientationLandscapeSizer : MonoBehaviour {
+  
+  void Start () {
+  
+  }
+  
+  void Update () {
+  
+  }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BBInventoryName : BBInventoryItemQuantity
+{
+	public override void updateDisplay()
+	{
+		setLabelContent(BBGameController.instance.character.name());
+	}	
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BBClipButton : BBClipEvent
+{
+	public	GameObject	buttonToActivate;
+	
+    public override void OnClipTrigger() {
+		buttonToActivate.SendMessage("OnClick");
+	}
+}

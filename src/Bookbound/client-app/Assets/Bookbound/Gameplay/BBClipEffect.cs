@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BBClipEffect : MonoBehaviour
+{
+	public	virtual void	clipLerp(float lerpValue) {
+	}
+}

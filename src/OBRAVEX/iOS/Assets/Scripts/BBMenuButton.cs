@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class BBMenuButton : MonoBehaviour {
+	public float buttonHeight = 35;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BBEditorController : MonoBehaviour {
+	
+	void OnGUI()
+	{
+    }
+}
