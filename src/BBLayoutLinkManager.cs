@@ -189,7 +189,7 @@ public class BBLayoutLinkManager : MonoBehaviour {
 	}
 	
 	public string onKeyForType(BBLinkType linkType) {
-		if (linkType == BBLinkType.NONE) {
+		if (linkType == BBLinkType.ARROW) {
 			return arrowOnKey;
 		}
 		if (linkType == BBLinkType.BLOCK) {	
@@ -223,7 +223,7 @@ public class BBLayoutLinkManager : MonoBehaviour {
 	}
 	
 	public string offKeyForType(BBLinkType linkType) {
-		if (linkType == BBLinkType.NONE) {
+		if (linkType == BBLinkType.ARROW) {
 			return arrowOffKey;
 		}
 		if (linkType == BBLinkType.BLOCK) {

@@ -58,7 +58,7 @@ public class BBFontController : MonoBehaviour
 	{
 		// only bother with living dynamic fonts on non-low-res displays.
 		
-		if(BBOrientationController.instance.resolutionMode == BBResolutionMode.low) {
+		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low) {
 			dynamicFonts = false;	
 		}
 		else
@@ -69,7 +69,7 @@ public class BBFontController : MonoBehaviour
 	
 	public Font regularTextFont()
 	{
-		if(BBOrientationController.instance.resolutionMode == BBResolutionMode.low) {
+		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low) {
 			return fontSetsLOW[currentFontSetIndex].regular;	
 		}
 		return fontSets[currentFontSetIndex].regular;
@@ -77,7 +77,7 @@ public class BBFontController : MonoBehaviour
 	
 	public Font boldTextFont()
 	{
-		if(BBOrientationController.instance.resolutionMode == BBResolutionMode.low) {
+		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low) {
 			return fontSetsLOW[currentFontSetIndex].bold;
 		}
 		return fontSets[currentFontSetIndex].bold;
@@ -85,7 +85,7 @@ public class BBFontController : MonoBehaviour
 	
 	public Font italicTextFont()
 	{
-		if(BBOrientationController.instance.resolutionMode == BBResolutionMode.low) {
+		if(BBOrientationController.instance.resolutionMode == OrientationResolution.Low) {
 			return fontSetsLOW[currentFontSetIndex].italic;
 		}
 		return fontSets[currentFontSetIndex].italic;

@@ -54,7 +54,7 @@ public class BBStoryLinkAction : MonoBehaviour {
 			return;
 		}
 		
-		if(storyLink.type == BBLinkType.Regular)
+		if(storyLink.type == BBLinkType.ARROW)
 		{
 			BBNotificationServer.instance.postNotification("BBPlayBoxCheck");
 			

@@ -1,0 +1,6 @@
+public enum BBLanguage
+{
+	ENGLISH,
+	FRENCH,
+	SPANISH
+}

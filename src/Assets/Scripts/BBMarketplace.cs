@@ -1,0 +1,6 @@
+public enum BBMarketplace
+{
+	DEFAULT,
+	AMAZON,
+	GOOGLEPLAY
+}

@@ -1,0 +1,6 @@
+public enum BBTextAlignment
+{
+	LEFT,
+	CENTER,
+	JUSTIFY
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class BBAtlasSet
+{
+	public UIAtlas referenceAtlas;
+	public UIAtlas mediumRezAtlas;
+	public UIAtlas highRezAtlas;
+}

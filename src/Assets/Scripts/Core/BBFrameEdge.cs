@@ -1,0 +1,11 @@
+public enum BBFrameEdge
+{
+	NORTH_WEST,
+	NORTH_CENTER,
+	NORTH_EAST,
+	WEST,
+	EAST,
+	SOUTH_WEST,
+	SOUTH_CENTER,
+	SOUTH_EAST
+}

@@ -1,0 +1,5 @@
+public enum BBPageColumn
+{
+	LEFT_PAGE,
+	RIGHT_PAGE
+}

@@ -1,0 +1,6 @@
+public enum OrientationResolution
+{
+	Low,
+	Standard,
+	High
+}

@@ -1,0 +1,7 @@
+public enum SwipeDirection
+{
+	SwipeUp,
+	SwipeDown,
+	SwipeLeft,
+	SwipeRight
+}

@@ -1,0 +1,247 @@
+// Stand-in for the NGUI 2 widgets this project's scripts use. Widgets keep the values set on them;
+// nothing is drawn. Clicks reach the project as the OnClick/OnPress/OnDrag messages UICamera sends.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class UIWidget : MonoBehaviour
+{
+	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public Color color = Color.white;
+	public int depth;
+	public Pivot pivot = Pivot.Center;
+	public Material material;
+	[NonSerialized] public int changeCount;
+	public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
+	public virtual Texture mainTexture { get { return material == null ? null : material.mainTexture; } set { if (material == null) material = new Material(); material.mainTexture = value; } }
+	// the widget's size in pixels at scale 1
+	public virtual Vector2 relativeSize { get { return Vector2.one; } }
+	public virtual void MakePixelPerfect()
+	{
+		Vector3 s = transform.localScale;
+		transform.localScale = new Vector3(Mathf.Round(s.x), Mathf.Round(s.y), 1f);
+	}
+	public void MarkAsChanged() { changeCount++; }
+}
+
+public class UIFont : MonoBehaviour
+{
+	public int size = 16;
+	public Material material;
+	public UIFont replacement;
+}
+
+public class UILabel : UIWidget
+{
+	public enum Effect { None, Shadow, Outline }
+	[SerializeField] string mText = "";
+	public UIFont font;
+	public int lineWidth;
+	public int maxLineCount;
+	public bool multiLine = true;
+	public bool supportEncoding = true;
+	public bool shrinkToFit;
+	public Effect effectStyle;
+	public Color effectColor = Color.black;
+	public string text { get { return mText; } set { if (mText != value) { mText = value ?? ""; MarkAsChanged(); } } }
+	public string processedText { get { return mText; } }
+	// width and height of the text in pixels at scale 1: as TextMesh's formula, with a font size of 1
+	public override Vector2 relativeSize
+	{
+		get
+		{
+			string[] lines = mText.Split('\n');
+			float w = 0f;
+			foreach (string line in lines) w = Math.Max(w, line.Length * 0.6f);
+			if (lineWidth > 0 && transform.localScale.x > 0f) w = Math.Min(w, lineWidth / transform.localScale.x);
+			return new Vector2(Math.Max(w, 0.01f), lines.Length);
+		}
+	}
+	public override void MakePixelPerfect()
+	{
+		float size = font != null ? font.size : transform.localScale.y;
+		transform.localScale = new Vector3(Mathf.Round(size), Mathf.Round(size), 1f);
+	}
+}
+
+public class UIAtlas : MonoBehaviour
+{
+	[Serializable]
+	public class Sprite
+	{
+		public string name = "";
+		public Rect outer = new Rect(0, 0, 32, 32);
+		public Rect inner = new Rect(0, 0, 32, 32);
+	}
+	public List<Sprite> spriteList = new List<Sprite>();
+	public Material spriteMaterial;
+	public UIAtlas replacement;
+	public float pixelSize = 1f;
+	public Texture texture { get { return spriteMaterial == null ? null : spriteMaterial.mainTexture; } }
+	public Sprite GetSprite(string spriteName)
+	{
+		if (replacement != null) return replacement.GetSprite(spriteName);
+		return spriteList.Find(s => s.name == spriteName);
+	}
+	public List<string> GetListOfSprites() { return spriteList.ConvertAll(s => s.name); }
+	public void MarkAsDirty() { }
+}
+
+public class UISprite : UIWidget
+{
+	public UIAtlas atlas;
+	[SerializeField] string mSpriteName = "";
+	public string spriteName { get { return mSpriteName; } set { if (mSpriteName != value) { mSpriteName = value ?? ""; MarkAsChanged(); } } }
+	public UIAtlas.Sprite sprite { get { return atlas == null ? null : atlas.GetSprite(mSpriteName); } }
+	public override Vector2 relativeSize { get { return Vector2.one; } }
+	// the sprite's size in pixels: from the atlas, else 32 by 32
+	public Rect outerRect { get { UIAtlas.Sprite s = sprite; return s == null ? new Rect(0, 0, 32, 32) : s.outer; } }
+	public override void MakePixelPerfect()
+	{
+		Rect r = outerRect;
+		transform.localScale = new Vector3(r.width, r.height, 1f);
+	}
+}
+public class UISlicedSprite : UISprite { }
+public class UIFilledSprite : UISprite { public float fillAmount = 1f; }
+
+public class UITexture : UIWidget
+{
+	public Rect uvRect = new Rect(0, 0, 1, 1);
+	public override void MakePixelPerfect()
+	{
+		Texture t = mainTexture;
+		if (t == null) { base.MakePixelPerfect(); return; }
+		transform.localScale = new Vector3(t.width, t.height, 1f);
+	}
+}
+
+public class UIPanel : MonoBehaviour
+{
+	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
+	public Clipping clipping = Clipping.None;
+	public Vector4 clipRange = Vector4.zero;
+	public Vector2 clipSoftness = new Vector2(40, 40);
+	public int depth;
+	public float alpha = 1f;
+	public void Refresh() { }
+	public bool IsVisible(Vector3 worldPos) { return true; }
+}
+
+public class UISlider : MonoBehaviour
+{
+	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
+	public int numberOfSteps;
+	[SerializeField] float rawValue = 1f;
+	public float sliderValue
+	{
+		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
+		set { float v = Mathf.Clamp01(value); if (v != rawValue) { rawValue = v; notify(); } }
+	}
+	// sends the value to the receiver (its own object when none is set), as a change does
+	public void ForceUpdate() { notify(); }
+	void notify()
+	{
+		GameObject target = eventReceiver != null ? eventReceiver : gameObject;
+		target.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public class UICheckbox : MonoBehaviour
+{
+	public static UICheckbox current;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	public bool startsChecked = true;
+	public Transform radioButtonRoot;
+	public bool optionCanBeNone;
+	public UISprite checkSprite;
+	[NonSerialized] bool mChecked = true;
+	[NonSerialized] bool mStarted;
+	void Start() { mStarted = true; mChecked = !startsChecked; Set(startsChecked); }
+	public bool isChecked { get { return mStarted ? mChecked : startsChecked; } set { if (!mStarted) startsChecked = value; else Set(value); } }
+	void OnClick() { isChecked = !isChecked; }
+	void Set(bool state)
+	{
+		if (mChecked == state) return;
+		if (radioButtonRoot != null && state)
+			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+				if (cb != this && cb.mChecked) cb.Set(false);
+		mChecked = state;
+		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
+		current = this;
+		GameObject target = eventReceiver != null ? eventReceiver : gameObject;
+		target.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
+		current = null;
+	}
+}
+
+// swaps the target sprite's image as the button is hovered and pressed
+public class UIImageButton : MonoBehaviour
+{
+	public UISprite target;
+	public string normalSprite = "", hoverSprite = "", pressedSprite = "", disabledSprite = "";
+	public bool isEnabled = true;
+	void Awake() { if (target == null) target = GetComponentInChildren<UISprite>(); }
+	void OnEnable() { if (target != null && normalSprite != "") target.spriteName = normalSprite; }
+	void OnHover(bool isOver) { if (isEnabled && target != null) target.spriteName = isOver ? hoverSprite : normalSprite; }
+	void OnPress(bool pressed) { if (isEnabled && target != null) target.spriteName = pressed ? pressedSprite : normalSprite; }
+}
+
+// the NGUI event camera: the host reports where a touch is; the project reads it here
+public class UICamera : MonoBehaviour
+{
+	public static Vector2 lastTouchPosition = Vector2.zero;
+	public static GameObject hoveredObject;
+	public static GameObject selectedObject;
+	public static UICamera current;
+	public bool useMouse = true, useTouch = true, useKeyboard = true, useController = true;
+	public LayerMask eventReceiverMask = -1;
+
+	// what NGUI sends to the object a tap lands on: press, release, then click
+	public static void Tap(GameObject target, Vector2 screenPosition)
+	{
+		lastTouchPosition = screenPosition;
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+	// a drag from where the last touch was by a screen delta
+	public static void Drag(GameObject target, Vector2 delta)
+	{
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		lastTouchPosition += delta;
+		target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public static class NGUITools
+{
+	public static GameObject AddChild(GameObject parent)
+	{
+		GameObject go = new GameObject("GameObject");
+		if (parent != null) { go.transform.parent = parent.transform; go.layer = parent.layer; }
+		go.transform.localPosition = Vector3.zero; go.transform.localRotation = Quaternion.identity; go.transform.localScale = Vector3.one;
+		return go;
+	}
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = (GameObject)Object.Instantiate(prefab);
+		if (parent != null)
+		{
+			Vector3 p = go.transform.localPosition; Quaternion r = go.transform.localRotation; Vector3 s = go.transform.localScale;
+			go.transform.SetParent(parent.transform, false);
+			go.transform.localPosition = p; go.transform.localRotation = r; go.transform.localScale = s;
+			go.layer = parent.layer;
+		}
+		return go;
+	}
+	public static void SetActive(GameObject go, bool state) { go.SetActive(state); }
+	public static void SetActiveSelf(GameObject go, bool state) { go.SetActive(state); }
+	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
+	public static void Destroy(Object obj) { Object.Destroy(obj); }
+	public static void MarkParentAsChanged(GameObject go) { foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) w.MarkAsChanged(); }
+}
