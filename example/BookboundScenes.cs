@@ -58,6 +58,7 @@ public static class BookboundScenes
 		prefab.AddComponent<BBGameController>();
 		prefab.AddComponent<BBAchievementController>();
 		prefab.AddComponent<BBSceneLoadController>();
+		prefab.AddComponent<BBAnimationHelper>();
 		return prefab;
 	}
 	static BBFontSet[] fontSets(string prefix)
@@ -101,6 +102,19 @@ public static class BookboundScenes
 		return panel;
 	}
 
+	// the popups every scene has: the shared popup, the popper that animates popups, the achievement popup
+	public static void popups()
+	{
+		popupPanel();
+		GameObject popper = build("PopupPopper", null);
+		popper.AddComponent<BBPopupper>();
+		popper.SetActive(true);
+		GameObject achievement = build("BBAchievementPopup", null);
+		achievement.AddComponent<BBAchievementPopup>().achievementLabel = label(achievement, "Label");
+		achievement.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
+		achievement.SetActive(true);
+	}
+
 	// ---- levels ----
 	static void buildIntro()
 	{
@@ -110,7 +124,7 @@ public static class BookboundScenes
 	static void buildMainMenu()
 	{
 		controllerCreator();
-		popupPanel();
+		popups();
 		GameObject menu = build("MainMenu", null);
 		GameObject continueButton = child(menu, "ContinueButton");
 		continueButton.AddComponent<BoxCollider>().size = new Vector3(300, 80, 1);
@@ -122,12 +136,12 @@ public static class BookboundScenes
 	static void buildBookCover()
 	{
 		controllerCreator();
-		popupPanel();
+		popups();
 	}
 
 	static void buildGamePage()
 	{
 		controllerCreator();
-		popupPanel();
+		popups();
 	}
 }

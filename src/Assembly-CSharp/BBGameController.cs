@@ -39,12 +39,12 @@ public class BBGameController : MonoBehaviour
 		lastMarkerTime = Time.realtimeSinceStartup;
 	}
 
-	void onApplicationQuit() 
+	void OnApplicationQuit() 
 	{
 		BBNotificationServer.instance.postNotification("BBGameSaveNotification");
 	}
 	
-	void onApplicationPause()
+	void OnApplicationPause()
 	{
 		BBNotificationServer.instance.postNotification("BBGameSaveNotification");
 	}

@@ -17,8 +17,11 @@ public abstract class BookboundTest : IDisposable
 
 	public void Dispose()
 	{
+		System.Collections.Generic.List<Exception> thrown = new System.Collections.Generic.List<Exception>(UnityHost.exceptions);
 		UnityHost.Reset();
 		if (Directory.Exists(folder)) Directory.Delete(folder, true);
+		// a script that throws inside the engine's callbacks fails the test
+		Assert.Empty(thrown);
 	}
 
 	// load a level the way the player does, and let its objects start
@@ -26,6 +29,15 @@ public abstract class BookboundTest : IDisposable
 	{
 		Application.LoadLevel(level);
 		UnityHost.Frames(2);
+	}
+
+	// the main menu, the main book and a new character in section 1, as the book cover starts it
+	protected void play()
+	{
+		load("MainMenu");
+		BBGameController.loadMainBook();
+		BBGameController.instance.resetCharacter();
+		character.pickupItemWithID("CharacterFullyCreated", 1);
 	}
 
 	protected static BBCharacter character { get { return BBGameController.instance.character; } }

@@ -486,7 +486,7 @@ public class BBCharacter {
         else if (itemType == "armour") {
             // ordinary clothing
             string defaultDress     = BBConfigManager.instance.stringForKey("default no armour");
-            BBInventoryItem dress   = new BBInventoryItem(defaultDress, "melee", defaultDress, 1, 0);
+            BBInventoryItem dress   = new BBInventoryItem(defaultDress, "armour", defaultDress, 1, 0);
             return dress;
         }
         else if (itemType == "rangedAttackStat") {

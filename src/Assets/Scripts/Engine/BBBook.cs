@@ -46,7 +46,7 @@ public class BBBook {
 	{
 		ArrayList result = new ArrayList();
 		foreach( Hashtable item in itemHash.Values) {
-			if ((item["type"] as string) == type) {
+			if ((item["type"] as string) == type && !result.Contains(item)) {
 				result.Add(item);
 			}
 		}
@@ -57,7 +57,7 @@ public class BBBook {
 	{
 		ArrayList result = new ArrayList();
 		foreach( Hashtable item in itemHash.Values ) {
-			result.Add(item["gameID"]);
+			if (!result.Contains(item["gameID"])) result.Add(item["gameID"]);
 		}
 		result.Sort();
 		return result;
@@ -153,7 +153,7 @@ public class BBBook {
 			return "GAML/"+bookName+"ImagesHIGH/";
 		}
 		
-		if (engineConfigTable.ContainsKey("book images directory")) {
+		if (engineConfigTable.ContainsKey("book images directory highrez")) {
 			return engineConfigTable["book images directory highrez"] as string;
 		}
 		return "GAML/"+bookName+"ImagesHIGH/";

@@ -193,7 +193,7 @@ public class BBInventoryItem
 		if(customDescription != null)
 			return fillDescriptionTemplate(customDescription);
 
-		if(type == "name")
+		if(type == "playerName")
 			return "Name:" + name;
 
 		if(type == "proxy")

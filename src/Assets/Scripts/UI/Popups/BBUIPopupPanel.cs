@@ -101,6 +101,7 @@ public class BBUIPopupPanel : MonoBehaviour
 
 	public void showPopup()
 	{
+		popupRoot.SetActive(true);
 		while (buttons.Count < count) {
 			GameObject button = NGUITools.AddChild(popupRoot, buttonPrefab);
 			button.name = "PopupButton" + buttons.Count;
@@ -122,7 +123,6 @@ public class BBUIPopupPanel : MonoBehaviour
 			inputLabel.text = inputPlaceholder == null ? string.Empty : inputPlaceholder;
 		}
 
-		popupRoot.SetActive(true);
 		isShowing = true;
 	}
 
