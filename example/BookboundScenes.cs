@@ -115,6 +115,35 @@ public static class BookboundScenes
 		achievement.SetActive(true);
 	}
 
+	// the developer console: an opener in the scene, the console itself a prefab it instantiates
+	public static ConsoleOpener console()
+	{
+		GameObject prefab = UnityHost.CreatePrefab("Console");
+		GameObject screen = child(prefab, "ConsoleScreen");
+		screen.AddComponent<MeshRenderer>();
+		ConsolePixelBuffer buffer = screen.AddComponent<ConsolePixelBuffer>();
+		ConsoleCommandParser parser = screen.AddComponent<ConsoleCommandParser>();
+		parser.stdout = buffer;
+		ConsoleInputBuffer input = screen.AddComponent<ConsoleInputBuffer>();
+		input.stdout = buffer;
+		input.commandParser = parser;
+		screen.AddComponent<StandardCommands>();
+		screen.AddComponent<TestCommands>();
+		screen.AddComponent<BBFactoryResetAction>();
+		screen.AddComponent<CubeSpinner>().enabled = false;
+		GameObject cameraObject = child(prefab, "ConsoleCamera");
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.transform.localPosition = new Vector3(0, 0, -10);
+		screen.AddComponent<ConsoleSlider>().consoleCamera = camera;
+
+		GameObject go = build("ConsoleOpener", null);
+		ConsoleOpener opener = go.AddComponent<ConsoleOpener>();
+		opener.consolePrefab = prefab;
+		opener.NGUICameras = new UICamera[0];
+		go.SetActive(true);
+		return opener;
+	}
+
 	// ---- levels ----
 	static void buildIntro()
 	{

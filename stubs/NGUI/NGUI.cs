@@ -198,6 +198,7 @@ public class UICamera : MonoBehaviour
 	public static GameObject selectedObject;
 	public static UICamera current;
 	public bool useMouse = true, useTouch = true, useKeyboard = true, useController = true;
+	public bool ignoreKeyboardEvents;
 	public LayerMask eventReceiverMask = -1;
 
 	// what NGUI sends to the object a tap lands on: press, release, then click

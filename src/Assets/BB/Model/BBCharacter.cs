@@ -277,6 +277,7 @@ public class BBCharacter {
         }
         string type     = metaData["type"] as string;
         string name     = metaData["name"] as string;
+        gameID          = metaData["gameID"] as string;
 
         BBInventoryItem item    = new BBInventoryItem(gameID, type, name, quantity, slots);
         dropItem(item);
