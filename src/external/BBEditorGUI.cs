@@ -32,6 +32,51 @@ public class BBEditorGUI : MonoBehaviour
         windowRect = new Rect(left, top, windowWidth, windowHeight);
     }
 
+    void OnGUI()
+    {
+        if(skin != null)
+        {
+            GUI.skin = skin;
+        }
+
+        if(!windowIsOpen)
+        {
+            drawOpenEditorButton();
+            return;
+        }
+
+        if(theCharacter == null)
+        {
+            preloadData();
+        }
+
+        drawWindow();
+        drawNavButtons();
+
+        if(mode == "Inventory")
+        {
+            drawPickup();
+        }
+        else if(mode == "Go To Section")
+        {
+            drawSection();
+        }
+        else if(mode == "Configuration")
+        {
+            drawConfig();
+        }
+        else if(mode == "Achievements")
+        {
+            drawNote("Achievements are gained in play; they cannot be edited here.");
+        }
+        else if(mode == "backButton")
+        {
+            drawNote(PlayerPrefs.GetInt("BBShowBackButtons", 0) == 1 ? "Back buttons are shown." : "Back buttons are hidden.");
+        }
+
+        drawCloseButton();
+    }
+
     void preloadData()
     {
         allGameIDs = BBGameController.instance.book.allGameIDs();

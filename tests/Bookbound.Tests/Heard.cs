@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// stands where another area's receiver would: notes the messages and notifications it gets
+public class Heard : MonoBehaviour
+{
+	public List<string> names = new List<string>();
+	void BBFlipForward() { names.Add("BBFlipForward"); }
+	void BBFlipBackward() { names.Add("BBFlipBackward"); }
+	void BBTogglePageButtons() { names.Add("BBTogglePageButtons"); }
+	void BBCloseBackingPanel() { names.Add("BBCloseBackingPanel"); }
+	void OnClick() { names.Add("OnClick"); }
+	void startUnpop(GameObject popup) { names.Add("startUnpop " + popup.name); }
+	void deleteSprite() { names.Add("deleteSprite"); }
+	void jumpToSection(int section) { names.Add("jumpToSection " + section); }
+	void buttonDidPress() { names.Add("buttonDidPress"); }
+	void doMouseEnter() { names.Add("doMouseEnter"); }
+	void doMouseStay() { names.Add("doMouseStay"); }
+	void doMouseExit() { names.Add("doMouseExit"); }
+}
