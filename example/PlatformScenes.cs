@@ -1,5 +1,5 @@
-// The host's part of the scenes for the platform scripts (cloud update, debug editor):
-// the objects a scene would hold, built in code like BookboundScenes' levels.
+// The host's part of the scenes for the platform scripts (cloud update, debug editor, page-button
+// bars): the objects a scene would hold, built in code like BookboundScenes' levels.
 using UnityEngine;
 
 public static class PlatformScenes
@@ -42,5 +42,19 @@ public static class PlatformScenes
 		go.AddComponent<BBGUIButton>();
 		go.SetActive(true);
 		return editor;
+	}
+
+	// the game page's button bars (top, cheat, bottom, the non-game bottom) and page dots
+	public static BBButtonSlider pageButtons()
+	{
+		GameObject go = BookboundScenes.build("PageButtons", null);
+		BBButtonSlider slider = go.AddComponent<BBButtonSlider>();
+		slider.topButtons = BookboundScenes.child(go, "TopButtons");
+		slider.cheatButtons = BookboundScenes.child(go, "CheatButtons");
+		slider.bottomButtons = BookboundScenes.child(go, "BottomButtons");
+		slider.bottomButtonsNonGame = BookboundScenes.child(go, "BottomButtonsNonGame");
+		slider.pageMarker = BookboundScenes.child(go, "PageMarker");
+		go.SetActive(true);
+		return slider;
 	}
 }

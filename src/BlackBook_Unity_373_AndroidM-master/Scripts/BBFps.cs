@@ -28,7 +28,7 @@ public string version = "x";
         if( timeleft <= 0.0 )
         {
             // display two fractional digits (f2 format)
-            currentFPS = accum/frames/updateInterval;
+            currentFPS = accum/frames;
             
             textMesh.text = version+":"+currentFPS.ToString("f2");
             timeleft = updateInterval;

@@ -49,8 +49,8 @@ public class BBMouseOverArea : MonoBehaviour {
     
     public void doMouseExit() {
         if (isMouseOver) {
-            target.SendMessage(mouseExitMessage, SendMessageOptions.DontRequireReceiver);
             isMouseOver = false;
+            target.SendMessage(mouseExitMessage, SendMessageOptions.DontRequireReceiver);
             StopCoroutine("mouseStay");
         }
     }
