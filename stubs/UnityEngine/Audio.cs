@@ -13,7 +13,27 @@ namespace UnityEngine
 		{
 			long size = new FileInfo(file).Length;
 			float seconds = Math.Max(1f, size / 176400f);
-			return new AudioClip { name = Path.GetFileNameWithoutExtension(file), length = seconds, samples = (int)(seconds * 44100) };
+			return new AudioClip { name = Path.GetFileNameWithoutExtension(file), length = seconds, samples = (int)(seconds * 44100), data = pcm16(File.ReadAllBytes(file)) };
+		}
+		// the samples of a 16-bit PCM WAV's data chunk (none for another format: silence)
+		[NonSerialized] float[] data = new float[0];
+		static float[] pcm16(byte[] b)
+		{
+			for (int at = 12; b.Length >= 12 && b[0] == 'R' && at + 8 <= b.Length; at += 8 + BitConverter.ToInt32(b, at + 4))
+				if (b[at] == 'd' && b[at + 1] == 'a' && b[at + 2] == 't' && b[at + 3] == 'a')
+				{
+					float[] f = new float[Math.Min(BitConverter.ToInt32(b, at + 4), b.Length - at - 8) / 2];
+					for (int i = 0; i < f.Length; i++) f[i] = BitConverter.ToInt16(b, at + 8 + 2 * i) / 32768f;
+					return f;
+				}
+			return new float[0];
+		}
+		// the clip's samples from offsetSamples on; past its data the clip is silent
+		public bool GetData(float[] output, int offsetSamples)
+		{
+			Array.Clear(output, 0, output.Length);
+			if (offsetSamples < data.Length) Array.Copy(data, offsetSamples, output, 0, Math.Min(output.Length, data.Length - offsetSamples));
+			return true;
 		}
 	}
 
