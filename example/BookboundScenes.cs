@@ -115,10 +115,134 @@ public static class BookboundScenes
 		achievement.SetActive(true);
 	}
 
+	// ---- step 7: timeline, faders, sound and input ----
+	// the music and sound effects: the first scene holds them and they outlive it
+	public static BBSoundFX soundFX()
+	{
+		GameObject go = build("SoundFX", null);
+		BBSoundFX fx = go.AddComponent<BBSoundFX>();
+		fx.buttonClick = sound("buttonClick", 0.2f);
+		fx.pageFlip = sound("pageFlip", 0.4f);
+		fx.theEnd = sound("theEnd", 2f);
+		fx.trade = sound("trade", 0.5f);
+		fx.fight = sound("fight", 0.5f);
+		fx.roll = sound("roll", 0.8f);
+		fx.combatHit = sound("combatHit", 0.3f);
+		fx.backgroundMusic = sound("backgroundMusic", 90f);
+		fx.battleMusic = sound("battleMusic", 60f);
+		fx.musicSourceBackground = child(go, "BackgroundMusic").AddComponent<BBSoundFader>();
+		fx.musicSourceCombat = child(go, "CombatMusic").AddComponent<BBSoundFader>();
+		fx.musicSourceBackground.gameObject.AddComponent<AudioSource>().loop = true;
+		fx.musicSourceCombat.gameObject.AddComponent<AudioSource>().loop = true;
+		fx.sources = new AudioSource[] { child(go, "Source0").AddComponent<AudioSource>(), child(go, "Source1").AddComponent<AudioSource>(), child(go, "Source2").AddComponent<AudioSource>() };
+		go.SetActive(true);
+		return fx;
+	}
+	static AudioClip sound(string name, float seconds) { return new AudioClip { name = name, length = seconds }; }
+
+	// the scene's load fader (found by name): widgets that cover the screen while a scene changes
+	public static BBSceneLoader sceneLoader()
+	{
+		GameObject go = build("SceneLoader", null);
+		BBSceneLoader loader = go.AddComponent<BBSceneLoader>();
+		loader.objectsToFadeFirst = new UIWidget[] { child(go, "Backdrop").AddComponent<UISprite>() };
+		loader.objectsToFadeSecond = new UIWidget[] { label(go, "Loading") };
+		go.SetActive(true);
+		return loader;
+	}
+
+	// a colour quad seen through a camera of its own: the fader, or the simple fader (found by name)
+	public static BBFader fader()
+	{
+		GameObject go = faderQuad("Fader");
+		go.AddComponent<BBFader>().myCamera = go.transform.parent.camera;
+		go.transform.parent.gameObject.SetActive(true);
+		return go.GetComponent<BBFader>();
+	}
+	public static BBSimpleFader simpleFader()
+	{
+		GameObject go = faderQuad("SimpleFader");
+		go.AddComponent<BBSimpleFader>().myCamera = go.transform.parent.camera;
+		go.transform.parent.gameObject.SetActive(true);
+		return go.GetComponent<BBSimpleFader>();
+	}
+	static GameObject faderQuad(string name)
+	{
+		GameObject cam = build(name + "Camera", null);
+		cam.AddComponent<Camera>();
+		GameObject go = child(cam, name);
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	// the camera the touches and the map are seen through, and the touch controller
+	public static Camera mainCamera()
+	{
+		GameObject go = build("Main Camera", null);
+		go.tag = "MainCamera";
+		go.transform.position = new Vector3(0, 0, -10);
+		go.AddComponent<Camera>();
+		go.SetActive(true);
+		return go.camera;
+	}
+	public static BBTouchController touchController()
+	{
+		GameObject go = build("TouchController", null);
+		go.AddComponent<BBTouchController>().cameras = new Camera[] { Camera.main };
+		go.SetActive(true);
+		return go.GetComponent<BBTouchController>();
+	}
+
+	// a cut-scene timeline: its clips are children placed along x at their trigger times
+	public static BBTimelineController timeline()
+	{
+		GameObject go = build("Timeline", null);
+		go.AddComponent<BBTimelineController>().playHead = child(go, "PlayHead");
+		return go.GetComponent<BBTimelineController>();
+	}
+	public static T timelineClip<T>(BBTimelineController timeline, float at) where T : BBTimelineEvent
+	{
+		GameObject go = child(timeline.gameObject, typeof(T).Name);
+		go.transform.localPosition = new Vector3(at, 0, 0);
+		return go.AddComponent<T>();
+	}
+
+	// the zoomable map: a quad with its collider, cut into tiles
+	public static BBZoomToucher zoomMap()
+	{
+		GameObject go = build("Map", null);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "map" };
+		go.AddComponent<BoxCollider>().size = new Vector3(10, 10, 0);
+		go.transform.localScale = new Vector3(2, 2, 1);
+		go.AddComponent<BBZoomSimple>();
+		go.AddComponent<BBZoomToucher>();
+		go.SetActive(true);
+		return go.GetComponent<BBZoomToucher>();
+	}
+
+	// a quad drawn from the TexturePacker sheet, and the atlas manager that reads the sheet
+	public static BBTexturePackerSprite packedSprite(string key)
+	{
+		if (GameObject.Find("TexturePackerAtlasManager") == null)
+		{
+			BBTexturePackerAtlasManager.TexturePackerData sheet = new BBTexturePackerAtlasManager.TexturePackerData();
+			sheet.textFile = Resources.Load("Media/spriteSheet") as TextAsset;
+			sheet.material = new Material { name = "spriteSheet" };
+			new GameObject("TexturePackerAtlasManager").AddComponent<BBTexturePackerAtlasManager>().packerData = new[] { sheet };
+		}
+		GameObject go = build("Sprite", null);
+		go.AddComponent<MeshFilter>();
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<BBTexturePackerSprite>().textureKey = key;
+		go.SetActive(true);
+		return go.GetComponent<BBTexturePackerSprite>();
+	}
+
 	// ---- levels ----
 	static void buildIntro()
 	{
 		controllerCreator();
+		soundFX();
 	}
 
 	static void buildMainMenu()

@@ -58,9 +58,11 @@ namespace UnityEngine
 		public float time
 		{
 			get { return startedAt < 0f || clip == null ? 0f : paused ? pausedAt : (Time.time - startedAt) % Math.Max(clip.length, 0.001f); }
-			set { if (startedAt >= 0f) startedAt = Time.time - value; }
+			set { if (startedAt >= 0f) startedAt = Time.time - value; else cuedAt = value; }
 		}
-		public void Play() { startedAt = Time.time; paused = false; }
+		// a time set before Play is where Play starts
+		[NonSerialized] float cuedAt;
+		public void Play() { startedAt = Time.time - cuedAt; cuedAt = 0f; paused = false; }
 		public void Play(ulong delay) { Play(); }
 		public void PlayOneShot(AudioClip c) { if (c != null) { lastOneShot = c; } }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }

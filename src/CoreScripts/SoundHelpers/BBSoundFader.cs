@@ -6,12 +6,14 @@ public class BBSoundFader : MonoBehaviour {
 	public float playVolume = 0.65f;
 
 	public void fadeIn() {
+		StopAllCoroutines();
 		this.audio.volume = 0.001f;
 		this.audio.Play();
 		StartCoroutine(crossfade(playVolume));
 	}
 
 	public void fadeOut() {
+		StopAllCoroutines();
 		StartCoroutine(crossfade(0.0f));
 	}
 

@@ -40,9 +40,9 @@ public class BBTexturePackerSprite : MonoBehaviour
 		}
 
 		float uvLeft = (frame.x / textureSize);
-		float uvTop = textureSize - (frame.y / textureSize);
+		float uvTop = 1 - (frame.y / textureSize);
 		float uvRight = ((frame.x + useW) / textureSize);
-		float uvBottom = textureSize - ((frame.y + useH) / textureSize);
+		float uvBottom = 1 - ((frame.y + useH) / textureSize);
 		
 		Vector3[] meshVerts = new Vector3[4];
 		Vector2[] meshUVs = new Vector2[4];
