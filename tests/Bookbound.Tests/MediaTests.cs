@@ -240,11 +240,16 @@ public class MediaTests : BookboundTest
 		Assert.Equal("combatHit", fx.sources[0].clip.name);
 		Assert.Equal(1.3f, fx.sources[0].pitch);
 
+		AudioSource chime = new GameObject("Chime").AddComponent<AudioSource>();		// a sound of its own
+		chime.volume = 0.5f;
+		chime.gameObject.AddComponent<BBSoundEffect>();
 		UnityHost.RunFor(1f);
+		Assert.Equal(0.5f, chime.volume);
 		PlayerPrefs.SetInt("BBSoundEffectsOn", 0);
 		BBNotificationServer.instance.postNotification("BBSoundSettingsChanged");
 		BBNotificationServer.instance.postNotification("BBPlayBoxCheck");
 		Assert.DoesNotContain(fx.sources, s => s.isPlaying);
+		Assert.Equal(0f, chime.volume);
 
 		BBNotificationServer.instance.postNotification("BBCrossfadeToCombat");
 		UnityHost.RunFor(1f);
