@@ -10,6 +10,9 @@ public class Heard : MonoBehaviour
 	void BBTogglePageButtons() { names.Add("BBTogglePageButtons"); }
 	void BBCloseBackingPanel() { names.Add("BBCloseBackingPanel"); }
 	void OnClick() { names.Add("OnClick"); }
+	void singleTouch(BBTouchEvent touch) { names.Add("singleTouch " + touch.phase + " " + touch.touchedObject.name); }
+	void onSwipe() { names.Add("onSwipe"); }
+	void BBEscButtonPressed() { names.Add("BBEscButtonPressed"); }
 	void startUnpop(GameObject popup) { names.Add("startUnpop " + popup.name); }
 	void deleteSprite() { names.Add("deleteSprite"); }
 	void jumpToSection(int section) { names.Add("jumpToSection " + section); }

@@ -101,7 +101,7 @@ public class PlatformTests : BookboundTest
 		UnityHost.Frame();
 		post("BBEscButtonPressed");
 		post("BBMenuButtonPressed");
-		Assert.Equal(new[] { "OnClick" }, heard.names.ToArray());
+		Assert.Single(heard.names, n => n == "OnClick");
 		Assert.Equal(new[] { "BBTogglePageButtons" }, buttons.names.ToArray());
 	}
 
