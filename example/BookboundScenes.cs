@@ -54,7 +54,7 @@ public static class BookboundScenes
 		prefab.AddComponent<BBConfigManager>();
 		prefab.AddComponent<BBFontController>().fontSets = fontSets("");
 		prefab.GetComponent<BBFontController>().fontSetsLOW = fontSets("LOW ");
-		prefab.AddComponent<BBOrientationController>();
+		screenProfile(prefab);
 		prefab.AddComponent<BBGameController>();
 		prefab.AddComponent<BBAchievementController>();
 		prefab.AddComponent<BBSceneLoadController>();
@@ -115,6 +115,186 @@ public static class BookboundScenes
 		achievement.SetActive(true);
 	}
 
+	// ---- screen-fitted objects, labels and panels (orientation and UI helpers) ----
+	// the screen profile on the scene-control prefab, with its atlas set; the label fonts it picks among
+	static void screenProfile(GameObject prefab)
+	{
+		BBAtlasSet menuAtlases = new BBAtlasSet();
+		menuAtlases.referenceAtlas = UnityHost.CreatePrefab("MenuAtlas").AddComponent<UIAtlas>();
+		menuAtlases.mediumRezAtlas = UnityHost.CreatePrefab("MenuAtlasSD").AddComponent<UIAtlas>();
+		menuAtlases.highRezAtlas = UnityHost.CreatePrefab("MenuAtlasHD").AddComponent<UIAtlas>();
+		prefab.AddComponent<BBOrientationController>().atlasSets.Add(menuAtlases);
+		prefab.GetComponent<BBFontController>().labelFont = new Font { name = "label", material = new Material() };
+		prefab.GetComponent<BBFontController>().handwrittenFont = new Font { name = "handwritten", material = new Material() };
+	}
+	public static TextMesh text(GameObject parent, string name, float scale)
+	{
+		GameObject go = child(parent, name);
+		go.transform.localScale = Vector3.one * scale;
+		go.AddComponent<MeshRenderer>();
+		return go.AddComponent<TextMesh>();
+	}
+	// a text that shrinks to its width and shows the config text under key
+	public static BBAutoSizeText configText(GameObject parent, string name, string key, int width)
+	{
+		BBAutoSizeText sized = text(parent, name, 10).gameObject.AddComponent<BBAutoSizeText>();
+		sized.width = width;
+		if (key != null) sized.gameObject.AddComponent<BBLocalizedTextMesh>().key = key;
+		return sized;
+	}
+	static GameObject menuButton(GameObject parent, string name, string key, int width)
+	{
+		GameObject button = child(parent, name);
+		button.AddComponent<BoxCollider>().size = new Vector3(width, 40, 1);
+		button.AddComponent<BBMenuButtonLayoutController>().label = configText(button, "Label", key, width).gameObject;
+		return button;
+	}
+
+	// the main menu's art, buttons and panels, placed for the screen on each orientation pass
+	static void menuChrome(GameObject menu)
+	{
+		GameObject backdrop = child(menu, "Backdrop");
+		backdrop.AddComponent<UITexture>().mainTexture = new Texture2D(1024, 1024);
+		backdrop.AddComponent<BBOrientationMainMenuBackdrop>().portraitMatchHeight = false;
+		backdrop.GetComponent<BBOrientationMainMenuBackdrop>().landscapeMatchHeight = false;
+		BBOrientationResolutionTexture art = backdrop.AddComponent<BBOrientationResolutionTexture>();
+		art.lowRezTexture = new Texture2D(512, 512);
+		art.standardRezTexture = new Texture2D(1024, 1024);
+		art.highRezTexture = new Texture2D(2048, 2048);
+		backdrop.AddComponent<BBRotationFrame>().zValue = 10;
+
+		GameObject title = child(menu, "Title");
+		BBOrientationLanguage titleArt = title.AddComponent<BBOrientationLanguage>();
+		titleArt.sprite = title.AddComponent<UISprite>();
+		titleArt.spriteKey_en = "title_en";
+		titleArt.spriteKey_fr = "title_fr";
+		BBOrientationMover titlePlace = title.AddComponent<BBOrientationMover>();
+		titlePlace.portraitPosition = titlePlace.nonTabletPortraitPosition = new Vector3(0, 360, 0);
+		titlePlace.landscapePosition = new Vector3(-260, 200, 0);
+		titlePlace.wideLandscapePosition = new Vector3(-420, 200, 0);
+		child(menu, "EnglishBanner").AddComponent<BBOrientationLanguageActivator>().activeLanguage = BBLanguage.ENGLISH;
+		child(menu, "FrenchBanner").AddComponent<BBOrientationLanguageActivator>().activeLanguage = BBLanguage.FRENCH;
+		child(menu, "RateButton").AddComponent<BBPlatformSpecifcActivator>().platforms = new RuntimePlatform[] { RuntimePlatform.IPhonePlayer, RuntimePlatform.Android };
+		child(menu, "TabletExtras").AddComponent<BBOrientationTabletActivator>().activateWhenTablet = true;
+		GameObject atlas = child(menu, "MenuAtlas");
+		atlas.AddComponent<UIAtlas>();
+		atlas.AddComponent<BBUIAtlasSwitcher>().sdAtlas = UnityHost.CreatePrefab("MenuAtlasSD").AddComponent<UIAtlas>();
+		atlas.GetComponent<BBUIAtlasSwitcher>().hdAtlas = UnityHost.CreatePrefab("MenuAtlasHD").AddComponent<UIAtlas>();
+
+		GameObject buttons = child(menu, "Buttons");
+		buttons.AddComponent<BBOrientationScaler>().landscapeScale = new Vector3(0.75f, 0.75f, 1f);
+		GameObject rules = menuButton(buttons, "RulesButton", "main menu rules", 200);
+		rules.AddComponent<BBUIButtonOffset>().movement = new Vector3(0, -4, 0);
+		rules.GetComponent<BBUIButtonOffset>().time = 0.1f;
+		menuButton(buttons, "AchievementsButton", "main menu achievements", 100);
+		child(menu, "Divider").AddComponent<BBUISpacer>().normalizedXPosition = 0.25f;
+
+		GameObject rulesPanel = child(menu, "RulesPanel");
+		rulesPanel.AddComponent<BBUIPanelCrusher>().kidsToActivate = new GameObject[0];
+		rules.AddComponent<BBPopupPanelAction>().panelToPop = rulesPanel;
+		BBMultiLineText rulesText = text(rulesPanel, "RulesText", 10).gameObject.AddComponent<BBMultiLineText>();
+		rulesText.width = 300;
+		rulesText.gameObject.AddComponent<BBLocalizedTextMesh>().key = "main menu rules text";
+
+		GameObject settings = child(menu, "SettingsPanel");
+		GameObject settingsButton = child(menu, "SettingsButton");
+		settingsButton.AddComponent<BBOrientationEdger>().edge = BBFrameEdge.NORTH_EAST;
+		BBSlideInPanelAction slider = settingsButton.AddComponent<BBSlideInPanelAction>();
+		slider.panelToPop = settings;
+		slider.slideOutDistance = new Vector3(-400, 0, 0);
+		slider.slideOutDistanceTwoColumn = new Vector3(-600, 0, 0);
+		GameObject heading = child(settings, "Title");
+		heading.transform.localScale = new Vector3(40, 40, 1);
+		heading.AddComponent<UILabel>();
+		heading.AddComponent<BBUILabelContent>().stringKey = "settings title";
+		heading.GetComponent<BBUILabelContent>().maxWidth = 150;
+		GameObject retro = child(settings, "RetroCheckbox");
+		retro.AddComponent<UICheckbox>();
+		retro.AddComponent<BBUICheckboxToggle>().preferenceKey = "BBSkinMode";
+		retro.GetComponent<BBUICheckboxToggle>().notification = "BBSkinDidChange";
+		BBFontSizeControl fontSize = child(settings, "FontSize").AddComponent<BBFontSizeControl>();
+		fontSize.sizeLabel = configText(fontSize.gameObject, "Size", null, 60);
+		fontSize.nameLabel = configText(fontSize.gameObject, "Name", "settings font size", 200);
+		fontSize.minFontSize = 14;
+		fontSize.maxFontSize = 40;
+		child(settings, "Contents").AddComponent<BBUIDragReset>();
+		settings.transform.localPosition = new Vector3(600, 0, 0);
+
+		child(menu, "RetroFrame").AddComponent<BBOrientationSkin>();
+		child(menu, "Splash").AddComponent<BBOrientationHider>();
+		GameObject gallery = child(menu, "Gallery");
+		BBOrientationTable table = gallery.AddComponent<BBOrientationTable>();
+		table.portraitBounds = new Bounds(Vector3.zero, new Vector3(768, 1024, 0));
+		table.landscapeBounds = new Bounds(Vector3.zero, new Vector3(1024, 768, 0));
+		table.portraitCellSize = table.landscapeCellSize = new Vector2(200, 200);
+		for (int i = 0; i < 5; i++)
+			child(gallery, "Thumb" + i).AddComponent<BBGallerySlightRotation>();
+		Camera camera = child(menu, "MenuCamera").AddComponent<Camera>();
+		camera.orthographicSize = 512;
+		GameObject version = child(menu, "VersionLabel");
+		version.AddComponent<BBUILableBottomEdgeOfScreen>().renderingCamera = camera;
+	}
+
+	// the character sheet of the inventory screens: weapon, gold, an item icon and a stat box
+	public static GameObject characterSheet()
+	{
+		GameObject sheet = build("CharacterSheet", null);
+		BBPanelSlider slider = sheet.AddComponent<BBPanelSlider>();
+		slider.startPosition = new Vector3(0, -1200, 0);
+		slider.linearSlide = true;
+		sheet.AddComponent<BBUIPanelCrusher>().kidsToActivate = new GameObject[0];
+		BBAutoSizeText weapon = configText(sheet, "BestWeapon", null, 300);
+		weapon.gameObject.AddComponent<BBBestDamageItemName>().theText = weapon;
+		BBCharacterItemCount gold = text(sheet, "GoldCount", 12).gameObject.AddComponent<BBCharacterItemCount>();
+		gold.theMesh = gold.GetComponent<TextMesh>();
+		gold.gameID = "Gold";
+		GameObject sword = child(sheet, "SwordIcon");
+		sword.AddComponent<UISprite>().spriteName = "sword";
+		sword.AddComponent<BBUIInventoryItemActivator>().gameID = "Sword";
+		BBValueBox box = child(sheet, "SkillBox").AddComponent<BBValueBox>();
+		box.top = child(box.gameObject, "Top");
+		box.bottom = child(box.gameObject, "Bottom");
+		box.left = child(box.gameObject, "Left");
+		box.right = child(box.gameObject, "Right");
+		foreach (Transform line in box.transform) line.gameObject.AddComponent<MeshRenderer>();
+		box.boxColor = Color.red;
+		sheet.SetActive(true);
+		return sheet;
+	}
+
+	// a popup shown by its own camera, zoomed in and out, over a backing panel that closes with it
+	public static BBPopupPopper framePopup()
+	{
+		GameObject backing = build("BackingPanel", null);
+		backing.AddComponent<BBBackingPanel>();
+		backing.SetActive(true);
+		GameObject frame = build("FrameCamera", null);
+		BBPopupPopper popper = frame.AddComponent<BBPopupPopper>();
+		popper.cameraToPop = frame.AddComponent<Camera>();
+		popper.cameraToPop.rect = new Rect(0.1f, 0.1f, 0.8f, 0.8f);
+		popper.popupAtStart = true;
+		frame.SetActive(true);
+		return popper;
+	}
+
+	// the page dots under the page: one marker made at start, more made from the prefab as pages need
+	public static BBPageMarkerController pageMarkers(Transform parent)
+	{
+		GameObject go = build("PageMarkers", parent);
+		GameObject dot = UnityHost.CreatePrefab("PageMarker");
+		dot.transform.localScale = new Vector3(16, 16, 1);
+		dot.AddComponent<UISprite>().spriteName = "page_dot";
+		dot.AddComponent<BBPageMarker>();
+		BBPageMarkerController markers = go.AddComponent<BBPageMarkerController>();
+		markers.markerPrefab = dot;
+		GameObject center = child(go, "CenterMarker");
+		center.transform.localScale = dot.transform.localScale;
+		center.AddComponent<UISprite>().spriteName = "page_dot";
+		markers.centerMarker = center.AddComponent<BBPageMarker>();
+		go.SetActive(true);
+		return markers;
+	}
+
 	// ---- levels ----
 	static void buildIntro()
 	{
@@ -130,6 +310,7 @@ public static class BookboundScenes
 		continueButton.AddComponent<BoxCollider>().size = new Vector3(300, 80, 1);
 		continueButton.AddComponent<BBCheckPlayerStateAction>();
 		label(continueButton, "Label").text = "Continue";
+		menuChrome(menu);
 		menu.SetActive(true);
 	}
 
