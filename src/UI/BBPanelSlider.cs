@@ -59,7 +59,7 @@ public class BBPanelSlider : MonoBehaviour
 		{
 			BBNotificationServer.instance.removeObserver(gameObject, "BBCloseSettingsNotification");
 		}
-		BBAnimationHelper.lerpMe(slideInTime, (lerpValue) => {
+		BBAnimationHelper.lerpMe(slideOutTime, (lerpValue) => {
             if(linearSlide)
             {
                 transform.localPosition = Vector3.Lerp(endPosition, startPosition, lerpValue);

@@ -26,7 +26,7 @@ public class BBAutoSizeText : MonoBehaviour
         return theMesh.renderer.bounds.size.x;
     }
     
-    public void setContentScale (int newScale) {
+    public void setContentScale (float newScale) {
         maxScale = newScale;
         refresh ();
     }

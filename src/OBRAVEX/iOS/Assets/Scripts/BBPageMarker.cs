@@ -21,7 +21,7 @@ public class BBPageMarker : MonoBehaviour {
 			transform.localScale = originalScale;
 		} else {
 			sprite.color = inactiveColor;
-			transform.localScale = originalScale * 0.75f;
+			transform.localScale = originalScale * inactiveScaleFactor;
 		}
 
 	}
