@@ -54,6 +54,7 @@ public static class BookboundScenes
 		prefab.AddComponent<BBConfigManager>();
 		prefab.AddComponent<BBFontController>().fontSets = fontSets("");
 		prefab.GetComponent<BBFontController>().fontSetsLOW = fontSets("LOW ");
+		prefab.GetComponent<BBFontController>().labelFont = new Font { name = "label", material = new Material() };
 		prefab.AddComponent<BBOrientationController>();
 		prefab.AddComponent<BBGameController>();
 		prefab.AddComponent<BBAchievementController>();
@@ -143,5 +144,139 @@ public static class BookboundScenes
 	{
 		controllerCreator();
 		popups();
+		gamePage();
+	}
+
+	// ---- the game page: the section laid out in lines on pages side by side, under the camera the flipper moves ----
+	public static BBMasterLayout gamePage()
+	{
+		GameObject page = build("Page", null);
+		Camera pageCamera = child(page, "PageCamera").AddComponent<Camera>();
+		pageCamera.tag = "MainCamera";
+		pageCamera.orthographicSize = Screen.height / 2f;
+		pageCamera.transform.localPosition = new Vector3(0, 0, -500);
+
+		BBMasterLayout layout = child(page, "MasterLayout").AddComponent<BBMasterLayout>();
+		layout.tag = "masterLayout";
+		GameObject master = layout.gameObject;
+		BBLinePool lines = child(master, "LinePool").AddComponent<BBLinePool>();
+		lines.itemPrefab = UnityHost.CreatePrefab("Line");
+		lines.itemPrefab.AddComponent<BBMultiPassLayoutLine>();
+		lines.itemPrefab.AddComponent<BBMultipassLineFader>();
+		lines.placeholderPageLeftSide = quad(lines.gameObject, "BlankPageLeft");
+		lines.placeholderPageRightSide = quad(lines.gameObject, "BlankPageRight");
+		GameObject word = UnityHost.CreatePrefab("Word");
+		word.AddComponent<MeshRenderer>();
+		word.AddComponent<TextMesh>();
+		word.AddComponent<BBLayoutWord>();
+		child(master, "WordPool").AddComponent<BBWordPool>().wordPrefab = word;
+
+		layout.linkManager = child(master, "LinkManager").AddComponent<BBLayoutLinkManager>();
+		layout.linkManager.arrowButtonPrefab = linkButtonPrefab();
+		layout.imageManager = child(master, "ImageManager").AddComponent<BBLayoutImageManager>();
+		layout.imageManager.nonMaskedImagePrefab = layout.imageManager.maskedImagePrefab = inlineImagePrefab();
+		BBSpacerController spacers = child(master, "Spacers").AddComponent<BBSpacerController>();
+		spacers.spacerPrefab = UnityHost.CreatePrefab("Spacer");
+		spacers.spacerPrefab.AddComponent<MeshRenderer>();
+		spacers.spacerTextures = new Texture2D[] { new Texture2D(4, 4) { name = "spacer" } };
+		spacers.altSpacerTextures = new Texture2D[] { new Texture2D(4, 4) { name = "spacer retro" } };
+
+		layout.pageFlipper = pageFlipper(page, pageCamera, layout);
+		label(page, "PageNumber").gameObject.AddComponent<BBPageNumberDisplay>();
+		portraitHeader(page);
+		GameObject map = child(page, "MapPanel");
+		map.AddComponent<BBMapYouAreHere>().token = child(map, "YouAreHere");
+		GameObject fader = child(page, "SimpleFader");
+		fader.AddComponent<MeshRenderer>();
+		fader.AddComponent<BBSimpleFader>().myCamera = child(fader, "FaderCamera").AddComponent<Camera>();
+		diceThrower(page);
+		// the curtain that hides the page until it is laid out, and fades over it when a level loads
+		GameObject curtain = child(page, "BBSceneLoader");
+		BBSceneLoader loader = curtain.AddComponent<BBSceneLoader>();
+		loader.objectsToFadeFirst = new UIWidget[] { curtain.AddComponent<UISprite>() };
+		loader.objectsToFadeSecond = new UIWidget[0];
+		page.SetActive(true);
+		return layout;
+	}
+
+	public static GameObject quad(GameObject parent, string name)
+	{
+		GameObject go = child(parent, name);
+		go.AddComponent<MeshFilter>();
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	// a link's button: its sprite shows the link's type, a click follows the link
+	static GameObject linkButtonPrefab()
+	{
+		GameObject button = UnityHost.CreatePrefab("LinkButton");
+		UISprite sprite = child(button, "Sprite").AddComponent<UISprite>();
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UIImageButton>().target = sprite;
+		button.AddComponent<BBLayoutImage>().isWord = false;
+		button.AddComponent<BBStoryLinkAction>();
+		button.AddComponent<BBMultipassImageFader>().widgets = new UIWidget[] { sprite };
+		return button;
+	}
+
+	// an image between the lines: the picture is a child quad, the image fades with the lines
+	static GameObject inlineImagePrefab()
+	{
+		GameObject image = UnityHost.CreatePrefab("InlineImage");
+		GameObject picture = quad(image, "Picture");
+		image.AddComponent<BoxCollider>();
+		image.AddComponent<BBInlineImage>().imageRenderer = picture.renderer;
+		image.AddComponent<BBMultipassLineFader>();
+		return image;
+	}
+
+	// the flipper moves the page camera; the overlay (camera, playhead, corner) animates the turn; the dots show the page
+	static BBPageFlipper pageFlipper(GameObject page, Camera pageCamera, BBMasterLayout layout)
+	{
+		BBPageFlipper flipper = child(page, "PageFlipper").AddComponent<BBPageFlipper>();
+		flipper.pageCamera = pageCamera;
+		flipper.masterLayout = layout;
+		flipper.overlayObject = child(page, "PageOverlay");
+		flipper.overlayCamera = child(flipper.overlayObject, "OverlayCamera").AddComponent<Camera>();
+		flipper.overlayPlayhead = child(flipper.overlayObject, "Playhead").AddComponent<BBPageFlipPlayhead>();
+		flipper.overlayPlayhead.overlayCamera = flipper.overlayCamera.gameObject.AddComponent<BBPageFlipOverlayCamera>();
+		flipper.overlayPlayhead.cornerMover = child(flipper.overlayObject, "CornerMover").AddComponent<BBPageFlipCornerMover>();
+
+		flipper.markerController = child(page, "PageMarkers").AddComponent<BBPageMarkerController>();
+		flipper.markerController.markerPrefab = UnityHost.CreatePrefab("PageMarker");
+		flipper.markerController.markerPrefab.AddComponent<UISprite>();
+		flipper.markerController.markerPrefab.AddComponent<BBPageMarker>();
+		GameObject center = child(flipper.markerController.gameObject, "CenterMarker");
+		center.AddComponent<UISprite>();
+		flipper.markerController.centerMarker = center.AddComponent<BBPageMarker>();
+		return flipper;
+	}
+
+	// in portrait the header shows the book's title and the section's in turn
+	static void portraitHeader(GameObject page)
+	{
+		BBPortraitHeader header = child(page, "Header").AddComponent<BBPortraitHeader>();
+		GameObject title = child(header.gameObject, "Title");
+		title.AddComponent<MeshRenderer>();
+		title.AddComponent<TextMesh>().font = new Font { name = "label", material = new Material() };
+		header.titleHeader = title.AddComponent<BBConfigTextMesh>();
+		header.titleHeader.configKey = "book title";
+		header.titleHeader.maxWidth = 600;
+		GameObject section = child(header.gameObject, "SectionHeader");
+		section.AddComponent<MeshRenderer>();
+		header.sectionHeader = section.AddComponent<TextMesh>();
+	}
+
+	// the dice the roll links throw
+	static void diceThrower(GameObject page)
+	{
+		BBDiceThrower thrower = child(page, "DiceThrower").AddComponent<BBDiceThrower>();
+		thrower.diceCamera = child(thrower.gameObject, "DiceCamera").AddComponent<Camera>();
+		thrower.retainerWall = child(thrower.gameObject, "RetainerWall");
+		thrower.dicePrefab = UnityHost.CreatePrefab("Die");
+		thrower.dicePrefab.AddComponent<BoxCollider>();
+		thrower.dicePrefab.AddComponent<Rigidbody>();
+		thrower.shadowPrefab = UnityHost.CreatePrefab("DieShadow");
 	}
 }

@@ -163,6 +163,7 @@ public class BBMasterLayout : MonoBehaviour
 		// specialSections are < -1
 		if (sectionID < -1) {
 			handleSpecialSection(sectionID);
+			reflowWithSection(gameController.section);
 			return;
 		}
 		

@@ -105,6 +105,7 @@ public class BBMultiPassLayoutSection
 		indentNextContentLine = false;
 		
 		hasPlacedContent = false;
+		filterIsActive = false;
 		tokenIndex = 0;
 		
 		// reset the position of the new page

@@ -84,7 +84,7 @@ public class BBInlineImage : MonoBehaviour {
 		}
 		
 		float scaleFactor = maxHeight/finalHeight;
-		if(finalWidth>finalHeight) {
+		if(maxWidth/finalWidth<scaleFactor) {
 			scaleFactor=maxWidth/finalWidth;
 		}
 		
