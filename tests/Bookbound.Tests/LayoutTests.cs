@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // the game page: a section laid out into lines and pages (portrait 768 by 1024, font 28: lines 614.4 wide
-// from 409.6 above the centre, a word 16.8 a character, pages 1536 apart), its links and images, turning to sections
-public class LayoutTests : BookboundTest
+// from 409.6 above the centre, a word 16.8 a character, pages 1536 apart)
+public abstract class GamePageTest : BookboundTest
 {
 	// the player in a section of the sample book, on the game page
 	protected void page(int section)
@@ -46,7 +46,11 @@ public class LayoutTests : BookboundTest
 	protected static string sprite(BBLayoutImage link) { return link.GetComponent<UIImageButton>().target.spriteName; }
 	protected static float alpha(BBMultiPassLayoutLine line) { return items(line)[0].renderer.material.color.a; }
 	protected static float x(BBLayoutItem item) { return item.transform.localPosition.x; }
+}
 
+// sections laid out, their links and images, turning to sections
+public class LayoutTests : GamePageTest
+{
 	[Fact]
 	public void StartFlowsSectionOneIntoPagesByTheFontAndTheScreen()
 	{
@@ -60,6 +64,8 @@ public class LayoutTests : BookboundTest
 		Assert.Equal("well. Then the soldiers stopped coming", text(shown[19]));		// 19 lines to a page
 		Assert.Equal(new Vector3(1229, 410, 0), shown[19].transform.localPosition);
 
+		BBNotificationServer.instance.postNotification("BBFlipForward");
+		UnityHost.RunFor(3.1f);
 		Heard heard = Heard.listen();
 		PlayerPrefs.SetFloat("BBFontSize", 40);
 		BBNotificationServer.instance.postNotification("BBUpdateFont");
@@ -69,6 +75,28 @@ public class LayoutTests : BookboundTest
 		shown = lines();
 		Assert.Equal(40, items(shown[0])[0].GetComponent<TextMesh>().fontSize);
 		Assert.Equal(350, shown[1].transform.localPosition.y);
+		Assert.Equal(1, layout.pageFlipper.pageIndex);		// the reader stays on the page they were on
+		Assert.Equal(1536, layout.pageFlipper.pageCamera.transform.localPosition.x);
+	}
+
+	[Fact]
+	public void InLandscapeASectionFillsTwoColumnsToAPage()
+	{
+		Screen.width = 1024;
+		Screen.height = 768;
+		page(1);
+		// half the screen less margins of 0.08: columns 430.08 wide, 256 either side of the middle, 2048 apart
+		Assert.Equal(2, layout.pageCount);		// four columns
+		List<BBMultiPassLayoutLine> shown = lines();
+		Assert.Equal(new Vector3(-471, 307, 0), shown[0].transform.localPosition);
+		Assert.Equal(new Vector3(41, 307, 0), shown[17].transform.localPosition);
+		Assert.Equal(new Vector3(1577, 307, 0), shown[34].transform.localPosition);
+
+		layout.jumpToSection(9);		// a single column stands on the right, facing a blank page
+		UnityHost.RunFor(1f);
+		Assert.Equal(1, layout.pageCount);
+		Assert.Equal(41, lines()[0].transform.localPosition.x);
+		Assert.Equal(-256, GameObject.Find("Page/MasterLayout/LinePool/BlankPageLeft").transform.localPosition.x, 3);
 	}
 
 	[Fact]
