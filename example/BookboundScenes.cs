@@ -156,6 +156,7 @@ public static class BookboundScenes
 		pageCamera.orthographicSize = Screen.height / 2f;
 		pageCamera.transform.localPosition = new Vector3(0, 0, -500);
 
+		// the master layout and the pools its lines and words come from
 		BBMasterLayout layout = child(page, "MasterLayout").AddComponent<BBMasterLayout>();
 		layout.tag = "masterLayout";
 		GameObject master = layout.gameObject;
@@ -171,6 +172,7 @@ public static class BookboundScenes
 		word.AddComponent<BBLayoutWord>();
 		child(master, "WordPool").AddComponent<BBWordPool>().wordPrefab = word;
 
+		// the link buttons, the inline images and the spacers in empty page space
 		layout.linkManager = child(master, "LinkManager").AddComponent<BBLayoutLinkManager>();
 		layout.linkManager.arrowButtonPrefab = linkButtonPrefab();
 		layout.imageManager = child(master, "ImageManager").AddComponent<BBLayoutImageManager>();
@@ -181,6 +183,7 @@ public static class BookboundScenes
 		spacers.spacerTextures = new Texture2D[] { new Texture2D(4, 4) { name = "spacer" } };
 		spacers.altSpacerTextures = new Texture2D[] { new Texture2D(4, 4) { name = "spacer retro" } };
 
+		// the page turner and the page's chrome, map, fader and dice
 		layout.pageFlipper = pageFlipper(page, pageCamera, layout);
 		label(page, "PageNumber").gameObject.AddComponent<BBPageNumberDisplay>();
 		portraitHeader(page);
@@ -199,6 +202,7 @@ public static class BookboundScenes
 		return layout;
 	}
 
+	// a child with a mesh (a unit quad) and a renderer: a picture, a blank page, a fader
 	public static GameObject quad(GameObject parent, string name)
 	{
 		GameObject go = child(parent, name);
