@@ -5,6 +5,17 @@ using UnityEngine;
 public class Heard : MonoBehaviour
 {
 	public List<string> names = new List<string>();
+	// an object that hears the layout's and the page flipper's notifications
+	public static Heard listen()
+	{
+		Heard heard = new GameObject("Heard").AddComponent<Heard>();
+		foreach (string name in new[] { "BBSectionDidReflow", "BBSectionReflowDidFinish", "BBLastPageInSectionReached" })
+			BBNotificationServer.instance.addObserver(heard.gameObject, name);
+		return heard;
+	}
+	void BBSectionDidReflow() { names.Add("BBSectionDidReflow"); }
+	void BBSectionReflowDidFinish() { names.Add("BBSectionReflowDidFinish"); }
+	void BBLastPageInSectionReached() { names.Add("BBLastPageInSectionReached"); }
 	void BBFlipForward() { names.Add("BBFlipForward"); }
 	void BBFlipBackward() { names.Add("BBFlipBackward"); }
 	void BBTogglePageButtons() { names.Add("BBTogglePageButtons"); }
