@@ -478,6 +478,7 @@ public static class BookboundScenes
 		controllerCreator();
 		popups();
 		gamePage();
+		console();
 	}
 
 	// ---- the game page: the section laid out in lines on pages side by side, under the camera the flipper moves ----

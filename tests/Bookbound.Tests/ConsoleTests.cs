@@ -1,31 +1,10 @@
-using System.Collections.Generic;
-using System.Reflection;
-using System.Text;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class ConsoleTests : BookboundTest
 {
-	// the text drawn on one line of the console's texture, read back from the 5x7 glyph cells
-	static string readLine(ConsolePixelBuffer buffer, int row)
-	{
-		byte[] font = (byte[])typeof(ConsolePixelBuffer).GetField("fontData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Texture2D texture = (Texture2D)buffer.renderer.material.mainTexture;
-		int y = buffer.margin + row * (7 + buffer.margin);
-		StringBuilder text = new StringBuilder();
-		for (int x = buffer.margin; x + 5 < texture.width && text.Length < buffer.columns; x += 5 + buffer.characterSpace)
-		{
-			byte[] cell = new byte[5];
-			for (int i = 0; i < 5; i++)
-				for (int bit = 0; bit < 7; bit++)
-					if (texture.GetPixel(x + i, y + bit) == buffer.foregroundColor) cell[i] |= (byte)(0x40 >> bit);
-			char found = ' ';
-			for (int c = 1; c * 5 < font.Length; c++)
-				if (font[c * 5] == cell[0] && font[c * 5 + 1] == cell[1] && font[c * 5 + 2] == cell[2] && font[c * 5 + 3] == cell[3] && font[c * 5 + 4] == cell[4]) { found = (char)(32 + c); break; }
-			text.Append(found);
-		}
-		return text.ToString().TrimEnd();
-	}
+	static string readLine(ConsolePixelBuffer buffer, int row) { return BookboundHost.consoleLine(buffer, row); }
 
 	static void type(string text)
 	{
@@ -80,5 +59,40 @@ public class ConsoleTests : BookboundTest
 		corner.SendMessage("OnPress", true);
 		UnityHost.RunFor(3.5f);
 		Assert.True(Object.FindObjectOfType<ConsoleOpener>().isOpen);
+	}
+
+	[Fact]
+	public void SpinSnowcrashAndFactoryResetActOnTheConsoleAndTheInstall()
+	{
+		play();
+		BBGameController.instance.autoSave();
+		load("GamePage");
+		type("```");
+		UnityHost.RunFor(2.5f);
+		ConsolePixelBuffer buffer = Object.FindObjectOfType<ConsolePixelBuffer>();
+
+		type("spin 2 10\n");
+		UnityHost.RunFor(1f);
+		Assert.InRange(buffer.transform.localEulerAngles.x, 5f, 15f);
+		UnityHost.RunFor(1.5f);
+		Assert.Equal(Vector3.zero, buffer.transform.localEulerAngles);
+
+		Vector3 cameraAt = Camera.main.transform.localPosition;
+		type("snowcrash 3\n");
+		UnityHost.RunFor(2.5f);
+		Assert.True(buffer.GetComponent<CubeSpinner>().enabled);
+		Assert.Equal(new Vector3(0f, 0f, -8.5f), Camera.main.transform.localPosition);
+		UnityHost.RunFor(1f);
+		Assert.False(buffer.GetComponent<CubeSpinner>().enabled);
+		Assert.Equal(cameraAt, Camera.main.transform.localPosition);
+
+		type("factoryreset\n");
+		UnityHost.RunFor(0.5f);
+		Assert.StartsWith("This will sandblast your install", popup.contentsLabel.text);
+		press(0);
+		UnityHost.Frames(2);
+		Assert.False(PlayerPrefs.HasKey("BBSkipIntro"));
+		Assert.Empty(Directory.GetFiles(BBSystemHelper.documentsDirectory()));
+		Assert.Equal("Intro", Application.loadedLevelName);
 	}
 }

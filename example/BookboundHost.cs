@@ -1,0 +1,215 @@
+// The host's side of a run of the player: it starts the app the way the player does, delivers what
+// the player types (a tap on a named object, a page turn, a line typed into the console or into a
+// popup's field) and describes what the player then sees.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public class BookboundHost
+{
+	readonly TextWriter output;
+	// the time the host lets pass after each input, for fades, flips and slides to end
+	public float settleSeconds = 4f;
+
+	public BookboundHost(TextWriter output) { this.output = output; }
+
+	// Continue from the main menu; a new player opens the book at its cover and starts it
+	public void boot()
+	{
+		Application.LoadLevel("MainMenu");
+		UnityHost.Frames(2);
+		UICamera.Tap(GameObject.Find("MainMenu/ContinueButton"), Vector2.zero);
+		settle();
+		if (Application.loadedLevelName == "BookCover")
+		{
+			GameObject start = withComponent("BBLoadBookAction");
+			if (start != null) tap(start);
+			settle();
+		}
+	}
+
+	void settle() { UnityHost.RunFor(settleSeconds); }
+
+	// one typed line; false when the player quits
+	public bool run(string line)
+	{
+		string[] words = line.Trim().Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string rest = words.Length > 1 ? words[1] : "";
+		switch (words[0].ToLower())
+		{
+			case "quit":
+				return false;
+			case "next":
+				BBNotificationServer.instance.postNotification("BBFlipForward");
+				break;
+			case "prev":
+				BBNotificationServer.instance.postNotification("BBFlipBackward");
+				break;
+			case "type":
+				BBUIPopupPanel.sharedPopupPanel.inputLabel.text = rest;
+				break;
+			case "click":
+				GameObject target = find(rest);
+				if (target == null) { output.WriteLine("Nothing here is called " + rest + "."); return true; }
+				tap(target);
+				break;
+			default:
+				foreach (string answer in console(line)) output.WriteLine("console: " + answer);
+				break;
+		}
+		settle();
+		return true;
+	}
+
+	// "name" or "name n": the nth live object of that name (the page holds many Autoplay_activeLink)
+	static GameObject find(string what)
+	{
+		string[] parts = what.Split(' ');
+		int n;
+		string name = what;
+		if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out n)) name = what.Substring(0, what.LastIndexOf(' '));
+		else n = 1;
+		if (name.Contains("/")) return GameObject.Find(name);
+		List<GameObject> named = new List<GameObject>();
+		foreach (GameObject go in shown()) if (go.name == name) named.Add(go);
+		return n >= 1 && n <= named.Count ? named[n - 1] : null;
+	}
+
+	// what the engine and NGUI deliver for a tap: the touch a BBStandaloneButton turns into doTouchUp, else NGUI's click
+	static void tap(GameObject target)
+	{
+		if (target.GetComponent("BBStandaloneButton") != null || target.GetComponent("BBPopupButtonAction") != null)
+			target.SendMessage("doTouchUp", SendMessageOptions.DontRequireReceiver);
+		else
+			UICamera.Tap(target, Vector2.zero);
+	}
+
+	static GameObject withComponent(string type)
+	{
+		foreach (GameObject go in shown()) if (go.GetComponent(type) != null) return go;
+		return null;
+	}
+
+	// the live objects, in the order the page lists them (link buttons left to right, top to bottom)
+	static List<GameObject> shown()
+	{
+		List<GameObject> all = new List<GameObject>();
+		foreach (BBMultiPassLayoutLine line in visibleLines())
+			foreach (BBLayoutItem item in items(line)) if (item is BBLayoutImage) all.Add(item.gameObject);
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform))) all.Add(((Transform)o).gameObject);
+		return all;
+	}
+
+	// ---- the console: a typed line goes in as keystrokes; its answers are read back from the screen ----
+	List<string> console(string line)
+	{
+		ConsoleOpener opener = UnityEngine.Object.FindObjectOfType<ConsoleOpener>();
+		List<string> answers = new List<string>();
+		if (opener == null) { answers.Add("(no console in this scene)"); return answers; }
+		if (!opener.isOpen)
+		{
+			BBNotificationServer.instance.postNotification("BBConsoleOpenNotification");
+			UnityHost.RunFor(1f);
+		}
+		ConsolePixelBuffer screen = UnityEngine.Object.FindObjectOfType<ConsolePixelBuffer>();
+		Input.inputString = line + "\n";
+		UnityHost.Frames(2);
+		string echo = ">" + line.ToUpper();
+		for (int row = 1; row < screen.rows; row++)
+		{
+			string text = consoleLine(screen, row);
+			if (text == echo) break;
+			answers.Insert(0, text);
+		}
+		return answers;
+	}
+
+	// the text on one line of the console's screen, read from the 5x7 glyph cells of its texture
+	public static string consoleLine(ConsolePixelBuffer buffer, int row)
+	{
+		byte[] font = (byte[])typeof(ConsolePixelBuffer).GetField("fontData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Texture2D texture = (Texture2D)buffer.renderer.material.mainTexture;
+		int y = buffer.margin + row * (7 + buffer.margin);
+		StringBuilder text = new StringBuilder();
+		for (int x = buffer.margin; x + 5 < texture.width && text.Length < buffer.columns; x += 5 + buffer.characterSpace)
+		{
+			byte[] cell = new byte[5];
+			for (int i = 0; i < 5; i++)
+				for (int bit = 0; bit < 7; bit++)
+					if (texture.GetPixel(x + i, y + bit) == buffer.foregroundColor) cell[i] |= (byte)(0x40 >> bit);
+			char found = ' ';
+			for (int c = 1; c * 5 < font.Length; c++)
+				if (font[c * 5] == cell[0] && font[c * 5 + 1] == cell[1] && font[c * 5 + 2] == cell[2] && font[c * 5 + 3] == cell[3] && font[c * 5 + 4] == cell[4]) { found = (char)(32 + c); break; }
+			text.Append(found);
+		}
+		return text.ToString().TrimEnd();
+	}
+
+	// ---- what the player sees ----
+	static BBMasterLayout layout { get { return UnityEngine.Object.FindObjectOfType<BBMasterLayout>(); } }
+
+	// the laid-out lines in the page camera's view, top to bottom, left column first
+	public static List<BBMultiPassLayoutLine> visibleLines()
+	{
+		List<BBMultiPassLayoutLine> shownLines = new List<BBMultiPassLayoutLine>();
+		if (layout == null) return shownLines;
+		Camera camera = layout.pageFlipper.pageCamera;
+		foreach (BBMultiPassLayoutLine line in UnityEngine.Object.FindObjectsOfType<BBMultiPassLayoutLine>())
+		{
+			if (!line.hasAtLeastOneWord) continue;
+			Vector3 v = camera.WorldToViewportPoint(line.transform.position);
+			if (v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f) shownLines.Add(line);
+		}
+		shownLines.Sort((a, b) => a.transform.position.x != b.transform.position.x ? a.transform.position.x.CompareTo(b.transform.position.x) : b.transform.position.y.CompareTo(a.transform.position.y));
+		return shownLines;
+	}
+
+	// a line's words and link buttons, left to right
+	public static List<BBLayoutItem> items(BBMultiPassLayoutLine line)
+	{
+		List<BBLayoutItem> found = new List<BBLayoutItem>(line.GetComponentsInChildren<BBLayoutItem>());
+		found.RemoveAll(i => i.name == "parkedLink");
+		found.Sort((a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
+		return found;
+	}
+
+	public static string lineText(BBMultiPassLayoutLine line)
+	{
+		return string.Join(" ", items(line).ConvertAll(i => i is BBLayoutWord ? ((BBLayoutWord)i).textMesh.text : "[" + i.name + "]"));
+	}
+
+	public void print()
+	{
+		output.WriteLine();
+		if (layout != null && BBGameController.instance.section != null)
+		{
+			output.WriteLine("== Section " + BBGameController.instance.section.displayID + " ==");
+			foreach (BBMultiPassLayoutLine line in visibleLines()) output.WriteLine(lineText(line));
+			output.WriteLine("-- page " + (layout.pageFlipper.pageIndex + 1) + " of " + layout.pageCount + " --");
+			Dictionary<string, int> counts = new Dictionary<string, int>();
+			foreach (BBMultiPassLayoutLine line in visibleLines())
+				foreach (BBLayoutItem item in items(line))
+				{
+					BBStoryLinkAction action = item.GetComponent<BBStoryLinkAction>();
+					if (action == null || action.storyLink == null) continue;
+					int n;
+					counts.TryGetValue(item.name, out n);
+					counts[item.name] = ++n;
+					output.WriteLine("  click " + item.name + " " + n + ": " + string.Join(" ", action.storyLink.linkWords.ToArray()));
+				}
+		}
+		else output.WriteLine("== " + Application.loadedLevelName + " ==");
+		BBUIPopupPanel popup = BBUIPopupPanel.sharedPopupPanel;
+		if (popup != null && popup.isShowing)
+		{
+			output.WriteLine("+-- popup: " + popup.contentsLabel.text.Replace("\n", "\n|   "));
+			if (popup.inputLabel.gameObject.activeSelf) output.WriteLine("|   (type <text>: " + popup.inputLabel.text + ")");
+			for (int i = 0; i < popup.buttonCount; i++)
+				output.WriteLine("|   click PopupButton" + i + ": " + GameObject.Find("PopupPanel/Popup/PopupButton" + i + "/Label").GetComponent<UILabel>().text);
+		}
+	}
+}
