@@ -56,6 +56,7 @@ public class BBRiddleLink : BBPopupLink {
     
 	public override void performPopupButtonAction (int actionIndex) {
 		Debug.Log("guessRiddle");
+		guessRiddle(BBUIPopupPanel.sharedPopupPanel.inputString());
 	}
 	
 	void showGuess () {
@@ -68,7 +69,7 @@ public class BBRiddleLink : BBPopupLink {
 				content = riddleQuestion + "\n" + hintStr;	
 			}
 			if (guessCount + 1 >= hint2GuessCount) {
-				hintStr = hintStr.Replace("<insert>", hint2);
+				hintStr = BBConfigManager.instance.stringForKey("riddle hint").Replace("<insert>", hint2);
 				content = riddleQuestion + "\n" + hintStr;	
 			}
 		}
@@ -82,5 +83,24 @@ public class BBRiddleLink : BBPopupLink {
 	}
 	
 	void guessRiddle (string inputString) {
+		
+		guessCount++;
+		bool didPass = false;
+		string guess = inputString.Trim().ToLower().Replace(" ", string.Empty);
+		foreach (string answer in riddleAnswers.Split(',')) {
+			if (guess.Equals(answer.Trim().ToLower().Replace(" ", string.Empty))) {
+				didPass = true;
+			}
+		}
+		
+		if (!didPass && guessCount < maxGuesses) {
+			showGuess();
+			return;
+		}
+		
+		string resultID = gameID + (didPass ? "PASS" : "FAIL");
+		BBGameController.instance.character.pickupItem(new BBInventoryItem(gameID, "roll", gameID, 1, 0));
+		BBGameController.instance.character.pickupItem(new BBInventoryItem(resultID, "roll", resultID, 1, 0));
+		finishPopup();
 	}
 }
