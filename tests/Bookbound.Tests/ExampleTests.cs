@@ -69,4 +69,19 @@ public class ExampleTests : BookboundTest
 		seen("setbook other.book");
 		Assert.Equal("other.book", PlayerPrefs.GetString("mainbookOverrideBookID"));
 	}
+
+	[Fact]
+	public void AQuickDiceLinkShowsItsPopupAndItsButtonClosesIt()
+	{
+		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
+		boot();
+		seen("turnto 5");
+		string rolled = seen("click Autoplay_activeLink 1");
+		Assert.Contains("+-- popup: You rolled ", rolled);
+		Assert.Contains("|   click PopupButton0: Continue", rolled);
+
+		string closed = seen("click PopupButton0");
+		Assert.DoesNotContain("popup:", closed);
+		Assert.True(character.carryingItem("Roll5"));
+	}
 }
