@@ -25,13 +25,7 @@ public abstract class GamePageTest : BookboundTest
 		return all.FindAll(l => l.hasAtLeastOneWord);
 	}
 	// a line's words and link buttons, left to right
-	protected static List<BBLayoutItem> items(BBMultiPassLayoutLine line)
-	{
-		List<BBLayoutItem> found = new List<BBLayoutItem>(line.GetComponentsInChildren<BBLayoutItem>());
-		found.RemoveAll(i => i.name == "parkedLink");
-		found.Sort((a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
-		return found;
-	}
+	protected static List<BBLayoutItem> items(BBMultiPassLayoutLine line) { return BookboundHost.items(line); }
 	protected static string text(BBMultiPassLayoutLine line)
 	{
 		return string.Join(" ", items(line).ConvertAll(i => i is BBLayoutWord ? ((BBLayoutWord)i).textMesh.text : i.name));
