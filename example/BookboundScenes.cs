@@ -452,6 +452,7 @@ public static class BookboundScenes
 	{
 		controllerCreator();
 		soundFX();
+		ActionScenes.intro();
 	}
 
 	static void buildMainMenu()
@@ -464,6 +465,7 @@ public static class BookboundScenes
 		continueButton.AddComponent<BBCheckPlayerStateAction>();
 		label(continueButton, "Label").text = "Continue";
 		menuChrome(menu);
+		ActionScenes.mainMenu(menu);
 		menu.SetActive(true);
 	}
 
@@ -471,6 +473,7 @@ public static class BookboundScenes
 	{
 		controllerCreator();
 		popups();
+		ActionScenes.bookCover();
 	}
 
 	static void buildGamePage()
@@ -520,6 +523,7 @@ public static class BookboundScenes
 		layout.pageFlipper = pageFlipper(page, pageCamera, layout);
 		label(page, "PageNumber").gameObject.AddComponent<BBPageNumberDisplay>();
 		portraitHeader(page);
+		ActionScenes.gamePage(page, layout);
 		GameObject map = child(page, "MapPanel");
 		map.AddComponent<BBMapYouAreHere>().token = child(map, "YouAreHere");
 		GameObject fader = child(page, "SimpleFader");

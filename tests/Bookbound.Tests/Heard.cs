@@ -20,6 +20,7 @@ public class Heard : MonoBehaviour
 	void BBFlipBackward() { names.Add("BBFlipBackward"); }
 	void BBTogglePageButtons() { names.Add("BBTogglePageButtons"); }
 	void BBCloseBackingPanel() { names.Add("BBCloseBackingPanel"); }
+	void BBConfigDidUpdate() { names.Add("BBConfigDidUpdate"); }
 	void OnClick() { names.Add("OnClick"); }
 	void singleTouch(BBTouchEvent touch) { names.Add("singleTouch " + touch.phase + " " + touch.touchedObject.name); }
 	void onSwipe() { names.Add("onSwipe"); }

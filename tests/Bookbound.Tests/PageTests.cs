@@ -107,10 +107,7 @@ public class PageTests : GamePageTest
 	public void GalleryButtonsShowTheirImagesOnceTheirAchievementIsGained()
 	{
 		page(1);
-		GameObject big = BookboundScenes.build("bigImage", null);
-		BBBigImage bigImage = big.AddComponent<BBBigImage>();
-		bigImage.blackFlag = BookboundScenes.quad(big, "Flag");
-		bigImage.imageCanvas = BookboundScenes.quad(big, "Canvas");
+		BBBigImage bigImage = GameObject.Find("Page/bigImage").GetComponent<BBBigImage>();
 		GameObject gallery = BookboundScenes.build("Gallery", null);
 		gallery.AddComponent<BBArtGalleryViewController>();
 		BBBotZArtGalleryButton art = BookboundScenes.child(gallery, "Bridge").AddComponent<BBBotZArtGalleryButton>();
@@ -121,7 +118,6 @@ public class PageTests : GamePageTest
 		cover.achievementID = "ACH_Treasure";
 		cover.mySprite = BookboundScenes.child(cover.gameObject, "Sprite").AddComponent<UISprite>();
 		cover.forceBigTexture = new Texture2D(64, 96) { name = "cover" };
-		big.SetActive(true);
 		gallery.SetActive(true);
 		UnityHost.Frame();
 

@@ -9,6 +9,7 @@ public class BBTweetAction : MonoBehaviour {
 		{
 			return;	
 		}
+		showNoTwitterPopup();
 	}
 	
 	public void showNoTwitterPopup()

@@ -114,6 +114,7 @@ public class BBUIPopupPanel : MonoBehaviour
 		for (int i = 0; i < buttons.Count; i++) {
 			GameObject button = buttons[i] as GameObject;
 			button.SetActive(i < count);
+			if (i >= count) continue;
 			button.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * buttonSpacing * 2f, -buttonSpacing * 2f, 0f);
 			button.GetComponentInChildren<UILabel>().text = buttonLabels[i] as string;
 		}
