@@ -167,7 +167,8 @@ public static class ActionScenes
 		skin.retroObjects = new GameObject[] { child(skin.gameObject, "RetroFrame") };
 	}
 
-	// the zoomed image: a black flag behind the picture; a tap on the picture closes it
+	// the zoomed image, seen by a camera of its own away from the page: a black flag behind the picture;
+	// a tap on the picture closes it
 	static void bigImage(GameObject page, BBMasterLayout layout)
 	{
 		GameObject big = child(page, "bigImage");
@@ -183,6 +184,7 @@ public static class ActionScenes
 		BBDelegateAction close = image.imageCanvas.AddComponent<BBDelegateAction>();
 		close.delegateObject = big;
 		close.delegateAction = "doCloseImage";
+		big.transform.localPosition = new Vector3(0, 5000, 0);
 		GameObject inline = layout.imageManager.nonMaskedImagePrefab;
 		inline.AddComponent<BBImageBigifier>().imageToBigify = inline.GetComponent<BBInlineImage>().imageRenderer.gameObject;
 	}

@@ -39,6 +39,14 @@ public class ActionTests : GamePageTest
 		UnityHost.RunFor(0.2f);
 		Assert.Equal("18/18", text("Page/Inventory/Column1/Stamina"));
 		Assert.Equal("Nothing to eat or drink", text("Page/Inventory/Column1/Usable/Empty"));
+
+		Screen.width = 1024;		// in landscape the items list stands in the second column
+		Screen.height = 768;
+		UnityHost.Frame();
+		find("Page/InventoryButton").SendMessage("doTouchUp");
+		UnityHost.RunFor(0.3f);
+		Assert.Equal("Iron Key", text("Page/Inventory/Column2/Items/Misc/List"));
+		Assert.Null(find("Page/Inventory/Column1/Items/Misc"));
 	}
 
 	[Fact]
@@ -259,5 +267,157 @@ public class ActionTests : GamePageTest
 		float angle = spinner.localEulerAngles.z;
 		UnityHost.RunFor(1f);		// ten degrees a second, clockwise
 		Assert.Equal((angle + 350) % 360, spinner.localEulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void AnInlineImageZoomsToTheScreenWidthAndATapClosesIt()
+	{
+		page(7);
+		UnityHost.RunFor(0.5f);		// the picture loads
+		BBInlineImage image = Object.FindObjectOfType<BBInlineImage>();
+		BBBigImage big = find("Page/bigImage").GetComponent<BBBigImage>();
+		Assert.False(big.imageCanvas.activeSelf);
+		BBConfigManager.instance.addTempConfigEntries(new System.Collections.Hashtable { { "allow image zooming", "NO" } });
+		image.SendMessage("OnClick");
+		Assert.False(big.imageCanvas.activeSelf);
+		BBConfigManager.instance.resetTempConfig();
+		image.SendMessage("OnClick");
+		Assert.True(big.blackFlag.activeSelf);
+		Assert.Equal(Color.black, big.blackFlag.renderer.material.color);
+		Assert.Equal("bridge", big.imageCanvas.renderer.material.mainTexture.name);
+		Assert.Equal(768, big.imageCanvas.transform.localScale.x);		// the screen's width, at the picture's aspect
+		Assert.Equal(768 * image.finalHeight / image.finalWidth, big.imageCanvas.transform.localScale.y, 3);
+
+		Input.mousePosition = new Vector3(384, 512, 0);
+		Input.PressMouse(0);
+		UnityHost.Frame();
+		Input.ReleaseMouse(0);
+		UnityHost.Frame();
+		Assert.False(big.imageCanvas.activeSelf);
+		Assert.False(big.blackFlag.activeSelf);
+	}
+
+	[Fact]
+	public void SpacersFillTheEmptyPageInTheSkinsPaperAndTallyMarksCountTheFoes()
+	{
+		page(9);
+		MeshRenderer spacer = GameObject.Find("Spacer(Clone)").renderer as MeshRenderer;
+		Assert.Equal("spacer", spacer.material.mainTexture.name);
+		Assert.Equal(new Vector3(400, 156, 1), spacer.transform.localScale);
+		Assert.NotNull(spacer.transform.parent.GetComponent<BBMultiPassLayoutLine>());		// below the last line
+		Assert.True(spacer.transform.localPosition.y < -156 / 2f);
+
+		PlayerPrefs.SetInt("BBSkinMode", 1);
+		post("BBSkinDidChange");
+		UnityHost.Frames(2);
+		Assert.Equal("spacer retro", spacer.material.mainTexture.name);
+		BBRetroTextureSupport skin = Object.FindObjectOfType<BBRetroTextureSupport>();
+		Assert.Equal("paper retro", skin.materialsToChange[0].materialToChange.mainTexture.name);
+		Assert.True(skin.retroObjects[0].activeSelf);
+		Assert.False(skin.normalObjects[0].activeSelf);
+
+		BBGameController.instance.changeSection(31);		// thirteen wolves
+		load("GamePage");
+		List<string> marks = new List<string>();
+		foreach (UISprite mark in find("Page/Inventory/TallyMarks").GetComponentsInChildren<UISprite>())
+			marks.Add(mark.spriteName + " " + mark.transform.localPosition.x + "," + (mark.transform.localPosition.y + 0f) + " " + mark.transform.localScale.x);
+		Assert.Equal(new[] { "mark5 0,0 16", "mark5 0,-30 16", "mark3 50,0 16" }, marks);
+
+		character.pickupItemWithID("BodyCount", 1221);
+		load("GamePage");
+		marks.Clear();
+		foreach (UISprite mark in find("Page/Inventory/TallyMarks").GetComponentsInChildren<UISprite>()) marks.Add(mark.spriteName);
+		Assert.Equal(new[] { "mark500", "mark500", "mark50", "mark50", "mark5", "mark5", "mark5", "mark5" }, marks);		// as many as there are marks
+	}
+
+	[Fact]
+	public void ALongPressOpensTheConsoleWhoseFactoryResetClearsPrefsAndDocuments()
+	{
+		page(1);
+		BBGameController.instance.autoSave();
+		GameObject corner = find("Page/ConsoleCorner");
+		ConsoleOpener opener = Object.FindObjectOfType<ConsoleOpener>();
+		corner.SendMessage("OnPress", true);
+		UnityHost.RunFor(1f);
+		corner.SendMessage("OnPress", false);		// too short
+		UnityHost.RunFor(3f);
+		Assert.False(opener.isOpen);
+		corner.SendMessage("OnPress", true);
+		UnityHost.RunFor(3.2f);
+		Assert.True(opener.isOpen);
+
+		ConsoleCommandParser parser = Object.FindObjectOfType<ConsoleCommandParser>();
+		parser.parseCommand("fr");
+		UnityHost.RunFor(0.3f);
+		Assert.StartsWith("This will sandblast your install", popup.contentsLabel.text);
+		press(1);		// no: nothing is lost
+		Assert.NotEmpty(Directory.GetFiles(Application.persistentDataPath));
+		post("BBConsoleOpenNotification");
+		UnityHost.Frame();
+		Object.FindObjectOfType<ConsoleCommandParser>().parseCommand("reset");
+		UnityHost.RunFor(0.3f);
+		press(0);
+		Assert.False(PlayerPrefs.HasKey("BBFontSize"));
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath));
+		UnityHost.Frames(2);
+		Assert.Equal("Intro", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void DeveloperToolsStayWithCheatsOnlyAndRunTheDiceTestWithItsSliders()
+	{
+		load("Intro");
+		Assert.NotNull(find("IntroMovie"));
+		PlayerPrefs.SetInt("BBSkipIntro", 1);
+		load("Intro");
+		Assert.Null(find("IntroMovie"));		// skipped once seen
+
+		page(1);
+		Assert.Null(find("Page/DeveloperTools"));
+		BBConfigManager.instance.cheatsOn = true;
+		load("GamePage");
+		UIPanel tools = find("Page/DeveloperTools").GetComponent<UIPanel>();
+		Assert.Null(find("Page/DeveloperTools/Buttons"));
+		find("Page/DeveloperTools/DebugButton").SendMessage("OnClick");
+		UnityHost.RunFor(1.1f);
+		Assert.Equal(new Vector4(0, -300, 400, 640), tools.clipRange);
+		Assert.Contains(Debug.lines, l => l.StartsWith("tick tock"));
+		Assert.NotNull(find("DebugOverlay(Clone)"));
+		Assert.Null(find("Page/DeveloperTools/Prefabulator"));
+
+		UILabel gravity = find("Page/DeveloperTools/Buttons/GravityInput").GetComponent<UILabel>();
+		Assert.Equal("9.81", gravity.text);
+		gravity.text = "20";
+		find("Page/DeveloperTools/Buttons/Gravity").SendMessage("doTouchUp");
+		Assert.Equal(new Vector3(0, -20, 0), Physics.gravity);
+
+		find("Page/DeveloperTools/Buttons/FactoryReset").SendMessage("OnClick");
+		Assert.StartsWith("This will sandblast your install", popup.contentsLabel.text);
+		press(1);
+
+		find("Page/DeveloperTools/Buttons/DiceTest").SendMessage("OnClick");
+		UnityHost.Frame();
+		BBDiceThrower thrower = Object.FindObjectOfType<BBDiceThrower>();
+		UISlider force = find("Page/DeveloperTools/DiceTestPanel(Clone)/JostleForce").GetComponent<UISlider>();
+		Assert.Equal("20", force.GetComponentInChildren<UILabel>().text);		// from the thrower, between 1 and 50
+		force.sliderValue = 1f;
+		Assert.Equal(50f, thrower.jostleForce);
+		Assert.True(thrower.continueDiceTesting);		// the thrower tests until stopped (its throws are step 5's)
+		find("Page/DeveloperTools/DiceTestPanel(Clone)/StopDiceTest").SendMessage("OnClick");
+		Assert.False(thrower.continueDiceTesting);
+		UnityHost.RunFor(1f);
+		Assert.False(thrower.diceCamera.enabled);
+		Assert.Null(find("Page/DeveloperTools/DiceTestPanel(Clone)"));
+
+		GameObject test = find("Page/DeveloperTools/Buttons/TestButton");
+		Vector3 at = test.transform.localPosition;
+		test.SendMessage("doTouchDown");
+		UnityHost.RunFor(0.4f);
+		Assert.Equal(at + new Vector3(0, -4, 0), test.transform.localPosition);
+		test.SendMessage("doTouchUp");
+		UnityHost.RunFor(0.4f);
+		Assert.Equal(at, test.transform.localPosition);
+		Assert.Contains("touch UP!!", Debug.lines);
+		Assert.Contains("Flurry: event button_metric value=test button", Debug.lines);
 	}
 }

@@ -9,6 +9,7 @@ public class BBRunDiceTestAction : MonoBehaviour
 	{
 		GameObject diceObject = GameObject.Find("DiceThrower");
 		diceThrower = diceObject.GetComponent<BBDiceThrower>();
+		diceThrower.continueDiceTesting = true;
 		
 		if(delay > 0)
 		{
