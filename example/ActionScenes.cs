@@ -6,6 +6,7 @@ using static BookboundScenes;
 
 public static class ActionScenes
 {
+	// a button: a label showing its name, and the action its press starts
 	static T button<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = child(parent, name);
@@ -29,7 +30,7 @@ public static class ActionScenes
 		sounds.rollSound = new AudioClip { name = "roll" };
 		sounds.tradeSound = new AudioClip { name = "trade" };
 		child(page, "LoadingSpinner").AddComponent<BBSpinner>();
-		console();
+		console();		// what the long press on the console corner opens
 	}
 
 	// the inventory: its button slides it in and refreshes it; labels show the character's values after the
