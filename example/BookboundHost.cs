@@ -79,13 +79,20 @@ public class BookboundHost
 		return n >= 1 && n <= named.Count ? named[n - 1] : null;
 	}
 
-	// what the engine and NGUI deliver for a tap: the touch a BBStandaloneButton turns into doTouchUp, else NGUI's click
+	// what the engine and NGUI deliver for a tap, by the messages the object's components answer:
+	// the touch a BBStandaloneButton turns into doTouchUp, and NGUI's press and click
 	static void tap(GameObject target)
 	{
-		if (target.GetComponent("BBStandaloneButton") != null || target.GetComponent("BBPopupButtonAction") != null)
-			target.SendMessage("doTouchUp", SendMessageOptions.DontRequireReceiver);
-		else
-			UICamera.Tap(target, Vector2.zero);
+		if (answers(target, "doTouchUp")) target.SendMessage("doTouchUp");
+		if (answers(target, "OnClick") || answers(target, "OnPress") || !answers(target, "doTouchUp")) UICamera.Tap(target, Vector2.zero);
+	}
+
+	static bool answers(GameObject target, string message)
+	{
+		foreach (Component c in target.GetComponents(typeof(MonoBehaviour)))
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				if (t.GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null) return true;
+		return false;
 	}
 
 	static GameObject withComponent(string type)
