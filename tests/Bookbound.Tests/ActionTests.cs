@@ -221,6 +221,7 @@ public class ActionTests : GamePageTest
 		UnityHost.Frames(3);
 		Assert.Equal("GamePage", Application.loadedLevelName);
 		Assert.Equal(0, BBGameController.instance.section.sectionID);
+		Assert.Equal("The Road to the Keep: a sample book for", texts()[0]);
 
 		load("BookCover");
 		find("Cover/WebsiteButton").SendMessage("OnClick");
