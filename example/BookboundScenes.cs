@@ -526,6 +526,7 @@ public static class BookboundScenes
 		fader.AddComponent<MeshRenderer>();
 		fader.AddComponent<BBSimpleFader>().myCamera = child(fader, "FaderCamera").AddComponent<Camera>();
 		diceThrower(page);
+		combatSheets(page);
 		// the curtain that hides the page until it is laid out, and fades over it when a level loads
 		GameObject curtain = child(page, "BBSceneLoader");
 		BBSceneLoader loader = curtain.AddComponent<BBSceneLoader>();
@@ -605,15 +606,114 @@ public static class BookboundScenes
 		header.sectionHeader = section.AddComponent<TextMesh>();
 	}
 
-	// the dice the roll links throw
+	// the dice the roll links and the fights throw: six dice made from the prefab, each with a shadow and
+	// its two skins; the wall behind them slides while they roll
 	static void diceThrower(GameObject page)
 	{
 		BBDiceThrower thrower = child(page, "DiceThrower").AddComponent<BBDiceThrower>();
+		thrower.gameObject.AddComponent<AudioSource>();
 		thrower.diceCamera = child(thrower.gameObject, "DiceCamera").AddComponent<Camera>();
 		thrower.retainerWall = child(thrower.gameObject, "RetainerWall");
+		child(thrower.gameObject, "DiceWall").AddComponent<BBDiceWall>();
 		thrower.dicePrefab = UnityHost.CreatePrefab("Die");
+		GameObject normal = child(thrower.dicePrefab, "Normal"), retro = child(thrower.dicePrefab, "Retro");
+		foreach (GameObject skin in new[] { normal, retro }) { skin.AddComponent<MeshRenderer>(); skin.SetActive(false); }
 		thrower.dicePrefab.AddComponent<BoxCollider>();
 		thrower.dicePrefab.AddComponent<Rigidbody>();
+		thrower.dicePrefab.AddComponent<AudioSource>();
+		BBDie die = thrower.dicePrefab.AddComponent<BBDie>();
+		die.normalDiceObject = normal;
+		die.retroDiceObject = retro;
 		thrower.shadowPrefab = UnityHost.CreatePrefab("DieShadow");
+		thrower.shadowPrefab.AddComponent<MeshRenderer>();
+	}
+
+	// ---- the fights: a sheet for each kind, found by its tag (a combat link may name the tag) ----
+	static void combatSheets(GameObject page)
+	{
+		child(page, "ScreenShotController").AddComponent<BBScreenShotController>();
+		wire(sheet<BBFFCombatController>(page, "FFCombatSheet", "combatController"));
+		wire(sheet<BBFFHoHDemonCombat>(page, "HoHCombatSheet", "hohCombatController"));
+
+		BBZombatController zombat = sheet<BBZombatController>(page, "ZombatSheet", "zombatController");
+		BBZombatZombiesController zombies = child(zombat.gameObject, "Zombies").AddComponent<BBZombatZombiesController>();
+		zombies.zombieSpacing = new Vector2(60, 80);
+		zombies.notificationDelegate = zombat.gameObject;
+		zombies.zombieParent = zombieParent(zombies.gameObject, "ZombieRows", 12, null);
+		zombies.kongZombieParent = zombieParent(zombies.gameObject, "Kong", 1, "kong");
+		zombies.yurrZombieParent = zombieParent(zombies.gameObject, "Yurr", 1, "yurr");
+		zombat.zombiesController = zombies;
+		zombat.gameObject.AddComponent<BBZombatSheetSlider>().zombiesController = zombies;
+		wire(zombat);
+		zombat.concussedSprite.AddComponent<BBAlphaPulse>();
+
+		GACombatController ga = sheet<GACombatController>(page, "GACombatSheet", "gaCombatController");
+		ga.gameObject.AddComponent<GACombatSheetSlider>();
+		wire(ga);
+		ga.player.transform.localPosition = new Vector3(-200, 60, 0);
+		ga.proxy.transform.localPosition = new Vector3(-200, -60, 0);
+	}
+	static T sheet<T>(GameObject page, string name, string tag) where T : MonoBehaviour
+	{
+		GameObject go = child(page, name);
+		go.tag = tag;
+		return go.AddComponent<T>();
+	}
+	static GameObject zombieParent(GameObject parent, string name, int count, string specialKey)
+	{
+		GameObject go = child(parent, name);
+		for (int i = 0; i < count; i++)
+		{
+			GameObject zombie = child(go, "Zombie" + i);
+			zombie.AddComponent<UISprite>();
+			zombie.AddComponent<BBZombatZombieImage>().specialKey = specialKey;
+			zombie.GetComponent<BBZombatZombieImage>().specialDeadKey = specialKey == null ? null : specialKey + "_dead";
+		}
+		return go;
+	}
+
+	// the parts a sheet's script names, as the scene wires them: each a child named after its field, a label
+	// (that takes its content), a mark or a sprite, a die on show, or a part with a script of its own (six of
+	// each in a row), wired the same way
+	static void wire(MonoBehaviour owner)
+	{
+		foreach (System.Reflection.FieldInfo field in owner.GetType().GetFields())
+		{
+			if (field.GetValue(owner) != null) continue;
+			Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) continue;
+			if (!field.FieldType.IsArray) { field.SetValue(owner, part(owner.gameObject, field.Name, type)); continue; }
+			Array row = Array.CreateInstance(type, 6);
+			for (int i = 0; i < row.Length; i++) row.SetValue(part(owner.gameObject, field.Name + i, type), i);
+			field.SetValue(owner, row);
+		}
+	}
+	static object part(GameObject parent, string name, Type type)
+	{
+		if (type == typeof(BBDieViewer)) return dieViewer(parent, name);
+		GameObject go = child(parent, name);
+		if (type == typeof(UILabel) || type == typeof(BBUILabelContent))
+		{
+			UILabel text = go.AddComponent<UILabel>();
+			BBUILabelContent content = go.AddComponent<BBUILabelContent>();
+			return type == typeof(UILabel) ? (object)text : content;
+		}
+		UISprite sprite = go.AddComponent<UISprite>();
+		if (type == typeof(GameObject)) return go;
+		if (type == typeof(UISprite)) return sprite;
+		Component script = go.AddComponent(type);
+		if (script is MonoBehaviour) wire((MonoBehaviour)script);
+		return script;
+	}
+
+	// a die on a combat sheet: its model turns to the rotation that shows each face (as the thrower reads them)
+	public static readonly Vector3[] dieFaces = { new Vector3(0, 0, 0), new Vector3(0, 0, 90), new Vector3(270, 0, 0), new Vector3(90, 0, 0), new Vector3(0, 0, 270), new Vector3(180, 0, 0) };
+	static BBDieViewer dieViewer(GameObject parent, string name)
+	{
+		BBDieViewer viewer = child(parent, name).AddComponent<BBDieViewer>();
+		viewer.model = child(viewer.gameObject, "Model");
+		viewer.model.AddComponent<MeshRenderer>();
+		viewer.rotations = dieFaces;
+		return viewer;
 	}
 }

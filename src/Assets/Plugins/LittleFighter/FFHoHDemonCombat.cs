@@ -398,6 +398,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 			
 			playerSkill = character.inventoryItemQuantity(BBConfigManager.instance.stringForKey("skill gameID"));
 			playerSkill += BBConfigManager.instance.intForKey("ffplayer skill offset");
+			if (character.bestDamage() != null) playerSkill += character.bestDamage().baseValue;
 			enemySkill = BBSystemHelper.intFromHashObject(enemyRecord["attackValue"]);
 			enemySkill += BBConfigManager.instance.intForKey("ffenemy skill offset");
 		}
@@ -741,6 +742,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 		public void showLuckStep3() {
 			
 			diceThrower.reset();	// this is needed to hide the langouster
+			if (checkWin() || checkLose() || checkDraw()) return;
 
 			addAttackButton();
 			addEscapeButton();
@@ -930,6 +932,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 			if (enemyStamina > 0) {
 				string tempGameID = "BBPreviousCombatStamina_" + enemyID;
 				BBInventoryItem stamItem = new BBInventoryItem(tempGameID, "hidden", tempGameID, enemyStamina, 0);
+				if (character.inventoryItem(tempGameID) != null) character.inventoryItem(tempGameID).resetQuantity(0);
 				BBGameController.instance.character.pickupItem(stamItem);
 			}
 			

@@ -836,6 +836,7 @@ public class BBFFCombatController : MonoBehaviour {
 			// so the enemy that had stamina left needs to stay around...
 			string key = "BBPreviousCombatStamina_"+enemyID;
 			BBInventoryItem hidden = new BBInventoryItem( key,"hidden",key,enemyStamina,0 );
+			if( character.inventoryItem( key ) != null ) character.inventoryItem( key ).resetQuantity( 0 );
 			BBGameController.instance.character.pickupItem( hidden );
 		}
 		

@@ -115,7 +115,7 @@ public class BBUIPopupPanel : MonoBehaviour
 			GameObject button = buttons[i] as GameObject;
 			button.SetActive(i < count);
 			button.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * buttonSpacing * 2f, -buttonSpacing * 2f, 0f);
-			button.GetComponentInChildren<UILabel>().text = buttonLabels[i] as string;
+			if (i < count) button.GetComponentInChildren<UILabel>().text = buttonLabels[i] as string;
 		}
 
 		if (inputLabel != null) {

@@ -1,0 +1,139 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// the fights on the game page: a combat link's click starts the sheet its tag names, the player answers
+// each popup, and the fight ends with the link's result item and the page's links refreshed.
+// The dice are seeded just before the click.
+public class CombatTests : GamePageTest
+{
+	readonly List<string> said = new List<string>();		// each popup's text, in turn
+
+	// the player on a fight's section, with the sound the first scene leaves running
+	void onPage(int section)
+	{
+		BookboundScenes.soundFX();
+		page(section);
+	}
+	void click(int seed)
+	{
+		Random.seed = seed;
+		UICamera.Tap(links()[0].gameObject, Vector2.zero);
+		next();
+	}
+	// the fight takes its beats until the next popup is up
+	void next()
+	{
+		for (int i = 0; i < 300 && !popup.isShowing; i++) UnityHost.Frame();
+		Assert.True(popup.isShowing);
+		said.Add(popup.contentsLabel.text);
+	}
+	static string button(int i) { return GameObject.Find("PopupPanel/Popup/PopupButton" + i).GetComponentInChildren<UILabel>().text; }
+	void answer(string label)
+	{
+		int i = 0;
+		while (button(i) != label) i++;
+		press(i);
+		next();
+	}
+	// attack (and defend) until the last popup, then press its only button
+	void fightToTheEnd()
+	{
+		while (button(0) == "Attack" || button(0) == "Defend") answer(button(0));
+		Assert.Equal(1, popup.buttonCount);
+		press(0);
+		UnityHost.RunFor(1f);
+	}
+	int count(string part) { return said.FindAll(s => s.Contains(part)).Count; }
+	static string labelText(string path) { return GameObject.Find("Page/" + path).GetComponent<UILabel>().text; }
+	static void config(string key, string value) { BBConfigManager.instance.addTempConfigEntries(new Hashtable { { key, value } }); }
+
+	// ---- K1: Fighting Fantasy ----
+	[Fact]
+	public void AFightingFantasyFightAgainstTwoEnemiesIsWonWithTheStaminaLeftOnTheCharacter()
+	{
+		onPage(40);
+		click(4);
+		Assert.Equal("Fight! Roll for your attack strength.", said[0]);
+		fightToTheEnd();
+		Assert.Contains("The Goblin is dead. Now the Orc attacks!", said);
+		Assert.Equal("You have won the fight.", said[said.Count - 1]);
+		int wounds = count("wounds you");
+		Assert.True(wounds > 0);
+		Assert.Equal(18 - 2 * wounds, character.inventoryItemQuantity("Stamina"));
+		Assert.True(character.carryingItem("Fight40WIN"));
+		Assert.Equal(new[] { "Autoplay_blockedLink", "Autoplay_activeLink" }, links().ConvertAll(l => l.name));
+	}
+
+	// a fight the book continues from an earlier one starts from the enemy's stamina it stored, and an escape stores what is left
+	[Theory]
+	[InlineData(40, "FFCombatSheet", "Goblin")]
+	[InlineData(41, "HoHCombatSheet", "Demon")]
+	public void AnEscapeCostsAWoundAndStoresTheStaminaTheEnemyHasLeft(int section, string sheet, string enemy)
+	{
+		onPage(section);
+		character.pickupItemWithID("BBPreviousCombatStamina_" + enemy, 3);
+		config("combat continues from previous", "YES");
+		click(3);
+		Assert.Equal("3", labelText(sheet + "/enemyStaminaLabel"));
+		Assert.Equal(1, popup.buttonCount);		// no escape before the first round
+		answer("Attack");
+		Assert.StartsWith("You wound the " + enemy, said[1]);
+		answer("Escape");
+		Assert.Equal("You flee, and the " + enemy + " wounds you for 2 as you go.", said[2]);
+		Assert.Equal("Run", button(0));
+		press(0);
+		UnityHost.RunFor(1f);
+		Assert.True(character.carryingItem("Fight" + section + "ESCAPE"));
+		Assert.Equal(1, character.inventoryItemQuantity("BBPreviousCombatStamina_" + enemy));
+	}
+
+	// a luck test after a blow: lucky, it does two more; a blow that kills ends the fight (or brings on the next enemy)
+	[Theory]
+	[InlineData(40, "The Goblin is dead. Now the Orc attacks!")]
+	[InlineData(41, "You have won the fight.")]
+	public void ALuckyBlowThatKillsEndsTheFight(int section, string then)
+	{
+		onPage(section);
+		click(3);
+		while (!said[said.Count - 1].StartsWith("You wound") || labelText((section == 40 ? "FFCombatSheet" : "HoHCombatSheet") + "/enemyStaminaLabel") != "2") answer("Attack");
+		answer("Test your luck");
+		Assert.Equal(then, said[said.Count - 1]);
+		fightToTheEnd();
+		Assert.Equal(8, character.inventoryItemQuantity("Luck"));
+	}
+
+	// the book may change the fight's rules from a round on: here it ends the fight after two rounds; the weapon still counts
+	[Theory]
+	[InlineData(40, "FFCombatSheet")]
+	[InlineData(41, "HoHCombatSheet")]
+	public void ARoundsConfigUpdateKeepsTheWeaponBonusAndADrawRuleEndsTheFight(int section, string sheet)
+	{
+		onPage(section);
+		character.pickupItemWithID("Club", 1);		// base 2
+		config("ffcombat config update round 1", "{\"ffcombat max round count\": \"2\"}");
+		click(4);
+		Assert.Equal("12", labelText(sheet + "/characterSkillLabel"));
+		answer("Attack");
+		answer("Attack");
+		Assert.Equal("The fight breaks off.", said[2]);
+		Assert.Equal("12", labelText(sheet + "/characterSkillLabel"));
+		press(0);
+		UnityHost.RunFor(1f);
+		Assert.True(character.carryingItem("Fight" + section + "DRAW"));
+	}
+
+	// ---- K2: the House of Hell demon's whip ----
+	[Fact]
+	public void TheDemonsWhipDieBelowThreeCostsAStaminaPoint()
+	{
+		onPage(41);
+		click(6);
+		fightToTheEnd();
+		int lashes = count("whip lashes you");
+		Assert.True(lashes > 0);
+		Assert.Equal(18 - 2 * count("The Demon wounds you") - lashes, character.inventoryItemQuantity("Stamina"));
+		Assert.True(character.carryingItem("Fight41WIN"));
+	}
+}
