@@ -37,14 +37,18 @@ public class CombatTests : GamePageTest
 		press(i);
 		next();
 	}
-	// attack (and defend) until the last popup, then press its only button
-	void fightToTheEnd()
+	// attack (and defend) until the last popup; its only button finishes the fight
+	void fightOn()
 	{
 		while (button(0) == "Attack" || button(0) == "Defend") answer(button(0));
 		Assert.Equal(1, popup.buttonCount);
+	}
+	void finish()
+	{
 		press(0);
 		UnityHost.RunFor(1f);
 	}
+	void fightToTheEnd() { fightOn(); finish(); }
 	int count(string part) { return said.FindAll(s => s.Contains(part)).Count; }
 	static string labelText(string path) { return GameObject.Find("Page/" + path).GetComponent<UILabel>().text; }
 	static void config(string key, string value) { BBConfigManager.instance.addTempConfigEntries(new Hashtable { { key, value } }); }
@@ -83,8 +87,7 @@ public class CombatTests : GamePageTest
 		answer("Escape");
 		Assert.Equal("You flee, and the " + enemy + " wounds you for 2 as you go.", said[2]);
 		Assert.Equal("Run", button(0));
-		press(0);
-		UnityHost.RunFor(1f);
+		finish();
 		Assert.True(character.carryingItem("Fight" + section + "ESCAPE"));
 		Assert.Equal(1, character.inventoryItemQuantity("BBPreviousCombatStamina_" + enemy));
 	}
@@ -119,8 +122,7 @@ public class CombatTests : GamePageTest
 		answer("Attack");
 		Assert.Equal("The fight breaks off.", said[2]);
 		Assert.Equal("12", labelText(sheet + "/characterSkillLabel"));
-		press(0);
-		UnityHost.RunFor(1f);
+		finish();
 		Assert.True(character.carryingItem("Fight" + section + "DRAW"));
 	}
 
@@ -135,5 +137,76 @@ public class CombatTests : GamePageTest
 		Assert.True(lashes > 0);
 		Assert.Equal(18 - 2 * count("The Demon wounds you") - lashes, character.inventoryItemQuantity("Stamina"));
 		Assert.True(character.carryingItem("Fight41WIN"));
+	}
+
+	// ---- K3: zombies ----
+	static GameObject zombat(string path) { return GameObject.Find("Page/ZombatSheet/" + path); }
+	static int deadZombies(string row) { return new List<BBZombatZombieImage>(zombat("Zombies/" + row).GetComponentsInChildren<BBZombatZombieImage>()).FindAll(z => z.isDead).Count; }
+
+	// four dead of two points each: a club of 1D6+2 kills what its roll reaches, a blow's last points wound the next one
+	[Fact]
+	public void AZombieFightKillsByTheWeaponsRollAndTheZombiesLeftHurtThePlayer()
+	{
+		onPage(42);
+		click(16);
+		Assert.Equal("1D6+2", zombat("weaponDamageDiceLabel").GetComponent<UILabel>().text);
+		Assert.Equal("club", zombat("weaponImage").GetComponent<UISprite>().spriteName);
+		answer("Attack");
+		Assert.Equal("1dice~ipad", zombat("diceView/dice0").GetComponent<UISprite>().spriteName);
+		Assert.Equal("You deal 3 damage; the rest do 3 to you.", said[1]);
+		Assert.Equal(1, deadZombies("ZombieRows"));
+		answer("Attack");
+		Assert.Equal("You deal 3 damage; the rest do 1 to you.", said[2]);		// the wounded one and the next
+		Assert.Equal(3, deadZombies("ZombieRows"));
+		fightToTheEnd();
+		Assert.Equal("The last of them falls.", said[said.Count - 1]);
+		Assert.Equal(14, character.inventoryItemQuantity("Stamina"));
+		Assert.True(character.carryingItem("Fight42WIN"));
+	}
+
+	[Fact]
+	public void ZombiesDragDownAPlayerWithoutStamina()
+	{
+		onPage(42);
+		character.inventoryItem("Stamina").resetQuantity(1);
+		click(1);
+		answer("Attack");
+		Assert.Equal("Your 3 was not enough. They drag you down.", said[1]);
+		finish();
+		Assert.True(character.carryingItem("Fight42LOSE"));
+		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
+	}
+
+	// with quick dice the roll is random values and no die is thrown
+	[Fact]
+	public void AGrenadeRollsTwoDicePlusOneAndIsUsedUp()
+	{
+		onPage(42);
+		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
+		click(1);
+		answer("Throw a grenade");
+		Assert.Equal("grenade", zombat("weaponImage").GetComponent<UISprite>().spriteName);
+		Assert.Equal("2D6+1", zombat("weaponDamageDiceLabel").GetComponent<UILabel>().text);
+		Assert.False(character.carryingItem("Grenade"));
+		Assert.Null(GameObject.Find("die0"));
+		Assert.Equal(new[] { "Attack" }, new[] { button(0) });
+		Assert.Equal(1, popup.buttonCount);
+	}
+
+	// Kong and Yurr are one great zombie each, of the section's life: Kong falls only to a blow of all its life, Yurr's wounds add up
+	[Theory]
+	[InlineData(43, "Kong", "kong_dead")]
+	[InlineData(44, "Yurr", "yurr_dead")]
+	public void KongAndYurrAreFoughtAsOneGreatZombie(int section, string row, string dead)
+	{
+		onPage(section);
+		click(1);
+		Assert.Equal(1, popup.buttonCount);		// no grenades against them
+		fightOn();
+		Assert.Equal(dead, zombat("Zombies/" + row + "/Zombie0").GetComponent<UISprite>().spriteName);
+		finish();
+		Assert.Null(zombat("Zombies/" + row));		// cleared away
+		Assert.Equal(18 - count("they do 1") - count("the rest do 1"), character.inventoryItemQuantity("Stamina"));
+		Assert.True(character.carryingItem("Fight" + section + "WIN"));
 	}
 }

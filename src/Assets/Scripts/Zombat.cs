@@ -368,6 +368,7 @@ public class BBZombatController : MonoBehaviour {
 				damageLeft = damageLeft - zombieLife;
 			} else if ( damageLeft > 0 ) {
 				int newLife = zombieLife - damageLeft;		
+				damageLeft = 0;
 
 				newZombies.Add(newLife);
 			} else {
