@@ -209,4 +209,72 @@ public class CombatTests : GamePageTest
 		Assert.Equal(18 - count("they do 1") - count("the rest do 1"), character.inventoryItemQuantity("Stamina"));
 		Assert.True(character.carryingItem("Fight" + section + "WIN"));
 	}
+
+	// ---- K4: GA dice pools ----
+	static GACombatController ga { get { return Object.FindObjectOfType<GACombatController>(); } }
+
+	// the hound fights first; each blow is the attacker's dice against the defender's, highest first; a six that the
+	// defender's dice cannot match is a critical; the fitness roll adds one to the player's dice or takes one away
+	[Fact]
+	public void AGAFightWithAHoundAgainstTwoEnemiesIsWonByTheHighestDice()
+	{
+		onPage(45);
+		click(8);
+		Assert.Equal(new[] { "Attack", "Options" }, new[] { button(0), button(1) });
+		answer("Attack");
+		answer("Defend");
+		answer("Fitness");
+		Assert.Equal("6", labelText("GACombatSheet/player/fitValueLabel"));
+		answer("Attack");
+		Assert.Equal(6, ga.playerDiceResults.resultAtIndex(0));
+		fightOn();
+		Assert.Equal(new[] {
+			"Roll to attack.",
+			"The Ghoul defends.",
+			"The Ghoul turns the blow aside.\nYou attack the Ghoul.",
+			"You rolled 4: +1 to your dice.",
+			"Critical! 2 more.\nThe Ghoul falls.\nThe Wight attacks.",
+			"Your Hound defends.",
+			"Your Hound turns the blow aside.\nYour Hound attacks.",		// the Wight's own dice, not the player's six
+			"The Wight defends.",
+			"The Wight is beaten." }, said);
+		finish();
+		Assert.True(character.carryingItem("Fight45WIN"));
+		Assert.Equal(5, character.inventoryItemQuantity("Hound"));
+		Assert.Equal(18, character.inventoryItemQuantity("Stamina"));
+	}
+
+	[Fact]
+	public void AGAFightIsLostWhenThePlayerHasNoVitalityLeft()
+	{
+		onPage(45);
+		click(7);
+		fightOn();
+		Assert.Equal("The Ghoul has beaten you.", said[said.Count - 1]);
+		finish();
+		Assert.True(character.carryingItem("Fight45LOSE"));
+		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
+	}
+
+	// the link's three rounds end in a draw, and a fight fought again has its three rounds again
+	[Fact]
+	public void AGAFightIsDrawnAfterTheLinksRoundsAndAFightFoughtAgainHasItsRoundsAgain()
+	{
+		onPage(45);
+		click(20);
+		fightOn();
+		Assert.Equal("You and the Ghoul part.", said[said.Count - 1]);
+		finish();
+		Assert.True(character.carryingItem("Fight45DRAW"));
+
+		foreach (int section in new[] { 1, 45 })		// away and back: the fight's result is forgotten
+		{
+			layout.linkActionTo(section);
+			UnityHost.RunFor(1.5f);
+		}
+		said.Clear();
+		click(20);
+		fightOn();
+		Assert.Equal("The Wight is beaten.", said[said.Count - 1]);		// not drawn before its own three rounds
+	}
 }

@@ -67,6 +67,7 @@ public class GACombatController : MonoBehaviour {
 		enemyDiceResults.reset ();
 
 		critical = false;
+		roundCount = 0;
 
 		storyLink = theLink;
 
@@ -297,7 +298,7 @@ public class GACombatController : MonoBehaviour {
 				return true;
 			}
 			
-		} if (playerDiceResults.guaranteedHitVsDiceCount(currentDefender.defense)) {
+		} else if (playerDiceResults.guaranteedHitVsDiceCount(currentDefender.defense)) {
 			critical = true;
 			enemyCritical.SetActive(true);
 			return true;
@@ -516,7 +517,7 @@ public class GACombatController : MonoBehaviour {
 	public bool checkLose () {
 		
 		if (player.vitality > 0) { return false; }
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents( BBConfigManager.instance.stringForKey ("combat lose").Replace("<insert>", currentEnemy().name));
+		BBUIPopupPanel.sharedPopupPanel.setPopupContents( BBConfigManager.instance.stringForKey ("combat lose").Replace("<insert>", currentEnemy().combatantName));
 		
 		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
 		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey ("combat lose ok"));
@@ -532,7 +533,7 @@ public class GACombatController : MonoBehaviour {
 		
 		if (storyLink.roundCount > roundCount) { return false; }
 		
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey ("combat draw").Replace("<insert>", currentEnemy().name));
+		BBUIPopupPanel.sharedPopupPanel.setPopupContents(BBConfigManager.instance.stringForKey ("combat draw").Replace("<insert>", currentEnemy().combatantName));
 		
 		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
 		BBUIPopupPanel.sharedPopupPanel.setButtonLabel(0, BBConfigManager.instance.stringForKey ("combat draw ok"));
