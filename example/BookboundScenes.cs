@@ -650,6 +650,7 @@ public static class BookboundScenes
 		GACombatController ga = sheet<GACombatController>(page, "GACombatSheet", "gaCombatController");
 		ga.gameObject.AddComponent<GACombatSheetSlider>();
 		wire(ga);
+		// the player's place and the hound's: they swap when the hound fights in front
 		ga.player.transform.localPosition = new Vector3(-200, 60, 0);
 		ga.proxy.transform.localPosition = new Vector3(-200, -60, 0);
 	}
@@ -707,7 +708,7 @@ public static class BookboundScenes
 	}
 
 	// a die on a combat sheet: its model turns to the rotation that shows each face (as the thrower reads them)
-	public static readonly Vector3[] dieFaces = { new Vector3(0, 0, 0), new Vector3(0, 0, 90), new Vector3(270, 0, 0), new Vector3(90, 0, 0), new Vector3(0, 0, 270), new Vector3(180, 0, 0) };
+	static readonly Vector3[] dieFaces = { new Vector3(0, 0, 0), new Vector3(0, 0, 90), new Vector3(270, 0, 0), new Vector3(90, 0, 0), new Vector3(0, 0, 270), new Vector3(180, 0, 0) };
 	static BBDieViewer dieViewer(GameObject parent, string name)
 	{
 		BBDieViewer viewer = child(parent, name).AddComponent<BBDieViewer>();

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -127,13 +128,22 @@ public class CombatTests : GamePageTest
 	}
 
 	// ---- K2: the House of Hell demon's whip ----
+	// a fifth die, shown on the sheet, is the demon's whip: below three it lashes the player for a point
 	[Fact]
 	public void TheDemonsWhipDieBelowThreeCostsAStaminaPoint()
 	{
 		onPage(41);
 		click(6);
-		fightToTheEnd();
-		int lashes = count("whip lashes you");
+		BBDieViewer whip = Object.FindObjectOfType<BBFFHoHDemonCombat>().whipDice;
+		int lashes = 0;
+		while (button(0) == "Attack")
+		{
+			answer("Attack");
+			bool lashed = thrower.rollValue(whip.model) < 3;
+			if (lashed) lashes++;
+			if (button(0) == "Attack") Assert.Equal(lashed, said[said.Count - 1].Contains("whip lashes you"));
+		}
+		finish();
 		Assert.True(lashes > 0);
 		Assert.Equal(18 - 2 * count("The Demon wounds you") - lashes, character.inventoryItemQuantity("Stamina"));
 		Assert.True(character.carryingItem("Fight41WIN"));
@@ -164,17 +174,21 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight42WIN"));
 	}
 
+	// a concussion takes four from the roll
 	[Fact]
 	public void ZombiesDragDownAPlayerWithoutStamina()
 	{
 		onPage(42);
 		character.inventoryItem("Stamina").resetQuantity(1);
+		character.pickupItemWithID("Concussion", 1);
 		click(1);
 		answer("Attack");
-		Assert.Equal("Your 3 was not enough. They drag you down.", said[1]);
+		Assert.True(zombat("concussedSprite").activeSelf);
+		Assert.Equal("They drag you down.", said[1]);
 		finish();
 		Assert.True(character.carryingItem("Fight42LOSE"));
 		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
+		Assert.False(character.carryingItem("Concussion"));
 	}
 
 	// with quick dice the roll is random values and no die is thrown
@@ -189,7 +203,7 @@ public class CombatTests : GamePageTest
 		Assert.Equal("2D6+1", zombat("weaponDamageDiceLabel").GetComponent<UILabel>().text);
 		Assert.False(character.carryingItem("Grenade"));
 		Assert.Null(GameObject.Find("die0"));
-		Assert.Equal(new[] { "Attack" }, new[] { button(0) });
+		Assert.Equal("Attack", button(0));
 		Assert.Equal(1, popup.buttonCount);
 	}
 
@@ -276,5 +290,71 @@ public class CombatTests : GamePageTest
 		click(20);
 		fightOn();
 		Assert.Equal("The Wight is beaten.", said[said.Count - 1]);		// not drawn before its own three rounds
+	}
+
+	// ---- K5, K6: the dice ----
+	public class Rolled : MonoBehaviour
+	{
+		public ArrayList values;
+		void rollDidFinishWithValues(ArrayList rolled) { values = rolled; }
+	}
+	static BBDiceThrower thrower { get { return Object.FindObjectOfType<BBDiceThrower>(); } }
+
+	[Fact]
+	public void ThrownDiceReportTheValuesReadFromTheirRotations()
+	{
+		page(1);
+		Rolled rolled = new GameObject("Roller").AddComponent<Rolled>();
+		thrower.rollDelegate = rolled.gameObject;
+		Transform wall = GameObject.Find("DiceWall").transform;
+		Vector3 wallStart = wall.position;
+		thrower.throwDice(3);
+		Assert.NotNull(GameObject.Find("die2"));
+		Assert.Null(GameObject.Find("die3"));
+		Assert.NotNull(GameObject.Find("DieShadow(Clone)"));
+		UnityHost.RunFor(0.3f);
+		Assert.Equal(3, rolled.values.Count);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.Equal(thrower.rollValue(GameObject.Find("die" + i)), (int)rolled.values[i]);
+			Assert.InRange((int)rolled.values[i], 1, 6);
+		}
+		Vector3 wallStop = wall.position;		// the wall slid while they rolled, and stopped
+		Assert.NotEqual(wallStart, wallStop);
+		UnityHost.RunFor(0.3f);
+		Assert.Equal(wallStop, wall.position);
+
+		thrower.reset();
+		Assert.Null(GameObject.Find("die0"));
+		Assert.Null(GameObject.Find("DieShadow(Clone)"));
+		Assert.False(thrower.diceCamera.enabled);
+	}
+
+	// a die on a sheet turns to the face that the thrower would read as its value
+	[Fact]
+	public void ADieOnASheetTurnsToItsValueAndAMarkPulses()
+	{
+		page(42);
+		BBFFCombatController sheet = Object.FindObjectOfType<BBFFCombatController>();
+		BBDieViewer die = sheet.playerDice1;
+		sheet.setDieToValue(die, 6);
+		UnityHost.RunFor(0.15f);
+		Assert.InRange(Vector3.Dot(die.model.transform.up, Vector3.up), -0.5f, 0.5f);		// half way over
+		for (int value = 1; value <= 6; value++)
+		{
+			sheet.setDieToValue(die, value);
+			UnityHost.RunFor(0.4f);
+			Assert.Equal(value, thrower.rollValue(die.model));
+		}
+
+		UISprite mark = zombat("concussedSprite").GetComponent<UISprite>();
+		List<float> alphas = new List<float>();
+		for (int i = 0; i < 60; i++)
+		{
+			UnityHost.Frame();
+			alphas.Add(mark.color.a);
+		}
+		Assert.InRange(alphas.Min(), 0.5f, 0.55f);
+		Assert.InRange(alphas.Max(), 0.95f, 1f);
 	}
 }
