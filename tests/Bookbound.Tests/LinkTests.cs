@@ -145,6 +145,7 @@ public class LinkTests : GamePageTest
 	public void ACombatLinkStartsTheTaggedControllerWhichPicksUpTheOutcome()
 	{
 		page(21);
+		GameObject.FindGameObjectWithTag("combatController").tag = "Untagged";		// the page's own fight sheet steps aside
 		GameObject go = BookboundScenes.build("CombatController", null);
 		go.tag = "combatController";
 		go.transform.localPosition = new Vector3(0, -1000, 0);
