@@ -7,10 +7,8 @@ using Object = UnityEngine.Object;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 	public Color color = Color.white;
 	public int depth;
-	public Pivot pivot = Pivot.Center;
 	public Material material;
 	[NonSerialized] public int changeCount;
 	public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
@@ -34,18 +32,10 @@ public class UIFont : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
 	[SerializeField] string mText = "";
 	public UIFont font;
 	public int lineWidth;
-	public int maxLineCount;
-	public bool multiLine = true;
-	public bool supportEncoding = true;
-	public bool shrinkToFit;
-	public Effect effectStyle;
-	public Color effectColor = Color.black;
 	public string text { get { return mText; } set { if (mText != value) { mText = value ?? ""; MarkAsChanged(); } } }
-	public string processedText { get { return mText; } }
 	// width and height of the text in pixels at scale 1: as TextMesh's formula, with a font size of 1
 	public override Vector2 relativeSize
 	{
@@ -77,15 +67,12 @@ public class UIAtlas : MonoBehaviour
 	public List<Sprite> spriteList = new List<Sprite>();
 	public Material spriteMaterial;
 	public UIAtlas replacement;
-	public float pixelSize = 1f;
 	public Texture texture { get { return spriteMaterial == null ? null : spriteMaterial.mainTexture; } }
 	public Sprite GetSprite(string spriteName)
 	{
 		if (replacement != null) return replacement.GetSprite(spriteName);
 		return spriteList.Find(s => s.name == spriteName);
 	}
-	public List<string> GetListOfSprites() { return spriteList.ConvertAll(s => s.name); }
-	public void MarkAsDirty() { }
 }
 
 public class UISprite : UIWidget
@@ -108,7 +95,6 @@ public class UIFilledSprite : UISprite { public float fillAmount = 1f; }
 
 public class UITexture : UIWidget
 {
-	public Rect uvRect = new Rect(0, 0, 1, 1);
 	public override void MakePixelPerfect()
 	{
 		Texture t = mainTexture;
@@ -119,14 +105,9 @@ public class UITexture : UIWidget
 
 public class UIPanel : MonoBehaviour
 {
-	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
-	public Clipping clipping = Clipping.None;
 	public Vector4 clipRange = Vector4.zero;
-	public Vector2 clipSoftness = new Vector2(40, 40);
 	public int depth;
 	public float alpha = 1f;
-	public void Refresh() { }
-	public bool IsVisible(Vector3 worldPos) { return true; }
 }
 
 public class UISlider : MonoBehaviour
@@ -156,7 +137,6 @@ public class UICheckbox : MonoBehaviour
 	public string functionName = "OnActivate";
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone;
 	public UISprite checkSprite;
 	[NonSerialized] bool mChecked = true;
 	[NonSerialized] bool mStarted;
@@ -194,12 +174,8 @@ public class UIImageButton : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
 	public static Vector2 lastTouchPosition = Vector2.zero;
-	public static GameObject hoveredObject;
-	public static GameObject selectedObject;
 	public static UICamera current;
-	public bool useMouse = true, useTouch = true, useKeyboard = true, useController = true;
 	public bool ignoreKeyboardEvents;
-	public LayerMask eventReceiverMask = -1;
 
 	// what NGUI sends to the object a tap lands on: press, release, then click
 	public static void Tap(GameObject target, Vector2 screenPosition)
@@ -241,8 +217,5 @@ public static class NGUITools
 		return go;
 	}
 	public static void SetActive(GameObject go, bool state) { go.SetActive(state); }
-	public static void SetActiveSelf(GameObject go, bool state) { go.SetActive(state); }
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 	public static void Destroy(Object obj) { Object.Destroy(obj); }
-	public static void MarkParentAsChanged(GameObject go) { foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) w.MarkAsChanged(); }
 }

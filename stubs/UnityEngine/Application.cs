@@ -12,8 +12,6 @@ namespace UnityEngine
 		static int frames;
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return UnityHost.frameTime * timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static float time { get { return now; } }
 		public static float timeSinceLevelLoad { get { return now - levelStart; } }
 		public static float realtimeSinceStartup { get { return realNow; } }
@@ -29,7 +27,6 @@ namespace UnityEngine
 		public static List<string> lines = new List<string>();
 		// echo the log to standard error
 		public static bool echo;
-		public static bool isDebugBuild { get { return true; } }
 		static void write(string kind, object message)
 		{
 			string line = kind + (message == null ? "Null" : message.ToString());
@@ -49,7 +46,6 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WebGLPlayer }
@@ -63,10 +59,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "bookbound-data");
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; } }
 		// every URL opened, newest last
 		public static List<string> openedURLs = new List<string>();
 		public static bool quitRequested;
@@ -75,7 +68,6 @@ namespace UnityEngine
 		internal static string loadedLevelNameValue = "";
 		public static int loadedLevel { get { return loadedLevelIndex; } }
 		public static string loadedLevelName { get { return loadedLevelNameValue; } }
-		public static int levelCount { get { return UnityHost.levelNames.Count; } }
 
 		public static void LoadLevel(string name) { UnityHost.loadLevel(name); }
 		public static void LoadLevel(int index) { UnityHost.loadLevel(index); }
@@ -118,7 +110,6 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	// a key-value store kept in a file under Application.persistentDataPath
 	public static class PlayerPrefs
@@ -173,7 +164,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return store.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (store.Remove(key)) Save(); }
 		public static void DeleteAll() { store.Clear(); Save(); }
 	}
 

@@ -42,7 +42,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, panLevel, pan;
 		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
-		public int priority = 128;
 		[NonSerialized] float startedAt = -1f;
 		[NonSerialized] bool paused;
 		[NonSerialized] float pausedAt;
@@ -69,12 +68,6 @@ namespace UnityEngine
 		public AudioClip lastOneShot;
 		public void Stop() { startedAt = -1f; paused = false; }
 		public void Pause() { if (startedAt >= 0f) { pausedAt = time; paused = true; } }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
 }

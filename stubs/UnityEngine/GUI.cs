@@ -36,7 +36,6 @@ namespace UnityEngine
 			foreach (string line in (content.text ?? "").Split('\n')) lines += Math.Max(1, (line.Length + perLine - 1) / perLine);
 			return lines * lineHeight;
 		}
-		public Vector2 CalcSize(GUIContent content) { int size = fontSize == 0 ? 13 : fontSize; return new Vector2((content.text ?? "").Length * size * 0.6f, size * 1.2f); }
 	}
 
 	// a text drawn on the screen (legacy GUIText component)
@@ -96,7 +95,6 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { building.Add("Box: " + text); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, text); }
 		public static void Box(Rect position, GUIContent content) { Box(position, content.text); }
-		public static void DrawTexture(Rect position, Texture image) { building.Add("Texture: " + (image == null ? "" : image.name)); }
 		public static bool Button(Rect position, string text)
 		{
 			building.Add("Button: " + text);
@@ -115,15 +113,9 @@ namespace UnityEngine
 		public static string TextArea(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
 		public static string TextField(Rect position, string text) { return TextArea(position, text); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
-		public static bool Toggle(Rect position, bool value, string text) { return Button(position, text) ? !value : value; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { building.Add("ScrollView"); return scrollPosition; }
 		public static void EndScrollView() { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
 		public static Rect Window(int id, Rect clientRect, GUI.WindowFunction func, string text) { building.Add("Window: " + text); func(id); return clientRect; }
 		public delegate void WindowFunction(int id);
-		public static void DragWindow() { }
-		public static void FocusControl(string name) { }
-		public static void SetNextControlName(string name) { }
 	}
 }

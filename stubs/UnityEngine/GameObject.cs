@@ -56,12 +56,6 @@ namespace UnityEngine
 			bool isLive = live;
 			if (wasLive != isLive) UnityHost.activationChanged(this, isLive);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transformComponent.allDescendants()) t.gameObject.activeSelfState = state;
-			activeSelfState = !state;
-			SetActive(state);
-		}
 
 		public bool CompareTag(string t) { return tag == t; }
 
@@ -169,17 +163,7 @@ namespace UnityEngine
 		{
 			return UnityHost.sceneObjects().FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>().mesh = new Mesh();
-			go.AddComponent<MeshRenderer>();
-			go.AddComponent<BoxCollider>();
-			return go;
-		}
 	}
-
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public class Component : Object
 	{
@@ -239,6 +223,5 @@ namespace UnityEngine
 				UnityHost.enabledChanged(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledState && owner != null && owner.live; } }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public static Vector3 acceleration = new Vector3(0, -1, 0);
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.Unknown;
 		public static string inputString = "";
-		public static bool multiTouchEnabled = true;
 		public static List<Touch> touchList = new List<Touch>();
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
@@ -39,8 +37,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		// the host's side: press and release keys or mouse buttons for the next frame
 		public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); }
@@ -70,9 +66,6 @@ namespace UnityEngine
 			if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
 			return axisName == "Jump" && GetKey(KeyCode.Space) ? 1f : 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
 
 		internal static void endFrame()
 		{
@@ -100,7 +93,6 @@ namespace UnityEngine
 		public bool active = true;
 		public bool done, wasCanceled;
 		public static TouchScreenKeyboard lastOpened;
-		public static bool hideInput;
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return Open(text, type, true, false, false, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline, bool secure, bool alert, string placeholder)

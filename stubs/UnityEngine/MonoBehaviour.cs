@@ -10,7 +10,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 		[NonSerialized] internal bool enableSent;
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -23,14 +22,12 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
 			return UnityHost.startCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { UnityHost.stopCoroutines(this, c => c.methodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { UnityHost.stopCoroutines(this, c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { UnityHost.stopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { UnityHost.stopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { UnityHost.invokes.Add(new UnityHost.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, rate = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { UnityHost.invokes.Add(new UnityHost.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, rate = repeatRate }); }
 		public void CancelInvoke() { UnityHost.invokes.RemoveAll(i => i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { UnityHost.invokes.RemoveAll(i => i.owner == (object)this && i.methodName == methodName); }
 		public bool IsInvoking(string methodName) { return UnityHost.invokes.Exists(i => i.owner == (object)this && i.methodName == methodName); }
@@ -57,7 +54,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// something a coroutine waits on until it is done (WWW, AsyncOperation)
 	public interface IEngineWait { bool isDone { get; } }
@@ -67,6 +63,5 @@ namespace UnityEngine
 		internal bool finished;
 		public bool isDone { get { return finished; } }
 		public float progress { get { return finished ? 1f : 0.9f; } }
-		public bool allowSceneActivation = true;
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Material sharedMaterial;
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -42,8 +41,6 @@ namespace UnityEngine
 			}
 		}
 	}
-	public class SphereCollider : Collider { public float radius = 0.5f; public Vector3 center; }
-	public class MeshCollider : Collider { public Mesh sharedMesh; }
 
 	public struct RaycastHit
 	{
@@ -59,15 +56,10 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		public static int NameToLayer(string name) { return 0; }
 	}
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
-		public bool useGravity = true, isKinematic, freezeRotation;
-		public Vector3 centerOfMass;
 		// every force and torque given, newest last
 		public List<Vector3> forces = new List<Vector3>(), torques = new List<Vector3>();
 		[NonSerialized] bool sleeping = true;
@@ -77,13 +69,8 @@ namespace UnityEngine
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { torques.Add(torque); sleeping = true; }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
-		public void AddExplosionForce(float force, Vector3 position, float radius) { forces.Add((transform.position - position).normalized * force); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
 		public bool IsSleeping() { return sleeping; }
-		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
+		public void Sleep() { sleeping = true; }
 	}
 
 	public class Collision
@@ -120,15 +107,5 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(new Ray(origin, direction), out hit, distance); }
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
-			{
-				RaycastHit h;
-				if (((Collider)o).Raycast(ray, out h, Mathf.Infinity)) hits.Add(h);
-			}
-			return hits.ToArray();
-		}
 	}
 }

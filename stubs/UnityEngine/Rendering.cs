@@ -18,21 +18,13 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset = Vector2.zero;
 		public Vector2 mainTextureScale = Vector2.one;
 		public Shader shader;
-		public int renderQueue = 2000;
 		Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
 		public Material(Shader shader) { this.shader = shader; }
 		internal override Object cloneAsset() { Material m = new Material(this); return m; }
-		public void SetColor(string property, Color c) { if (property == "_Color") color = c; else properties[property] = c; }
-		public Color GetColor(string property) { object v; return property == "_Color" ? color : properties.TryGetValue(property, out v) ? (Color)v : Color.white; }
 		public void SetFloat(string property, float f) { properties[property] = f; }
 		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
-		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; else properties[property] = t; }
-		public Texture GetTexture(string property) { object v; return property == "_MainTex" ? mainTexture : properties.TryGetValue(property, out v) ? (Texture)v : null; }
-		public void SetTextureOffset(string property, Vector2 offset) { if (property == "_MainTex") mainTextureOffset = offset; }
-		public void SetTextureScale(string property, Vector2 scale) { if (property == "_MainTex") mainTextureScale = scale; }
-		public bool HasProperty(string property) { return property == "_Color" || property == "_MainTex" || properties.ContainsKey(property); }
 	}
 
 	public enum FilterMode { Point, Bilinear, Trilinear }
@@ -45,7 +37,6 @@ namespace UnityEngine
 		public int height;
 		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public int anisoLevel = 1;
 	}
 
 	public class Texture2D : Texture
@@ -96,17 +87,8 @@ namespace UnityEngine
 		{
 			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
 		}
-		public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
-		public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++) pixels[i] = colors[i]; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-	}
-
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 
 	public class Font : Object
@@ -118,7 +100,6 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector2[] uv2 = new Vector2[0];
 		public Vector3[] normals = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
@@ -134,9 +115,6 @@ namespace UnityEngine
 			}
 		}
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
 		internal override Object cloneAsset()
 		{
 			Mesh m = (Mesh)base.cloneAsset();
@@ -177,9 +155,6 @@ namespace UnityEngine
 		Material shared;
 		[NonSerialized] bool owned;
 		public bool enabled = true;
-		public bool castShadows, receiveShadows;
-		public int sortingOrder;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Material sharedMaterial { get { return shared; } set { shared = value; owned = false; } }
 		// the renderer's own copy of its material, made on first use as Unity does
 		public Material material
@@ -192,8 +167,6 @@ namespace UnityEngine
 			}
 			set { shared = value; owned = true; }
 		}
-		public Material[] materials { get { return new Material[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-		public Material[] sharedMaterials { get { return new Material[] { shared }; } set { if (value.Length > 0) sharedMaterial = value[0]; } }
 
 		// world-space box: a text's size from its characters, else the mesh (a unit quad by default)
 		public Bounds bounds
@@ -218,15 +191,6 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class LineRenderer : Renderer
-	{
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetVertexCount(int count) { }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
-	}
-
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum TextAlignment { Left, Center, Right }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
@@ -238,9 +202,6 @@ namespace UnityEngine
 		public int fontSize;
 		public float characterSize = 1f;
 		public float lineSpacing = 1f;
-		public float offsetZ;
-		public float tabSize = 4f;
-		public bool richText = true;
 		public Color color = Color.white;
 		public FontStyle fontStyle = FontStyle.Normal;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
@@ -276,7 +237,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
@@ -288,8 +248,6 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public RenderTexture targetTexture;
 
 		public static Camera main
 		{
@@ -305,7 +263,6 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o); } }
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 		public float pixelWidth { get { return pixelRect.width; } }
@@ -349,18 +306,8 @@ namespace UnityEngine
 			Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1f));
 			return new Ray(transform.position, far - transform.position);
 		}
-		public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
-		public void Render() { }
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-	}
-
-	public class Projector : Behaviour { public Material material; }
 
 	public static class Gizmos
 	{
@@ -369,7 +316,5 @@ namespace UnityEngine
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 }

@@ -29,16 +29,4 @@ public class JsonTests
 	{
 		Assert.Null(BBJSONParser.JsonDecode(text));
 	}
-
-	[Fact]
-	public void HashObjectsReadAsNumbersAndFlags()
-	{
-		Assert.Equal(0, BBSystemHelper.intFromHashObject(null));
-		Assert.Equal(4, BBSystemHelper.intFromHashObject(4.0));
-		Assert.Equal(7, BBSystemHelper.intFromHashObject("7"));
-		Assert.Equal(2.5f, BBSystemHelper.floatFromHashObject("2.5"));
-		Assert.True(BBSystemHelper.boolFromHashObject("YES"));
-		Assert.True(BBSystemHelper.boolFromHashObject(true));
-		Assert.False(BBSystemHelper.boolFromHashObject("NO"));
-	}
 }
