@@ -28,10 +28,9 @@ namespace UnityEngine
 		public void StopAllCoroutines() { UnityHost.stopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { UnityHost.invokes.Add(new UnityHost.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, rate = -1 }); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { UnityHost.invokes.Add(new UnityHost.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, rate = repeatRate }); }
 		public void CancelInvoke() { UnityHost.invokes.RemoveAll(i => i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { UnityHost.invokes.RemoveAll(i => i.owner == (object)this && i.methodName == methodName); }
-		public bool IsInvoking(string methodName) { return UnityHost.invokes.Exists(i => i.owner == (object)this && i.methodName == methodName); }
-		public bool IsInvoking() { return UnityHost.invokes.Exists(i => i.owner == (object)this); }
 	}
 
 	public class YieldInstruction { }
