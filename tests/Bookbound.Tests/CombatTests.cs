@@ -292,6 +292,18 @@ public class CombatTests : GamePageTest
 		Assert.Equal("The Wight is beaten.", said[said.Count - 1]);		// not drawn before its own three rounds
 	}
 
+	// a second enemy with no life left takes no turn
+	[Fact]
+	public void ADeadSecondEnemyDoesNotAttack()
+	{
+		onPage(45);
+		BBGameController.instance.book.gameObjectWithID("Wight")["lifeValue"] = "0";
+		click(8);
+		fightOn();
+		Assert.DoesNotContain(said, s => s.Contains("The Wight attacks"));
+		Assert.Contains(said, s => s.Contains("Your Hound defends"));		// the Ghoul still took its turns
+	}
+
 	// ---- K5, K6: the dice ----
 	public class Rolled : MonoBehaviour
 	{

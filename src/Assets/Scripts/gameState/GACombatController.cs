@@ -251,7 +251,7 @@ public class GACombatController : MonoBehaviour {
 				currentDefender = player;
 			}
 		} else if (currentAttacker == enemy1) {
-			if (storyLink.enemies.Count > 1) {
+			if (storyLink.enemies.Count > 1 && enemy2.vitality > 0) {
 				currentAttacker = enemy2;
 				if (proxy.vitality > 0) {
 					currentDefender = proxy;	
