@@ -11,13 +11,10 @@ public class EditorTests : BookboundTest
 	public void TheDebugEditorOpensPicksUpItemsTurnsToASectionAndTogglesBackButtons()
 	{
 		play();
-		BBGameController.instance.changeSection(1);
-		GameObject masterLayout = new GameObject("MasterLayout");
-		masterLayout.tag = "masterLayout";
-		Heard heard = masterLayout.AddComponent<Heard>();
+		load("GamePage");
 		PlatformScenes.debugEditor();
 		UnityHost.Frame();
-		Assert.Equal(new[] { "Button: Editor" }, GUI.drawn.ToArray());
+		Assert.Contains("Button: Editor", GUI.drawn);
 
 		click("Editor");
 		click("Inventory");
@@ -36,9 +33,9 @@ public class EditorTests : BookboundTest
 		click("Go To Section");
 		GUI.Type("5");
 		click("GO!");
-		Assert.Equal(new[] { "jumpToSection 5" }, heard.names.ToArray());
-		UnityHost.Frame();
-		Assert.Equal(new[] { "Button: Editor" }, GUI.drawn.ToArray());
+		UnityHost.RunFor(2f);
+		Assert.Equal(5, BBGameController.instance.section.sectionID);
+		Assert.DoesNotContain("Box: Debug Editor", GUI.drawn);
 	}
 
 	[Fact]

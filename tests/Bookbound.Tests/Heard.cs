@@ -27,7 +27,6 @@ public class Heard : MonoBehaviour
 	void BBEscButtonPressed() { names.Add("BBEscButtonPressed"); }
 	void startUnpop(GameObject popup) { names.Add("startUnpop " + popup.name); }
 	void deleteSprite() { names.Add("deleteSprite"); }
-	void jumpToSection(int section) { names.Add("jumpToSection " + section); }
 	void buttonDidPress() { names.Add("buttonDidPress"); }
 	void doMouseEnter() { names.Add("doMouseEnter"); }
 	void doMouseStay() { names.Add("doMouseStay"); }
