@@ -467,6 +467,7 @@ public static class BookboundScenes
 		menuChrome(menu);
 		ActionScenes.mainMenu(menu);
 		menu.SetActive(true);
+		PlatformScenes.cloudDownload(null);		// off unless the config allows cloud downloads
 	}
 
 	static void buildBookCover()
@@ -524,6 +525,7 @@ public static class BookboundScenes
 		label(page, "PageNumber").gameObject.AddComponent<BBPageNumberDisplay>();
 		portraitHeader(page);
 		ActionScenes.gamePage(page, layout);
+		PlatformScenes.debugEditor();
 		GameObject map = child(page, "MapPanel");
 		map.AddComponent<BBMapYouAreHere>().token = child(map, "YouAreHere");
 		GameObject fader = child(page, "SimpleFader");

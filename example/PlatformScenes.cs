@@ -10,7 +10,7 @@ public static class PlatformScenes
 	{
 		GameObject go = BookboundScenes.build("CloudDownload", null);
 		BBCloudDownload cloud = go.AddComponent<BBCloudDownload>();
-		cloud.bookURL = bookURL;
+		if (bookURL != null) cloud.bookURL = bookURL;
 		cloud.bookConfigSets = books;
 		cloud.progressBar = BookboundScenes.child(go, "ProgressBar");
 		cloud.progressObject = BookboundScenes.child(cloud.progressBar, "Progress");

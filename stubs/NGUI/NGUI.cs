@@ -158,16 +158,14 @@ public class UICheckbox : MonoBehaviour
 	}
 }
 
-// swaps the target sprite's image as the button is hovered and pressed
+// swaps the target sprite's image as the button is pressed
 public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
-	public string normalSprite = "", hoverSprite = "", pressedSprite = "", disabledSprite = "";
-	public bool isEnabled = true;
+	public string normalSprite = "", hoverSprite = "", pressedSprite = "";
 	void Awake() { if (target == null) target = GetComponentInChildren<UISprite>(); }
 	void OnEnable() { if (target != null && normalSprite != "") target.spriteName = normalSprite; }
-	void OnHover(bool isOver) { if (isEnabled && target != null) target.spriteName = isOver ? hoverSprite : normalSprite; }
-	void OnPress(bool pressed) { if (isEnabled && target != null) target.spriteName = pressed ? pressedSprite : normalSprite; }
+	void OnPress(bool pressed) { if (target != null) target.spriteName = pressed ? pressedSprite : normalSprite; }
 }
 
 // the NGUI event camera: the host reports where a touch is; the project reads it here

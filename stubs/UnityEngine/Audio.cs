@@ -7,7 +7,7 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public int samples, channels = 1, frequency = 44100;
+		public int samples, channels = 1;
 		// a clip loaded from a file: its length from the file's size (a WAV's data rate when it is one)
 		internal static AudioClip fromFile(string file)
 		{
@@ -40,8 +40,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, panLevel, pan;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+		public float volume = 1f, pitch = 1f;
+		public bool loop;
 		[NonSerialized] float startedAt = -1f;
 		[NonSerialized] bool paused;
 		[NonSerialized] float pausedAt;

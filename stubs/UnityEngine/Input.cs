@@ -91,7 +91,7 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public bool active = true;
-		public bool done, wasCanceled;
+		public bool done;
 		public static TouchScreenKeyboard lastOpened;
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return Open(text, type, true, false, false, false, ""); }

@@ -11,9 +11,7 @@ public class EditorTests : BookboundTest
 	public void TheDebugEditorOpensPicksUpItemsTurnsToASectionAndTogglesBackButtons()
 	{
 		play();
-		load("GamePage");
-		PlatformScenes.debugEditor();
-		UnityHost.Frame();
+		load("GamePage");		// the page holds the editor, closed behind its button
 		Assert.Contains("Button: Editor", GUI.drawn);
 
 		click("Editor");

@@ -20,12 +20,6 @@ public class BBUIPopupPanel : MonoBehaviour
 	private string inputPlaceholder = null;
 	private string lastInput = string.Empty;
 
-	private class LinkAction
-	{
-		public BBPopupLink link;
-		public string method;
-	}
-
 	private class MessageAction
 	{
 		public GameObject target;
@@ -69,7 +63,7 @@ public class BBUIPopupPanel : MonoBehaviour
 
 	public void setButtonAction(int index, string method, BBPopupLink link)
 	{
-		buttonActions[index] = new LinkAction { link = link, method = method };
+		buttonActions[index] = link;
 	}
 
 	public void setButtonAction(int index, Action action)
@@ -116,7 +110,7 @@ public class BBUIPopupPanel : MonoBehaviour
 			button.SetActive(i < count);
 			if (i >= count) continue;
 			button.transform.localPosition = new Vector3((i - (count - 1) * 0.5f) * buttonSpacing * 2f, -buttonSpacing * 2f, 0f);
-			if (i < count) button.GetComponentInChildren<UILabel>().text = buttonLabels[i] as string;
+			button.GetComponentInChildren<UILabel>().text = buttonLabels[i] as string;
 		}
 
 		if (inputLabel != null) {
@@ -149,8 +143,8 @@ public class BBUIPopupPanel : MonoBehaviour
 			if (message.target != null) {
 				message.target.SendMessage(message.method, SendMessageOptions.DontRequireReceiver);
 			}
-		} else if (action is LinkAction) {
-			(action as LinkAction).link.performPopupButtonAction(index);
+		} else if (action is BBPopupLink) {
+			(action as BBPopupLink).performPopupButtonAction(index);
 		} else if (action is Action) {
 			(action as Action)();
 		}
