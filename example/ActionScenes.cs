@@ -7,7 +7,7 @@ using static BookboundScenes;
 public static class ActionScenes
 {
 	// a button: a label showing its name, and the action its press starts
-	static T button<T>(GameObject parent, string name) where T : Component
+	public static T button<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = child(parent, name);
 		label(go, "Label").text = name;
@@ -20,7 +20,9 @@ public static class ActionScenes
 		inventory(page);
 		pageButtons(page);
 		settings(page);
-		bigImage(page, layout);
+		bigImage(page);
+		GameObject inline = layout.imageManager.nonMaskedImagePrefab;
+		inline.AddComponent<BBImageBigifier>().imageToBigify = inline.GetComponent<BBInlineImage>().imageRenderer.gameObject;
 		developerTools(page);
 		// a link button plays the sound of its link's type
 		BBLinkButtonSoundAction sounds = layout.linkManager.arrowButtonPrefab.AddComponent<BBLinkButtonSoundAction>();
@@ -68,11 +70,12 @@ public static class ActionScenes
 		for (int i = 0; i < 8; i++)
 			child(tally.gameObject, "Mark" + i).AddComponent<UISprite>().gameObject.AddComponent<BBTallyMark>();
 
-		GameObject inventoryButton = child(page, "InventoryButton");
-		BBSlideInPanelAction slide = inventoryButton.AddComponent<BBSlideInPanelAction>();
+		BBSlideInPanelAction slide = button<BBSlideInPanelAction>(page, "InventoryButton");
+		GameObject inventoryButton = slide.gameObject;
 		slide.panelToPop = panel;
 		slide.slideOutDistance = slide.slideOutDistanceTwoColumn = new Vector3(0, 1200, 0);
 		panel.transform.localPosition = new Vector3(0, -1200, 0);
+		panel.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);		// smashed while it is away
 		BBInventoryUpdateAction update = inventoryButton.AddComponent<BBInventoryUpdateAction>();
 		update.inventoryContainer = panel;
 		update.inventoryColumns = new GameObject[] { first, second };
@@ -154,7 +157,7 @@ public static class ActionScenes
 		button<BBCloseSettingsWindowAction>(panel, "CloseSettings");
 		button<BBPlaySoundAction>(panel, "ClickSound");
 		child(panel, "Contents").AddComponent<BBUIDragReset>();
-		BBSlideInPanelAction open = child(page, "SettingsButton").AddComponent<BBSlideInPanelAction>();
+		BBSlideInPanelAction open = button<BBSlideInPanelAction>(page, "SettingsButton");
 		open.panelToPop = panel;
 		open.slideOutDistance = open.slideOutDistanceTwoColumn = new Vector3(-400, 0, 0);
 		panel.transform.localPosition = new Vector3(600, 0, 0);
@@ -170,7 +173,7 @@ public static class ActionScenes
 
 	// the zoomed image, seen by a camera of its own away from the page: a black flag behind the picture;
 	// a tap on the picture closes it
-	static void bigImage(GameObject page, BBMasterLayout layout)
+	public static void bigImage(GameObject page)
 	{
 		GameObject big = child(page, "bigImage");
 		BBBigImage image = big.AddComponent<BBBigImage>();
@@ -186,8 +189,6 @@ public static class ActionScenes
 		close.delegateObject = big;
 		close.delegateAction = "doCloseImage";
 		big.transform.localPosition = new Vector3(0, 5000, 0);
-		GameObject inline = layout.imageManager.nonMaskedImagePrefab;
-		inline.AddComponent<BBImageBigifier>().imageToBigify = inline.GetComponent<BBInlineImage>().imageRenderer.gameObject;
 	}
 
 	// the developer tools, kept only when cheats are on: a long press opens the console, the debug button
@@ -249,7 +250,9 @@ public static class ActionScenes
 	// ---- the main menu: the extras popup, and the languages on the settings panel ----
 	public static void mainMenu(GameObject menu)
 	{
-		button<BBExtrasButtonAction>(menu, "ExtrasButton");
+		BBDelegateAction extras = button<BBExtrasButtonAction>(menu, "ExtrasButton").gameObject.AddComponent<BBDelegateAction>();
+		extras.delegateObject = extras.gameObject;
+		extras.delegateAction = "didPressButton";
 		GameObject settings = menu.transform.Find("SettingsPanel").gameObject;
 		button<BBChangeLanguageAction>(settings, "EnglishButton").language = BBLanguage.ENGLISH;
 		button<BBChangeLanguageAction>(settings, "FrenchButton").language = BBLanguage.FRENCH;

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class BookboundScenes
 {
-	public static readonly string[] levels = { "Intro", "MainMenu", "BookCover", "GamePage" };
+	public static readonly string[] levels = { "Intro", "MainMenu", "BookCover", "GamePage", "Gallery", "Achievements" };
 
 	// a new run of the player: saves and prefs under dataFolder, resources beside the program
 	public static void start(string dataFolder)
@@ -25,6 +25,8 @@ public static class BookboundScenes
 		UnityHost.levelBuilders["MainMenu"] = buildMainMenu;
 		UnityHost.levelBuilders["BookCover"] = buildBookCover;
 		UnityHost.levelBuilders["GamePage"] = buildGamePage;
+		UnityHost.levelBuilders["Gallery"] = buildGallery;
+		UnityHost.levelBuilders["Achievements"] = buildAchievements;
 	}
 
 	// ---- helpers: an object is built inactive, then woken, as a scene's objects are ----
@@ -350,6 +352,7 @@ public static class BookboundScenes
 
 		GameObject settings = child(menu, "SettingsPanel");
 		GameObject settingsButton = child(menu, "SettingsButton");
+		label(settingsButton, "Label").text = "SettingsButton";
 		settingsButton.AddComponent<BBOrientationEdger>().edge = BBFrameEdge.NORTH_EAST;
 		BBSlideInPanelAction slider = settingsButton.AddComponent<BBSlideInPanelAction>();
 		slider.panelToPop = settings;
@@ -482,6 +485,61 @@ public static class BookboundScenes
 		controllerCreator();
 		popups();
 		gamePage();
+	}
+
+	// the achievement wall: the first button shows the treasure, the others the rest in the config's order
+	static void buildAchievements()
+	{
+		controllerCreator();
+		popups();
+		GameObject wall = build("AchievementWall", null);
+		wall.AddComponent<BBAchievementViewController>();
+		foreach (string id in new[] { "ACH_Treasure", "", "", "" })
+		{
+			BBAchievementButton button = child(wall, "AchievementButton").AddComponent<BBAchievementButton>();
+			button.achievementID = id;
+			button.mySprite = child(button.gameObject, "Sprite").AddComponent<UISprite>();
+			button.myLabel = label(button.gameObject, "Label");
+		}
+		ActionScenes.button<BBSimpleSceneLoadAction>(wall, "BackButton").sceneToLoad = "MainMenu";
+		wall.SetActive(true);
+	}
+
+	// the art gallery: the pictures seen and the cover gained show big; a button shows the bridge full screen
+	static void buildGallery()
+	{
+		controllerCreator();
+		popups();
+		GameObject gallery = build("Gallery", null);
+		gallery.AddComponent<BBArtGalleryViewController>();
+		BBBotZArtGalleryButton art = child(gallery, "Bridge").AddComponent<BBBotZArtGalleryButton>();
+		art.achievementID = "IMG_Bridge";
+		art.mySprite = child(art.gameObject, "Sprite").AddComponent<UISprite>();
+		art.label = label(art.gameObject, "Label");
+		BBGalleryCoverButton cover = child(gallery, "Cover").AddComponent<BBGalleryCoverButton>();
+		cover.achievementID = "ACH_Treasure";
+		cover.mySprite = child(cover.gameObject, "Sprite").AddComponent<UISprite>();
+		cover.forceBigTexture = new Texture2D(64, 96) { name = "cover" };
+		label(cover.gameObject, "Label").text = "Cover";
+		ActionScenes.button<BBSimpleSceneLoadAction>(gallery, "BackButton").sceneToLoad = "MainMenu";
+		GameObject big = build("ImageView", null);
+		ActionScenes.bigImage(big);
+		big.SetActive(true);
+
+		// the bridge full screen: a prefab made on a tap, as its faders keep what holds them past a level load
+		GameObject full = UnityHost.CreatePrefab("FullScreenImage");
+		BBCreateNGUIPrefabAction fullScreen = ActionScenes.button<BBCreateNGUIPrefabAction>(gallery, "FullScreenButton");
+		fullScreen.prefab = full;
+		BBFullScreenImage fullImage = full.AddComponent<BBFullScreenImage>();
+		fullImage.showOnStart = true;
+		fullImage.imageName = "bridge";
+		fullImage.image = child(full, "Image").AddComponent<BBInlineImage>();
+		fullImage.image.gameObject.AddComponent<BoxCollider>();
+		fullImage.image.imageRenderer = quad(fullImage.image.gameObject, "Picture").renderer;
+		fullImage.image.listedImageSize = new Vector2(320, 200);
+		fullImage.blackBackdrop = quad(full, "Backdrop").AddComponent<BBFader>();
+		fullImage.imageFader = quad(full, "Fader").AddComponent<BBFader>();
+		gallery.SetActive(true);
 	}
 
 	// ---- the game page: the section laid out in lines on pages side by side, under the camera the flipper moves ----
@@ -640,6 +698,7 @@ public static class BookboundScenes
 		child(page, "ScreenShotController").AddComponent<BBScreenShotController>();
 		wire(sheet<BBFFCombatController>(page, "FFCombatSheet", "combatController"));
 		wire(sheet<BBFFHoHDemonCombat>(page, "HoHCombatSheet", "hohCombatController"));
+		foreach (string name in new[] { "FFCombatSheet", "HoHCombatSheet" }) page.transform.Find(name).gameObject.AddComponent<BBCombatSheetSlider>();
 
 		BBZombatController zombat = sheet<BBZombatController>(page, "ZombatSheet", "zombatController");
 		BBZombatZombiesController zombies = child(zombat.gameObject, "Zombies").AddComponent<BBZombatZombiesController>();
@@ -664,6 +723,7 @@ public static class BookboundScenes
 	{
 		GameObject go = child(page, name);
 		go.tag = tag;
+		go.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);		// smashed between fights, as its slider leaves it
 		return go.AddComponent<T>();
 	}
 	static GameObject zombieParent(GameObject parent, string name, int count, string specialKey)

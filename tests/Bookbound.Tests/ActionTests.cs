@@ -113,7 +113,7 @@ public class ActionTests : GamePageTest
 	}
 
 	[Fact]
-	public void TheTweetButtonSlidesInAtTheEndOfATweetSectionAndSaysTwitterIsAwayAndTheExtrasPopUp()
+	public void TheTweetButtonSlidesInAtTheEndOfATweetSectionAndSaysTwitterIsAway()
 	{
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		page(1);
@@ -131,11 +131,36 @@ public class ActionTests : GamePageTest
 		post("BBHidePageButtons");
 		UnityHost.RunFor(0.4f);
 		Assert.Equal(Vector3.zero, tweet.transform.localPosition);
+	}
+
+	[Fact]
+	public void TheExtrasPopupLeadsToTheRulesTheGalleryTheAchievementsAndTheLore()
+	{
+		play();
+		BBGameController.instance.autoSave();		// a player who has played
+		System.Action<int> extras = button => {
+			load("MainMenu");
+			find("MainMenu/ExtrasButton").SendMessage("doTouchUp");		// a tap
+			press(button);
+			UnityHost.RunFor(1f);
+		};
+		extras(0);
+		Assert.Equal("GamePage", Application.loadedLevelName);
+		Assert.True(BBGameController.instance.nonGameBook);
+		Assert.Equal("How to read this book: read each section,", texts()[0]);
+		extras(3);
+		Assert.Equal("The old keep was raised by the lords of", texts()[0]);
 
 		load("MainMenu");
-		find("MainMenu/ExtrasButton").SendMessage("didPressButton");
+		find("MainMenu/ExtrasButton").SendMessage("doTouchUp");
 		Assert.Equal("Extras", popup.contentsLabel.text);
 		Assert.Equal(new[] { "Rules", "Gallery", "Achievements", "Lore" }, System.Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => text("PopupPanel/Popup/PopupButton" + i + "/Label")));
+		extras(1);
+		Assert.Equal("Gallery", Application.loadedLevelName);
+		Assert.Equal("The Bridge", text("Gallery/Bridge/Label"));
+		extras(2);
+		Assert.Equal("Achievements", Application.loadedLevelName);
+		Assert.Equal(new[] { "ACH_Treasure", "ACH_LuckyRoller", "ACH_UnluckyRoller" }, System.Array.ConvertAll(Object.FindObjectsOfType<BBAchievementButton>(), b => b.achievementID));
 	}
 
 	[Fact]

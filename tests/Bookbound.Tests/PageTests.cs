@@ -85,18 +85,8 @@ public class PageTests : GamePageTest
 		UnityHost.RunFor(5f);		// four seconds, then the next half a second later
 		Assert.Equal("Achievement: Unlucky Roller: three ones", label.text);
 
-		GameObject wall = BookboundScenes.build("AchievementWall", null);
-		wall.AddComponent<BBAchievementViewController>();
-		List<BBAchievementButton> buttons = new List<BBAchievementButton>();
-		foreach (string id in new[] { "ACH_Treasure", "", "", "" })
-		{
-			BBAchievementButton button = BookboundScenes.child(wall, "Button").AddComponent<BBAchievementButton>();
-			button.achievementID = id;
-			button.mySprite = BookboundScenes.child(button.gameObject, "Sprite").AddComponent<UISprite>();
-			buttons.Add(button);
-		}
-		wall.SetActive(true);
-		UnityHost.Frame();
+		load("Achievements");
+		List<BBAchievementButton> buttons = new List<BBAchievementButton>(GameObject.Find("AchievementWall").GetComponentsInChildren<BBAchievementButton>(true));
 		Assert.Equal(new[] { "ACH_Treasure", "ACH_LuckyRoller", "ACH_UnluckyRoller", "" }, buttons.ConvertAll(b => b.achievementID));
 		Assert.Equal("ach_lucky", buttons[1].mySprite.spriteName);
 		Assert.False(buttons[2].mySprite.gameObject.activeSelf);
@@ -106,33 +96,37 @@ public class PageTests : GamePageTest
 	[Fact]
 	public void GalleryButtonsShowTheirImagesOnceTheirAchievementIsGained()
 	{
-		page(1);
-		BBBigImage bigImage = GameObject.Find("Page/bigImage").GetComponent<BBBigImage>();
-		GameObject gallery = BookboundScenes.build("Gallery", null);
-		gallery.AddComponent<BBArtGalleryViewController>();
-		BBBotZArtGalleryButton art = BookboundScenes.child(gallery, "Bridge").AddComponent<BBBotZArtGalleryButton>();
-		art.achievementID = "IMG_Bridge";
-		art.mySprite = BookboundScenes.child(art.gameObject, "Sprite").AddComponent<UISprite>();
-		art.label = BookboundScenes.label(art.gameObject, "Label");
-		BBGalleryCoverButton cover = BookboundScenes.child(gallery, "Cover").AddComponent<BBGalleryCoverButton>();
-		cover.achievementID = "ACH_Treasure";
-		cover.mySprite = BookboundScenes.child(cover.gameObject, "Sprite").AddComponent<UISprite>();
-		cover.forceBigTexture = new Texture2D(64, 96) { name = "cover" };
-		gallery.SetActive(true);
-		UnityHost.Frame();
+		play();
+		load("Gallery");
+		GameObject.Find("Gallery/FullScreenButton").SendMessage("OnClick");		// the bridge fills the screen; a tap fades it away
+		BBFullScreenImage fullImage = Object.FindObjectOfType<BBFullScreenImage>();
+		UnityHost.RunFor(0.7f);
+		Assert.Equal(1f, fullImage.blackBackdrop.renderer.material.color.a, 3);
+		Assert.Equal("bridge", fullImage.image.imageRenderer.material.mainTexture.name);
+		fullImage.SendMessage("doTouchUp");
+		UnityHost.RunFor(1.1f);
+		Assert.Null(GameObject.Find("FullScreenImage(Clone)"));
 
+		BBBigImage bigImage = GameObject.Find("bigImage").GetComponent<BBBigImage>();
+		BBBotZArtGalleryButton art = GameObject.Find("Gallery/Bridge").GetComponent<BBBotZArtGalleryButton>();
+		BBGalleryCoverButton cover = GameObject.Find("Gallery/Cover").GetComponent<BBGalleryCoverButton>();
 		Assert.Equal("The Bridge", art.label.text);
 		art.OnClick();		// not yet seen: nothing to show
 		cover.OnClick();		// not yet gained: the popup says what gains it
 		Assert.False(bigImage.imageCanvas.activeSelf);
 		Assert.Equal("Achievement: Treasure Hunter: found the gem and the key", GameObject.Find("BBAchievementPopup/Label").GetComponent<UILabel>().text);
 
-		layout.jumpToSection(7);		// the bridge, seen
+		BBGameController.instance.changeSection(7);
+		load("GamePage");		// the bridge, seen
+		UnityHost.Frame();
 		character.pickupItemWithID("Key", 1);
 		character.pickupItemWithID("Gem", 1);
 		BBAchievementController.instance.gainAchievementWithImage("none");		// counts the items
 		UnityHost.RunFor(1f);
-		gallery.BroadcastMessage("updateDisplay");
+		load("Gallery");
+		bigImage = GameObject.Find("bigImage").GetComponent<BBBigImage>();
+		art = GameObject.Find("Gallery/Bridge").GetComponent<BBBotZArtGalleryButton>();
+		cover = GameObject.Find("Gallery/Cover").GetComponent<BBGalleryCoverButton>();
 		Assert.Equal("bridge", art.mySprite.spriteName);
 		art.OnClick();
 		UnityHost.Frame();
@@ -142,24 +136,6 @@ public class PageTests : GamePageTest
 		cover.OnClick();
 		Assert.Equal("cover", bigImage.imageCanvas.renderer.material.mainTexture.name);
 		Assert.Equal(new Vector3(768, 1152, 1), bigImage.imageCanvas.transform.localScale);
-
-		GameObject full = BookboundScenes.build("FullScreenImage", null);
-		BBFullScreenImage fullImage = full.AddComponent<BBFullScreenImage>();
-		fullImage.showOnStart = true;
-		fullImage.imageName = "bridge";
-		fullImage.image = BookboundScenes.child(full, "Image").AddComponent<BBInlineImage>();
-		fullImage.image.gameObject.AddComponent<BoxCollider>();
-		fullImage.image.imageRenderer = BookboundScenes.quad(fullImage.image.gameObject, "Picture").renderer;
-		fullImage.image.listedImageSize = new Vector2(320, 200);
-		fullImage.blackBackdrop = BookboundScenes.quad(full, "Backdrop").AddComponent<BBFader>();
-		fullImage.imageFader = BookboundScenes.quad(full, "Fader").AddComponent<BBFader>();
-		full.SetActive(true);
-		UnityHost.RunFor(0.7f);
-		Assert.Equal(1f, fullImage.blackBackdrop.renderer.material.color.a, 3);
-		Assert.Equal("bridge", fullImage.image.imageRenderer.material.mainTexture.name);
-		full.SendMessage("doTouchUp");
-		UnityHost.RunFor(1.1f);
-		Assert.Null(GameObject.Find("FullScreenImage"));
 	}
 
 	[Fact]

@@ -15,4 +15,23 @@ public class BBExtrasButtonAction : MonoBehaviour {
 		BBUIPopupPanel.sharedPopupPanel.setButtonAction(3, "loadLore", gameObject);
 		BBUIPopupPanel.sharedPopupPanel.showPopup();
 	}
+
+	void loadRules() { loadNonGameBook("rules"); }
+	void loadLore() { loadNonGameBook("lore"); }
+	void loadGallery() { loadLevel("Gallery"); }
+	void loadAchieves() { loadLevel("Achievements"); }
+
+	// the book the config key names, opened the way the book cover's rules button opens it
+	void loadNonGameBook(string bookKey)
+	{
+		GameObject loader = new GameObject("NonGameBookLoader");
+		loader.AddComponent<BBLoadNonGameBookAction>().bookKey = bookKey;
+		loader.SendMessage("doTouchUp");
+	}
+
+	void loadLevel(string level)
+	{
+		BBSceneLoadController loader = FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController;
+		loader.loadLevelInBackground(level);
+	}
 }
