@@ -65,7 +65,7 @@ public class BookboundHost
 		return true;
 	}
 
-	// "name" or "name n": the nth live object of that name (the page holds many Autoplay_activeLink)
+	// "name" or "name n": the nth object of that name that the player can reach (the page holds many Autoplay_activeLink)
 	static GameObject find(string what)
 	{
 		string[] parts = what.Split(' ');
@@ -73,9 +73,9 @@ public class BookboundHost
 		string name = what;
 		if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out n)) name = what.Substring(0, what.LastIndexOf(' '));
 		else n = 1;
-		if (name.Contains("/")) return GameObject.Find(name);
 		List<GameObject> named = new List<GameObject>();
-		foreach (GameObject go in shown()) if (go.name == name) named.Add(go);
+		GameObject byPath = name.Contains("/") ? GameObject.Find(name) : null;
+		foreach (GameObject go in shown()) if (go.name == name || go == byPath) named.Add(go);
 		return n >= 1 && n <= named.Count ? named[n - 1] : null;
 	}
 
@@ -101,15 +101,40 @@ public class BookboundHost
 		return null;
 	}
 
-	// the live objects, in the order the page lists them (link buttons left to right, top to bottom)
+	// what the player can reach: with the popup up, its buttons; else the live objects, link buttons only on the
+	// visible lines, in the order the page lists them (left to right, top to bottom)
 	static List<GameObject> shown()
 	{
 		List<GameObject> all = new List<GameObject>();
+		BBUIPopupPanel popup = BBUIPopupPanel.sharedPopupPanel;
+		if (popup != null && popup.isShowing)
+		{
+			foreach (BBPopupButtonAction button in popup.popupRoot.GetComponentsInChildren<BBPopupButtonAction>()) all.Add(button.gameObject);
+			return all;
+		}
 		foreach (BBMultiPassLayoutLine line in visibleLines())
 			foreach (BBLayoutItem item in items(line)) if (item is BBLayoutImage) all.Add(item.gameObject);
-		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform))) all.Add(((Transform)o).gameObject);
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+			if (((Transform)o).GetComponent<BBLayoutImage>() == null) all.Add(((Transform)o).gameObject);
 		return all;
 	}
+
+	// the buttons besides the links and the popup's: objects with a label that answer a tap
+	static List<string> buttons()
+	{
+		List<string> names = new List<string>();
+		foreach (GameObject go in shown())
+		{
+			bool labelled = false;
+			foreach (Transform part in go.transform) labelled |= part.gameObject.activeSelf && (part.GetComponent<UILabel>() != null || part.GetComponent<TextMesh>() != null);
+			if (labelled && go.GetComponent<BBLayoutImage>() == null && go.GetComponent<BBPopupButtonAction>() == null && !names.Contains(go.name)
+				&& (answers(go, "doTouchUp") || answers(go, "OnClick") || answers(go, "OnPress"))) names.Add(go.name);
+		}
+		return names;
+	}
+
+	// the panels whose labels the player reads while they are up (not smashed to a dot): the inventory, the fight sheets
+	static readonly string[] panels = { "Page/Inventory", "Page/FFCombatSheet", "Page/HoHCombatSheet", "Page/ZombatSheet", "Page/GACombatSheet" };
 
 	// ---- the console: a typed line goes in as keystrokes; its answers are read back from the screen ----
 	List<string> console(string line)
@@ -210,6 +235,16 @@ public class BookboundHost
 				}
 		}
 		else output.WriteLine("== " + Application.loadedLevelName + " ==");
+		foreach (string path in panels)
+		{
+			GameObject panel = GameObject.Find(path);
+			if (panel == null || panel.transform.localScale.x < 0.01f) continue;
+			List<string> texts = new List<string>();
+			foreach (UILabel label in panel.GetComponentsInChildren<UILabel>()) if (label.text.Length > 0) texts.Add(label.text.Replace("\n", " "));
+			output.WriteLine("[" + panel.name + "] " + string.Join(" | ", texts.ToArray()));
+		}
+		List<string> tappable = buttons();
+		if (tappable.Count > 0) output.WriteLine("  buttons: " + string.Join(" ", tappable.ToArray()));
 		BBUIPopupPanel popup = BBUIPopupPanel.sharedPopupPanel;
 		if (popup != null && popup.isShowing)
 		{

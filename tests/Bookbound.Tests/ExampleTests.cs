@@ -34,17 +34,26 @@ public class ExampleTests : BookboundTest
 		Assert.Contains("== Section 1 ==", first);
 		Assert.Contains("The road to the old keep runs between dark", first);
 		Assert.Contains("-- page 1 of 3 --", first);
+		Assert.Contains("  buttons: InventoryButton HealButton BookmarkButton", first);
+		Assert.Contains("Nothing here is called Autoplay_activeLink 1.", seen("click Autoplay_activeLink 1"));		// its link is on page 3
 
 		seen("next");
 		string last = seen("next");
 		Assert.Contains("-- page 3 of 3 --", last);
 		Assert.Contains("click Autoplay_activeLink 1: Take the north road, turn to 27", last);
 		Assert.Contains("click Autoplay_blockedLink 1: Unlock the gate, turn to 14", last);
+		Assert.Contains("[Inventory] Traveller | Gold Pieces: | 10 | 18/18", seen("click InventoryButton"));
+		string healing = seen("click HealButton");
+		Assert.Contains("+-- popup: Your Stamina is 18.", healing);
+		Assert.DoesNotContain("buttons:", healing);
+		Assert.Contains("Nothing here is called Autoplay_activeLink 1.", seen("click Autoplay_activeLink 1"));		// behind the popup
+		seen("click PopupButton1");
 
 		string two = seen("click Autoplay_activeLink 1");
 		Assert.Contains("== Section 27 ==", two);
 		Assert.Contains("In a ditch beside the road lies a dead", two);
 		Assert.Equal(2, BBGameController.instance.section.sectionID);
+		Assert.Contains("== MainMenu ==\n  buttons: ContinueButton RulesButton SettingsButton ExtrasButton", seen("click MainMenuButton"));
 	}
 
 	[Fact]
