@@ -53,6 +53,9 @@ public class InterfaceTests : BookboundTest
 		OrientationTests.near(Vector3.zero, sheet.transform.localPosition);
 		Assert.True(sword.gameObject.activeSelf);
 		Assert.False(sword.GetComponent<UISprite>().enabled);
+		character.pickupItemWithID("Gold", 5);
+		character.refreshStats();		// as every change to the inventory ends
+		Assert.Equal("15", sheet.transform.Find("GoldCount").GetComponent<TextMesh>().text);
 
 		BBNotificationServer.instance.postNotification("BBCloseSettingsNotification");
 		UnityHost.RunFor(0.4f);		// its slide-out time

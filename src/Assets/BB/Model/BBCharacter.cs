@@ -469,6 +469,7 @@ public class BBCharacter {
             if (armourBest != null && armourBest.quantity > armourBest.slots) {
                 armourBest.quantity   = armourBest.slots;
             }
+        BBNotificationServer.instance.postNotification("BBUpdateCharacterStats");
     }
     public BBInventoryItem equippedItemOfType(string itemType) {
         ArrayList itemArray = equippedItems();
