@@ -174,14 +174,16 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight42WIN"));
 	}
 
-	// a concussion takes four from the roll
+	// a concussion takes four from the roll; the zombies that follow the player join the fight, and a later fight of four shows four
 	[Fact]
 	public void ZombiesDragDownAPlayerWithoutStamina()
 	{
 		onPage(42);
 		character.inventoryItem("Stamina").resetQuantity(1);
 		character.pickupItemWithID("Concussion", 1);
-		click(1);
+		character.pickupItemWithID("ExtraZombies", 8);
+		click(4);
+		Assert.Equal(12, zombat("Zombies/ZombieRows").GetComponentsInChildren<BBZombatZombieImage>().Length);
 		answer("Attack");
 		Assert.True(zombat("concussedSprite").activeSelf);
 		Assert.Equal("They drag you down.", said[1]);
@@ -189,6 +191,15 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight42LOSE"));
 		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
 		Assert.False(character.carryingItem("Concussion"));
+
+		character.dropItemWithID("ExtraZombies", 8);
+		foreach (int section in new[] { 1, 42 })
+		{
+			layout.linkActionTo(section);
+			UnityHost.RunFor(1.5f);
+		}
+		click(1);
+		Assert.Equal(4, zombat("Zombies/ZombieRows").GetComponentsInChildren<BBZombatZombieImage>().Length);
 	}
 
 	// with quick dice the roll is random values and no die is thrown

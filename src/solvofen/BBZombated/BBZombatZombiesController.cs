@@ -82,6 +82,7 @@ public class BBZombatZombiesController : MonoBehaviour {
 		activeZombies.Clear();
 		
 		zombieParent.SetActive(true);
+		zombieParent.setChildrenActive(false);
 		
 		// zombie count
 		int count = 0;
