@@ -233,6 +233,14 @@ public class CombatTests : GamePageTest
 		Assert.Null(zombat("Zombies/" + row));		// cleared away
 		Assert.Equal(18 - count("they do 1") - count("the rest do 1"), character.inventoryItemQuantity("Stamina"));
 		Assert.True(character.carryingItem("Fight" + section + "WIN"));
+
+		foreach (int again in new[] { 1, section })		// away and back: fought again, it is on the sheet again
+		{
+			layout.linkActionTo(again);
+			UnityHost.RunFor(1.5f);
+		}
+		click(1);
+		Assert.Equal(row.ToLower(), zombat("Zombies/" + row + "/Zombie0").GetComponent<UISprite>().spriteName);
 	}
 
 	// ---- K4: GA dice pools ----

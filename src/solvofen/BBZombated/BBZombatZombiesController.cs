@@ -35,6 +35,7 @@ public class BBZombatZombiesController : MonoBehaviour {
 	
 	public void setKongZombie() {
 		
+		kongZombieParent.SetActive(true);
 		foreach(Transform zombieTransform in kongZombieParent.transform) {
 			
 			BBZombatZombieImage zombieImage = zombieTransform.gameObject.GetComponent<BBZombatZombieImage>();
@@ -49,6 +50,7 @@ public class BBZombatZombiesController : MonoBehaviour {
 	
 	public void setYurrZombie() {
 		
+		yurrZombieParent.SetActive(true);
 		foreach(Transform zombieTransform in yurrZombieParent.transform) {
 			
 			BBZombatZombieImage zombieImage = zombieTransform.gameObject.GetComponent<BBZombatZombieImage>();
