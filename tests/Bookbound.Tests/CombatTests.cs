@@ -289,14 +289,18 @@ public class CombatTests : GamePageTest
 		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
 	}
 
-	// the link's three rounds end in a draw, and a fight fought again has its three rounds again
+	// the link's three rounds end in a draw (here on the blow after a fitness roll), and a fight fought again has
+	// its three rounds again and none of that roll's -1
 	[Fact]
 	public void AGAFightIsDrawnAfterTheLinksRoundsAndAFightFoughtAgainHasItsRoundsAgain()
 	{
 		onPage(45);
 		click(20);
+		while (count("You attack") < 3) answer(button(0));
+		answer("Fitness");
+		Assert.Equal("You rolled 9: -1 to your dice.", said[said.Count - 1]);
 		fightOn();
-		Assert.Equal("You and the Ghoul part.", said[said.Count - 1]);
+		Assert.Equal("You and the Wight part.", said[said.Count - 1]);		// the Ghoul fell to the last blow
 		finish();
 		Assert.True(character.carryingItem("Fight45DRAW"));
 
@@ -306,7 +310,10 @@ public class CombatTests : GamePageTest
 			UnityHost.RunFor(1.5f);
 		}
 		said.Clear();
-		click(20);
+		click(14);
+		answer("Attack");
+		answer("Defend");
+		Assert.Equal("The Ghoul loses 5.\nYou attack the Ghoul.", said[2]);
 		fightOn();
 		Assert.Equal("The Wight is beaten.", said[said.Count - 1]);		// not drawn before its own three rounds
 	}

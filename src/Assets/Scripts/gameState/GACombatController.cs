@@ -68,6 +68,7 @@ public class GACombatController : MonoBehaviour {
 
 		critical = false;
 		roundCount = 0;
+		playerDiceResults.fitnessBonus = 0;
 
 		storyLink = theLink;
 
