@@ -366,6 +366,11 @@ public class CombatTests : GamePageTest
 		Assert.Null(GameObject.Find("die0"));
 		Assert.Null(GameObject.Find("DieShadow(Clone)"));
 		Assert.False(thrower.diceCamera.enabled);
+
+		PlayerPrefs.SetInt("BBSkinMode", 1);		// the retro skin, switched in play: the next throw shows its model alone
+		thrower.throwDice(1);
+		Assert.NotNull(GameObject.Find("die0/Retro"));
+		Assert.Null(GameObject.Find("die0/Normal"));
 	}
 
 	// a die on a sheet turns to the face that the thrower would read as its value

@@ -16,8 +16,10 @@ public class BBDie : MonoBehaviour
 	{
 		if(skinNumber == 0){
 			normalDiceObject.SetActive(true);
+			retroDiceObject.SetActive(false);
 		}else{
 			retroDiceObject.SetActive(true);
+			normalDiceObject.SetActive(false);
 		}
 	}
 	private void OnCollisionEnter(Collision collision)
