@@ -189,6 +189,7 @@ public class LinkTests : GamePageTest
 	public void ItemTradeInputAndHouseRiddlePopupsChangeTheInventoryAsTheirButtonsSay()
 	{
 		page(5);
+		revisit(5);		// come by a turn, as a player does: the sections its links lead to are read ahead
 		click("Take the lantern");
 		Assert.Equal("You may take: a brass lantern", popup.contentsLabel.text);
 		Assert.Equal("Leave it", button(1));
@@ -221,6 +222,12 @@ public class LinkTests : GamePageTest
 		Assert.Equal("You answered Gor gon", character.inventoryItem("riddleItemSection_5").name);
 		Assert.True(character.carryingItem("RiddleAnswer_gorgon"));
 		Assert.Equal("Autoplay_blockedLink", link("Answer the master").name);
+
+		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
+		roll("Roll two dice", 3);		// the stairs open; the name given shows in the next section
+		click("Climb the stairs, turn to 6");
+		UnityHost.RunFor(1f);
+		Assert.Contains("Choose well, Aldo.", string.Join(" ", texts()));
 	}
 
 	// the riddle link of section 5 read afresh, as on a new visit

@@ -43,6 +43,7 @@ public class BBInputLink : BBPopupLink {
 		
 		BBInventoryItem item = new BBInventoryItem(gameID, "roll", gameID, 1, 0);
 		BBGameController.instance.character.pickupItem(item);
+		BBGameController.instance.character.refreshStats();
 		
 		finishPopup();
 	}

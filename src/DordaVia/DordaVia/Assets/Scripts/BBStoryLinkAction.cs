@@ -192,6 +192,7 @@ public class BBStoryLinkAction : MonoBehaviour {
 	void popupRollDidComplete()
 	{
 		masterLayout.rollDidComplete();	
+		masterLayout.preloadNextSections();
 	}
 	
 	void popupDismissed()
