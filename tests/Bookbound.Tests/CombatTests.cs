@@ -174,14 +174,16 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight42WIN"));
 	}
 
-	// a concussion takes four from the roll
+	// a concussion takes four from the roll; the zombies that follow the player join the fight, and a later fight of four shows four
 	[Fact]
 	public void ZombiesDragDownAPlayerWithoutStamina()
 	{
 		onPage(42);
 		character.inventoryItem("Stamina").resetQuantity(1);
 		character.pickupItemWithID("Concussion", 1);
-		click(1);
+		character.pickupItemWithID("ExtraZombies", 8);
+		click(4);
+		Assert.Equal(12, zombat("Zombies/ZombieRows").GetComponentsInChildren<BBZombatZombieImage>().Length);
 		answer("Attack");
 		Assert.True(zombat("concussedSprite").activeSelf);
 		Assert.Equal("They drag you down.", said[1]);
@@ -189,6 +191,15 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight42LOSE"));
 		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
 		Assert.False(character.carryingItem("Concussion"));
+
+		character.dropItemWithID("ExtraZombies", 8);
+		foreach (int section in new[] { 1, 42 })
+		{
+			layout.linkActionTo(section);
+			UnityHost.RunFor(1.5f);
+		}
+		click(1);
+		Assert.Equal(4, zombat("Zombies/ZombieRows").GetComponentsInChildren<BBZombatZombieImage>().Length);
 	}
 
 	// with quick dice the roll is random values and no die is thrown
@@ -222,6 +233,14 @@ public class CombatTests : GamePageTest
 		Assert.Null(zombat("Zombies/" + row));		// cleared away
 		Assert.Equal(18 - count("they do 1") - count("the rest do 1"), character.inventoryItemQuantity("Stamina"));
 		Assert.True(character.carryingItem("Fight" + section + "WIN"));
+
+		foreach (int again in new[] { 1, section })		// away and back: fought again, it is on the sheet again
+		{
+			layout.linkActionTo(again);
+			UnityHost.RunFor(1.5f);
+		}
+		click(1);
+		Assert.Equal(row.ToLower(), zombat("Zombies/" + row + "/Zombie0").GetComponent<UISprite>().spriteName);
 	}
 
 	// ---- K4: GA dice pools ----
@@ -270,14 +289,18 @@ public class CombatTests : GamePageTest
 		Assert.Equal(0, character.inventoryItemQuantity("Stamina"));
 	}
 
-	// the link's three rounds end in a draw, and a fight fought again has its three rounds again
+	// the link's three rounds end in a draw (here on the blow after a fitness roll), and a fight fought again has
+	// its three rounds again and none of that roll's -1
 	[Fact]
 	public void AGAFightIsDrawnAfterTheLinksRoundsAndAFightFoughtAgainHasItsRoundsAgain()
 	{
 		onPage(45);
 		click(20);
+		while (count("You attack") < 3) answer(button(0));
+		answer("Fitness");
+		Assert.Equal("You rolled 9: -1 to your dice.", said[said.Count - 1]);
 		fightOn();
-		Assert.Equal("You and the Ghoul part.", said[said.Count - 1]);
+		Assert.Equal("You and the Wight part.", said[said.Count - 1]);		// the Ghoul fell to the last blow
 		finish();
 		Assert.True(character.carryingItem("Fight45DRAW"));
 
@@ -287,7 +310,10 @@ public class CombatTests : GamePageTest
 			UnityHost.RunFor(1.5f);
 		}
 		said.Clear();
-		click(20);
+		click(14);
+		answer("Attack");
+		answer("Defend");
+		Assert.Equal("The Ghoul loses 5.\nYou attack the Ghoul.", said[2]);
 		fightOn();
 		Assert.Equal("The Wight is beaten.", said[said.Count - 1]);		// not drawn before its own three rounds
 	}
@@ -340,6 +366,11 @@ public class CombatTests : GamePageTest
 		Assert.Null(GameObject.Find("die0"));
 		Assert.Null(GameObject.Find("DieShadow(Clone)"));
 		Assert.False(thrower.diceCamera.enabled);
+
+		PlayerPrefs.SetInt("BBSkinMode", 1);		// the retro skin, switched in play: the next throw shows its model alone
+		thrower.throwDice(1);
+		Assert.NotNull(GameObject.Find("die0/Retro"));
+		Assert.Null(GameObject.Find("die0/Normal"));
 	}
 
 	// a die on a sheet turns to the face that the thrower would read as its value
