@@ -173,9 +173,9 @@ public static class ActionScenes
 
 	// the zoomed image, seen by a camera of its own away from the page: a black flag behind the picture;
 	// a tap on the picture closes it
-	public static void bigImage(GameObject page)
+	public static void bigImage(GameObject parent)
 	{
-		GameObject big = child(page, "bigImage");
+		GameObject big = child(parent, "bigImage");
 		BBBigImage image = big.AddComponent<BBBigImage>();
 		image.blackFlag = quad(big, "Flag");
 		image.imageCanvas = quad(big, "Canvas");
