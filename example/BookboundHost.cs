@@ -31,7 +31,19 @@ public class BookboundHost
 		}
 	}
 
-	void settle() { UnityHost.RunFor(settleSeconds); }
+	// lets the time pass; an achievement popup that comes up meanwhile is printed once, as it is gone by the end
+	bool achievementUp;
+	void settle()
+	{
+		for (float end = Time.time + settleSeconds - UnityHost.frameTime * 0.5f; Time.time < end; )
+		{
+			UnityHost.Frame();
+			GameObject popup = GameObject.Find("BBAchievementPopup");
+			bool up = popup != null && popup.transform.localScale.x >= 0.01f;
+			if (up && !achievementUp) output.WriteLine("* " + popup.GetComponent<BBAchievementPopup>().achievementLabel.text);
+			achievementUp = up;
+		}
+	}
 
 	// one typed line; false when the player quits
 	public bool run(string line)
@@ -133,8 +145,9 @@ public class BookboundHost
 		return names;
 	}
 
-	// the panels whose labels the player reads while they are up (not smashed to a dot): the inventory, the fight sheets
-	static readonly string[] panels = { "Page/Inventory", "Page/FFCombatSheet", "Page/HoHCombatSheet", "Page/ZombatSheet", "Page/GACombatSheet" };
+	// the panels whose labels the player reads while they are up (not smashed to a dot): the inventory, the fight sheets,
+	// the achievement wall and the gallery
+	static readonly string[] panels = { "Page/Inventory", "Page/FFCombatSheet", "Page/HoHCombatSheet", "Page/ZombatSheet", "Page/GACombatSheet", "/AchievementWall", "/Gallery" };
 
 	// ---- the console: a typed line goes in as keystrokes; its answers are read back from the screen ----
 	List<string> console(string line)

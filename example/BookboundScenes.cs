@@ -340,7 +340,7 @@ public static class BookboundScenes
 		GameObject rules = menuButton(buttons, "RulesButton", "main menu rules", 200);
 		rules.AddComponent<BBUIButtonOffset>().movement = new Vector3(0, -4, 0);
 		rules.GetComponent<BBUIButtonOffset>().time = 0.1f;
-		menuButton(buttons, "AchievementsButton", "main menu achievements", 100);
+		menuButton(buttons, "AchievementsButton", "main menu achievements", 100).AddComponent<BBSimpleSceneLoadAction>().sceneToLoad = "Achievements";
 		child(menu, "Divider").AddComponent<BBUISpacer>().normalizedXPosition = 0.25f;
 
 		GameObject rulesPanel = child(menu, "RulesPanel");

@@ -53,7 +53,8 @@ public class ExampleTests : BookboundTest
 		Assert.Contains("== Section 27 ==", two);
 		Assert.Contains("In a ditch beside the road lies a dead", two);
 		Assert.Equal(2, BBGameController.instance.section.sectionID);
-		Assert.Contains("== MainMenu ==\n  buttons: ContinueButton RulesButton SettingsButton ExtrasButton", seen("click MainMenuButton"));
+		Assert.Contains("== MainMenu ==\n  buttons: ContinueButton RulesButton AchievementsButton SettingsButton ExtrasButton", seen("click MainMenuButton"));
+		Assert.Contains("[AchievementWall] Treasure Hunter | Lucky Roller | Unlucky Roller | BackButton", seen("click AchievementsButton"));
 	}
 
 	[Fact]
@@ -65,6 +66,8 @@ public class ExampleTests : BookboundTest
 		Assert.Contains("console: usage: turnto <sectionNumber>", seen("turnto"));
 		Assert.Contains("console: usage: pickup <gameID> [quantity]", seen("pickup Sword many"));
 
+		seen("pickup Gem");
+		Assert.Contains("* Achievement: Treasure Hunter: found the gem and the key", seen("pickup Key"));
 		seen("pickup Sword 2");
 		Assert.Equal(2, character.inventoryItemQuantity("Sword"));
 		seen("drop sword");
