@@ -93,6 +93,20 @@ public class CombatTests : GamePageTest
 		Assert.Equal(1, character.inventoryItemQuantity("BBPreviousCombatStamina_" + enemy));
 	}
 
+	// with no stamina stored for the enemy, a fight the book continues starts from the enemy's own
+	[Theory]
+	[InlineData(40, "FFCombatSheet", "Goblin", "4")]
+	[InlineData(41, "HoHCombatSheet", "Demon", "6")]
+	public void AContinuedFightWithNoStoredStaminaStartsFromTheEnemysOwn(int section, string sheet, string enemy, string stamina)
+	{
+		onPage(section);
+		config("combat continues from previous", "YES");
+		click(3);
+		Assert.Equal(stamina, labelText(sheet + "/enemyStaminaLabel"));
+		answer("Attack");
+		Assert.StartsWith("You wound the " + enemy, said[1]);
+	}
+
 	// a luck test after a blow: lucky, it does two more; a blow that kills ends the fight (or brings on the next enemy)
 	[Theory]
 	[InlineData(40, "The Goblin is dead. Now the Orc attacks!")]

@@ -305,7 +305,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 		//
 		if (BBConfigManager.instance.boolForKey("combat continues from previous")) {
 			string tempGameID = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity(tempGameID);
+			if (character.carryingItem(tempGameID)) enemyStamina = character.inventoryItemQuantity(tempGameID);
 		}
 		
 		enemySkill = BBSystemHelper.intFromHashObject(enemyRecord["attackValue"]);

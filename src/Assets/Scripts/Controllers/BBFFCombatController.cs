@@ -250,7 +250,7 @@ public class BBFFCombatController : MonoBehaviour {
 		// if combat restarts (save/pause), see if we left off with an enemy mid-combat...
 		if( BBConfigManager.instance.boolForKey("combat continues from previous") ) {
 			string key = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity( key );
+			if( character.carryingItem( key ) ) enemyStamina = character.inventoryItemQuantity( key );
 		}
 		
 		enemySkill = BBSystemHelper.intFromHashObject( enemyRecord["attackValue"] );
