@@ -461,6 +461,9 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 				return false;
 			}
 			
+			//--- the enemy is beaten: a later fight does not resume the stamina stored for it.
+			if (character.inventoryItem("BBPreviousCombatStamina_" + enemyID) != null) character.inventoryItem("BBPreviousCombatStamina_" + enemyID).resetQuantity(0);
+			
 			linkItemSuffix = "WIN";
 			
 			if (enemyIndex < storyLink.enemies.Count - 1) {

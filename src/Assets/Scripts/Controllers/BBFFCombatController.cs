@@ -392,6 +392,9 @@ public class BBFFCombatController : MonoBehaviour {
 		
 		if( enemyStamina > 0 ) return false;
 		
+		// the enemy is beaten: a later fight does not resume the stamina stored for it
+		if( character.inventoryItem( "BBPreviousCombatStamina_"+enemyID ) != null ) character.inventoryItem( "BBPreviousCombatStamina_"+enemyID ).resetQuantity( 0 );
+		
 		linkItemSuffix = "WIN";
 		
 		if( enemyIndex < ((storyLink.enemies).Count-1) ) {
