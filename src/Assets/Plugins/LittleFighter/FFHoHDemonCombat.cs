@@ -138,7 +138,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 		//enemy:
 		enemyNameLabel.gameObject.SendMessage("setLabelContent", enemyRecord["name"] as string, SendMessageOptions.DontRequireReceiver);
 		enemyStaminaLabel.text = "" + enemyStamina;
-		enemySkillLabel.text = enemyRecord["attackValue"] as string;
+		enemySkillLabel.text = "" + enemySkill;
 		
 		//next enemy
 		nextEnemyTitle.gameObject.SetActive(false);

@@ -116,7 +116,7 @@ public class BBFFCombatController : MonoBehaviour {
 		
 		enemyNameLabel.gameObject.SendMessage("setLabelContent", enemyRecord["name"] as string ,SendMessageOptions.DontRequireReceiver );
 		enemyStaminaLabel.text = "" + enemyStamina;
-		enemySkillLabel.text = enemyRecord["attackValue"] as string;
+		enemySkillLabel.text = "" + enemySkill;
 		
 		nextEnemyTitle.gameObject.SetActive(false);
 		nextEnemyName.gameObject.SetActive(false);
