@@ -807,7 +807,8 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 			    
 				playerHit++;
 				
-				adjustDamageSpecialCases();
+				//--- the shield gives back a point of damage, so not when the nullifier took it.
+				if (nullifierCount <= 0) adjustDamageSpecialCases();
 			}
 			
 			if (playerStamina < 0) {
