@@ -27,6 +27,7 @@ public class BBZombatSheetSlider : MonoBehaviour {
 	}
 	
 	private void showCombatSheet() {
+		CancelInvoke("smash");
 		transform.localScale = Vector3.one;
 
 		Vector3 theAngle = transform.localEulerAngles;

@@ -25,6 +25,7 @@ public class BBCombatSheetSlider : MonoBehaviour {
 	
 	private void showCombatSheet()
 	{
+		CancelInvoke("smash");
 		transform.localScale = Vector3.one;
 		Vector3 skewVector = transform.localEulerAngles;
 		skewVector.z = skewAngle;
