@@ -101,7 +101,7 @@ public class GACombatController : MonoBehaviour {
 			foreach (string aKey in storyLink.proxies) {
 				BBInventoryItem aProxy = character.inventoryItem(aKey) as BBInventoryItem;
 				if (aProxy != null) {
-					if (aProxy.quantity > 1) {
+					if (aProxy.quantity > 0) {
 						proxy.setProxy(aProxy);
 						player.gameObject.transform.localPosition = combatantPosition2;
 						proxy.gameObject.transform.localPosition = combatantPosition1;
