@@ -252,8 +252,8 @@ public class BBDiceThrower : MonoBehaviour
 
 	public bool someDiceAreSleeping()
 	{
-		foreach(GameObject die in dice){
-			if(die.rigidbody.IsSleeping() == true){
+		for(int i = 0; i < diceCount; i++){
+			if(dice[i].rigidbody.IsSleeping() == true){
 				return true;
 			}
 		}
