@@ -345,9 +345,11 @@ public class BBZombatController : MonoBehaviour {
 		
 		staminaValueLabel.text = ""+stamina;
 		characterDamageLabel.text = ""+totalDamage;
-		bloodSpatter.gameObject.SetActive(true);
-		
-		soundFX.SendMessage("playSoundWithKey","weaponSound_playerHit",SendMessageOptions.DontRequireReceiver);
+		if ( totalDamage > 0 ) {
+			bloodSpatter.gameObject.SetActive(true);
+			
+			soundFX.SendMessage("playSoundWithKey","weaponSound_playerHit",SendMessageOptions.DontRequireReceiver);
+		}
 		
 		Invoke("showContinue",1.1f);
 	}
