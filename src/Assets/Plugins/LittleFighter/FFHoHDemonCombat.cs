@@ -138,7 +138,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 		//enemy:
 		enemyNameLabel.gameObject.SendMessage("setLabelContent", enemyRecord["name"] as string, SendMessageOptions.DontRequireReceiver);
 		enemyStaminaLabel.text = "" + enemyStamina;
-		enemySkillLabel.text = enemyRecord["attackValue"] as string;
+		enemySkillLabel.text = "" + enemySkill;
 		
 		//next enemy
 		nextEnemyTitle.gameObject.SetActive(false);
@@ -305,7 +305,7 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 		//
 		if (BBConfigManager.instance.boolForKey("combat continues from previous")) {
 			string tempGameID = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity(tempGameID);
+			if (character.carryingItem(tempGameID)) enemyStamina = character.inventoryItemQuantity(tempGameID);
 		}
 		
 		enemySkill = BBSystemHelper.intFromHashObject(enemyRecord["attackValue"]);
@@ -460,6 +460,9 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 			if (enemyStamina > 0) {
 				return false;
 			}
+			
+			//--- the enemy is beaten: a later fight does not resume the stamina stored for it.
+			if (character.inventoryItem("BBPreviousCombatStamina_" + enemyID) != null) character.inventoryItem("BBPreviousCombatStamina_" + enemyID).resetQuantity(0);
 			
 			linkItemSuffix = "WIN";
 			
@@ -804,7 +807,8 @@ public class BBFFHoHDemonCombat : MonoBehaviour {
 			    
 				playerHit++;
 				
-				adjustDamageSpecialCases();
+				//--- the shield gives back a point of damage, so not when the nullifier took it.
+				if (nullifierCount <= 0) adjustDamageSpecialCases();
 			}
 			
 			if (playerStamina < 0) {

@@ -116,7 +116,7 @@ public class BBFFCombatController : MonoBehaviour {
 		
 		enemyNameLabel.gameObject.SendMessage("setLabelContent", enemyRecord["name"] as string ,SendMessageOptions.DontRequireReceiver );
 		enemyStaminaLabel.text = "" + enemyStamina;
-		enemySkillLabel.text = enemyRecord["attackValue"] as string;
+		enemySkillLabel.text = "" + enemySkill;
 		
 		nextEnemyTitle.gameObject.SetActive(false);
 		nextEnemyName.gameObject.SetActive(false);
@@ -250,7 +250,7 @@ public class BBFFCombatController : MonoBehaviour {
 		// if combat restarts (save/pause), see if we left off with an enemy mid-combat...
 		if( BBConfigManager.instance.boolForKey("combat continues from previous") ) {
 			string key = "BBPreviousCombatStamina_" + enemyID;
-			enemyStamina = character.inventoryItemQuantity( key );
+			if( character.carryingItem( key ) ) enemyStamina = character.inventoryItemQuantity( key );
 		}
 		
 		enemySkill = BBSystemHelper.intFromHashObject( enemyRecord["attackValue"] );
@@ -391,6 +391,9 @@ public class BBFFCombatController : MonoBehaviour {
 	public bool checkWin() {
 		
 		if( enemyStamina > 0 ) return false;
+		
+		// the enemy is beaten: a later fight does not resume the stamina stored for it
+		if( character.inventoryItem( "BBPreviousCombatStamina_"+enemyID ) != null ) character.inventoryItem( "BBPreviousCombatStamina_"+enemyID ).resetQuantity( 0 );
 		
 		linkItemSuffix = "WIN";
 		
