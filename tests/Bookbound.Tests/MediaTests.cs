@@ -381,6 +381,20 @@ public class MediaTests : BookboundTest
 		Assert.Equal(before.x - 1f, zoom.transform.position.x, 3);
 	}
 
+	[Fact]
+	public void TheTilesDrawTheMapsMeshWhileItsOwnRendererIsOff()
+	{
+		load("MainMenu");
+		GameObject map = BookboundScenes.build("Map", null);
+		Mesh quad = map.AddComponent<MeshFilter>().mesh;
+		map.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "map" };
+		map.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0);
+		BBZoomSimple zoomer = map.AddComponent<BBZoomSimple>();
+		map.SetActive(true);
+		Assert.False(map.renderer.enabled);
+		for (int i = 0; i < 16; i++) Assert.Same(quad, zoomer.getZoomTile(i).GetComponent<MeshFilter>().sharedMesh);
+	}
+
 	static void touch(TouchPhase phase, float x1, float x2)
 	{
 		Input.touchList.Clear();

@@ -16,6 +16,7 @@ public class BBZoomSimple : MonoBehaviour {
 	{
 		BoxCollider box = collider as BoxCollider;
 		Material mapMaterial = renderer == null ? null : renderer.sharedMaterial;
+		MeshFilter mapFilter = GetComponent<MeshFilter>();
 		float part = 1.0f/tilesAcross;
 		tiles = new GameObject[tilesAcross*tilesAcross];
 		for (int i = 0; i < tiles.Length; i++)
@@ -27,6 +28,7 @@ public class BBZoomSimple : MonoBehaviour {
 			tile.transform.localRotation = Quaternion.identity;
 			tile.transform.localScale = new Vector3(box.size.x*part, box.size.y*part, 1.0f);
 			tile.transform.localPosition = box.center + new Vector3(box.size.x*((column + 0.5f)*part - 0.5f), box.size.y*(0.5f - (row + 0.5f)*part), 0.0f);
+			tile.GetComponent<MeshFilter>().sharedMesh = mapFilter == null ? null : mapFilter.sharedMesh;
 			if (mapMaterial != null)
 			{
 				tile.renderer.material = new Material(mapMaterial);
