@@ -256,6 +256,8 @@ public class PlatformTests : BookboundTest
 		Texture2D texture = (Texture2D)dice.renderer.material.mainTexture;
 		Assert.Equal(Color.blue, texture.GetPixel(0, 1));
 		Assert.Equal(Color.red, texture.GetPixel(1, 0));
+		UnityHost.Frame();		// the one texture is drawn again, not a new one each frame
+		Assert.Same(texture, dice.renderer.material.mainTexture);
 		Assert.NotEqual(Vector3.zero, dice.transform.eulerAngles);
 		Assert.False(flipper.pageCell.activeSelf);
 		Assert.Contains("width 768", Debug.lines);

@@ -4,6 +4,7 @@ public class BBDynamicTexture : MonoBehaviour
 {
     public Color color1 = Color.blue;
     public Color color2 = Color.red;
+    private Texture2D tex;
 	// Use this for initialization
 	void Start()
     {
@@ -16,7 +17,8 @@ public class BBDynamicTexture : MonoBehaviour
         transform.Rotate(Vector3.one*25.0f*Time.deltaTime);
 	}
     private void changeDiceColor(Color c1, Color c2) {
-        Texture2D tex = new Texture2D( 2, 2, TextureFormat.ARGB32, false );
+        if (tex == null)
+            tex = new Texture2D( 2, 2, TextureFormat.ARGB32, false );
         
         tex.SetPixel(0,0, color1);
         tex.SetPixel(0,1, color1);
