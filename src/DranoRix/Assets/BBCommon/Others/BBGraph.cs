@@ -9,17 +9,17 @@ public class BBGraph : MonoBehaviour {
 		Vector3 end = transform.position;
 		 for(int i = -512; i < 512; i++)
     	{
-			start.x -= 512.0f;
+			start.x = transform.position.x - 512.0f;
        		start.y = i;
-			end.x += 512.0f;
+			end.x = transform.position.x + 512.0f;
 			end.y = i;
        		Debug.DrawLine(start, end, Color.blue);
     	}
     	for(int i = -512; i < 512; i++)
     	{
-			start.x -= i;
+			start.x = transform.position.x + i;
 			start.y = 512.0f;
-			end.x -= i;
+			end.x = transform.position.x + i;
 			end.y = -512.0f;
 	   		Debug.DrawLine(start, end, Color.green);
     	}
