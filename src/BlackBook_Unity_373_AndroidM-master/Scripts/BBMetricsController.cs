@@ -31,7 +31,10 @@ public class BBMetricsController : MonoBehaviour
     }
 
     void OnApplicationPause(bool pause) {
-        FlurryAndroid.onEndSession();
+        if (pause)
+            FlurryAndroid.onEndSession();
+        else
+            FlurryAndroid.onStartSession(flurryIDAndroid);
     }
 
     void OnApplicationQuit() {
