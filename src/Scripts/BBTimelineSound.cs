@@ -28,8 +28,8 @@ public class BBTimelineSound : BBTimelineEvent {
 		var vec2 = loc;		
 		while(sampleIndex < samples.Length)
 		{
-			vec2.x = sampleIndex*samplesPerSecond;			
-			vec1.x = sampleIndex*samplesPerSecond;			
+			vec2.x = loc.x + sampleIndex*samplesPerSecond;			
+			vec1.x = loc.x + sampleIndex*samplesPerSecond;			
 			
 			vec1.y = loc.y +samples[sampleIndex]/2;
 			vec2.y = loc.y -samples[sampleIndex]/2;
