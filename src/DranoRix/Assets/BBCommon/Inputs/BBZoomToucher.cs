@@ -108,7 +108,7 @@ public class BBZoomToucher : MonoBehaviour {
         while (fCurrLerp <= 1.0f)
         {
           	fCurrLerp = (Time.time - fStartTime) / fLerpLength;	
-        	Vector3 localScale = new Vector3(Mathf.Lerp(startScale, endScale, fCurrLerp), Mathf.Lerp(startScale, endScale, fCurrLerp));
+        	Vector3 localScale = new Vector3(Mathf.Lerp(startScale, endScale, fCurrLerp), Mathf.Lerp(startScale, endScale, fCurrLerp), transform.localScale.z);
         	transform.localScale = localScale;
         	yield return null;
         }
@@ -124,7 +124,7 @@ public class BBZoomToucher : MonoBehaviour {
         while (fCurrLerp <= 1.0f)
         {
           	fCurrLerp = (Time.time - fStartTime) / fLerpLength;	
-        	Vector3 localScale = new Vector3(Mathf.Lerp(startScale, endScale, fCurrLerp), Mathf.Lerp(startScale, endScale, fCurrLerp));
+        	Vector3 localScale = new Vector3(Mathf.Lerp(startScale, endScale, fCurrLerp), Mathf.Lerp(startScale, endScale, fCurrLerp), transform.localScale.z);
         	transform.localScale = localScale	;
         	yield return null;
         }
