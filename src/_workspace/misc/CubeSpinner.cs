@@ -24,7 +24,7 @@ public class CubeSpinner : MonoBehaviour
 			if(Random.value > 0.5){
 				theString += " ";
 			}else{
-				int theCharacter = Random.Range(0, testString.Length - 1);
+				int theCharacter = Random.Range(0, testString.Length);
 				theString += testString.Substring(theCharacter, 1);
 			}
 		}
