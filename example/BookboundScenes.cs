@@ -242,6 +242,7 @@ public static class BookboundScenes
 	public static BBZoomToucher zoomMap()
 	{
 		GameObject go = build("Map", null);
+		go.AddComponent<MeshFilter>().mesh.name = "map";		// the map's quad
 		go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "map" };
 		go.AddComponent<BoxCollider>().size = new Vector3(10, 10, 0);
 		go.transform.localScale = new Vector3(2, 2, 1);

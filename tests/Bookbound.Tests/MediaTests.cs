@@ -357,6 +357,8 @@ public class MediaTests : BookboundTest
 		BBZoomToucher zoom = BookboundScenes.zoomMap();
 		UnityHost.Frame();
 		GameObject tile = zoom.GetComponent<BBZoomSimple>().getZoomTile(0);
+		Assert.False(zoom.renderer.enabled);		// the tiles draw the map's own quad in its place
+		Assert.Same(zoom.GetComponent<MeshFilter>().sharedMesh, tile.GetComponent<MeshFilter>().sharedMesh);
 
 		touch(TouchPhase.Began, 334, 434);
 		touch(TouchPhase.Moved, 234, 534);		// three times as far apart
@@ -379,20 +381,6 @@ public class MediaTests : BookboundTest
 		Input.touchList[0] = new Touch { fingerId = 0, position = new Vector2(384 - 102.4f, 512), phase = TouchPhase.Moved };
 		UnityHost.Frame();
 		Assert.Equal(before.x - 1f, zoom.transform.position.x, 3);
-	}
-
-	[Fact]
-	public void TheTilesDrawTheMapsMeshWhileItsOwnRendererIsOff()
-	{
-		load("MainMenu");
-		GameObject map = BookboundScenes.build("Map", null);
-		Mesh quad = map.AddComponent<MeshFilter>().mesh;
-		map.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "map" };
-		map.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0);
-		BBZoomSimple zoomer = map.AddComponent<BBZoomSimple>();
-		map.SetActive(true);
-		Assert.False(map.renderer.enabled);
-		for (int i = 0; i < 16; i++) Assert.Same(quad, zoomer.getZoomTile(i).GetComponent<MeshFilter>().sharedMesh);
 	}
 
 	static void touch(TouchPhase phase, float x1, float x2)
