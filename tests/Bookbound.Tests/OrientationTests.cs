@@ -36,6 +36,28 @@ public class OrientationTests : BookboundTest
 	}
 
 	[Fact]
+	public void AScreenSmallerThanEverySetTakesTheSmallest()
+	{
+		Screen.width = 240;
+		Screen.height = 320;
+		load("MainMenu");
+		BBOrientationController screen = BBOrientationController.instance;
+		Assert.Equal(0.5f, screen.aspectScale);
+		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
+		Assert.Equal(14f, PlayerPrefs.GetFloat("BBFontSize"));
+
+		// from the largest set down to a small window
+		Screen.width = 2048;
+		Screen.height = 1536;
+		UnityHost.Frame();
+		Screen.width = 320;
+		Screen.height = 240;
+		UnityHost.Frame();
+		Assert.Equal(0.5f, screen.aspectScale);
+		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
+	}
+
+	[Fact]
 	public void EachOrientationPassPlacesScalesAndHidesTheMenuObjects()
 	{
 		load("MainMenu");

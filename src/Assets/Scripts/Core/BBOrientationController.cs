@@ -192,6 +192,7 @@ public class BBOrientationController : MonoBehaviour
         isWide = true;
       }
     }
+    currentRezSet = null;
     foreach (Hashtable rezSet in aspectConfigList) {
       int sh = BBSystemHelper.intFromHashObject(rezSet["y"]);
       int sw = BBSystemHelper.intFromHashObject(rezSet["x"]);
@@ -219,7 +220,7 @@ public class BBOrientationController : MonoBehaviour
         currentRezSet = rezSet;
         return;
       }
-      if (sw >= scrW && sh >= scrH) {
+      if (sw >= scrW && sh >= scrH && currentRezSet != null) {
         sh = BBSystemHelper.intFromHashObject(currentRezSet["y"]);
         sw = BBSystemHelper.intFromHashObject(currentRezSet["x"]);
         return;
