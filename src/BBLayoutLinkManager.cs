@@ -146,13 +146,15 @@ public class BBLayoutLinkManager : MonoBehaviour {
 		buttonItem.storyLink.updateStateForCharacter(gameController.character);
 		if (buttonItem.storyLink.isBlock()) {
 			buttonItem.gameObject.name = "Autoplay_blockedLink";
+			linkImage.gameObject.collider.enabled = false;
 		}
 		else {
 			buttonItem.gameObject.name = "Autoplay_activeLink";
+			linkImage.gameObject.collider.enabled = true;
 		}
 		
 		linkImage.imageScale = scaleForButton();
-		linkImage.adjustSprite(offKeyForType(buttonItem.storyLink.type),onKeyForType(buttonItem.storyLink.type));
+		linkImage.adjustSprite(offKeyForLink(buttonItem.storyLink),onKeyForLink(buttonItem.storyLink));
 		linkImage.gameObject.SendMessage("setChildrenAlpha",1f,SendMessageOptions.DontRequireReceiver);
 	}
 	

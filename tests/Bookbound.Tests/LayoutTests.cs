@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -109,6 +110,7 @@ public class LayoutTests : GamePageTest
 		layout.rollDidComplete();
 		Assert.Equal("link_arrow_off", sprite(buttons[1]));
 		Assert.Equal("Autoplay_activeLink", buttons[1].name);
+		Assert.True(buttons[1].collider.enabled);
 		UnityHost.Frames(2);
 		Assert.True(links()[1].collider.enabled);
 
@@ -116,6 +118,20 @@ public class LayoutTests : GamePageTest
 		UnityHost.RunFor(1f);
 		Assert.Equal(new[] { "roll", "roll", "roll", "roll", "roll", "trade", "trade", "roll", "roll", "roll", "block" },
 			links().ConvertAll(b => sprite(b).Replace("link_", "").Replace("_off", "")));
+	}
+
+	[Fact]
+	public void ALinkThatNamesItsImageKeepsItWhenTheLinksAreRefreshed()
+	{
+		load("MainMenu");
+		BBBook book = new BBBook("SampleBook");
+		((Hashtable)((Hashtable)((ArrayList)book.masterTable["section_1"])[15])["value"])["linkImage"] = "link_trade";
+		book.saveBookToPersistentStorage();		// a book whose north road has its own button, as an update brings it
+		BBGameController.reloadMainBook();
+		page(1);
+		Assert.Equal("link_trade_off", sprite(links()[0]));
+		layout.rollDidComplete();
+		Assert.Equal("link_trade_off", sprite(links()[0]));
 	}
 
 	[Fact]
