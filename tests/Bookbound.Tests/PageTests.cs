@@ -84,6 +84,10 @@ public class PageTests : GamePageTest
 		Assert.Equal("Achievement: Lucky Roller: three sixes", label.text);
 		UnityHost.RunFor(5f);		// four seconds, then the next half a second later
 		Assert.Equal("Achievement: Unlucky Roller: three ones", label.text);
+		UnityHost.RunFor(5f);
+		BBAchievementPopup.popupWithAchievement("ACH_Unknown");		// an achievement the book does not hold shows nothing and holds up no other
+		BBAchievementPopup.popupWithAchievement("ACH_Treasure");
+		Assert.Equal("Achievement: Treasure Hunter: found the gem and the key", label.text);
 
 		load("Achievements");
 		List<BBAchievementButton> buttons = new List<BBAchievementButton>(GameObject.Find("AchievementWall").GetComponentsInChildren<BBAchievementButton>(true));

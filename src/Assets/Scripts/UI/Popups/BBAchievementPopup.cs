@@ -40,6 +40,8 @@ public class BBAchievementPopup : MonoBehaviour {
 		BBAchievement theAchievement=BBAchievementController.instance.achievementWithGameID(achievementID);
 		if(theAchievement==null) {
 			Debug.Log("cannot find achievement! "+achievementID);
+			isPopped=false;
+			popNextAchievement();
 			return;
 		}
 		string content=BBConfigManager.instance.stringForKey(contentKey).Replace("<insert>",theAchievement.description);
