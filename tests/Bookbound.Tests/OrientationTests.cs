@@ -21,7 +21,7 @@ public class OrientationTests : BookboundTest
 		Assert.Equal(OrientationResolution.Standard, screen.resolutionMode);
 		Assert.Equal(28f, PlayerPrefs.GetFloat("BBFontSize"));
 		BBAtlasSet atlases = screen.atlasSets[0];
-		Assert.Same(atlases.highRezAtlas, atlases.referenceAtlas.replacement);
+		Assert.Same(atlases.mediumRezAtlas, atlases.referenceAtlas.replacement);
 
 		// past every landscape set: the largest
 		Screen.width = 2560;

@@ -169,11 +169,11 @@ public class BBOrientationController : MonoBehaviour
   private void setAtlasResolutions() {
     if (HDAtlases) {
       foreach (BBAtlasSet atlasSet in atlasSets) {
-        atlasSet.referenceAtlas.replacement = atlasSet.mediumRezAtlas;
+        atlasSet.referenceAtlas.replacement = atlasSet.highRezAtlas;
       }
     } else {
       foreach (BBAtlasSet atlasSet in atlasSets) {
-        atlasSet.referenceAtlas.replacement = atlasSet.highRezAtlas;
+        atlasSet.referenceAtlas.replacement = atlasSet.mediumRezAtlas;
       }
     }
   }
@@ -296,7 +296,7 @@ public class BBOrientationController : MonoBehaviour
       
       // Go through our list of objects and tell them to actually lerp to the correct positions.
       foreach (BBOrientationAnimation mover in movers) {
-        mover.moveToLerp (fCurrLerp);
+        mover.moveToLerp (Mathf.Min(fCurrLerp, 1f));
       }
       
       // Wait until the start of the next frame and continue.
