@@ -99,7 +99,7 @@ public class ActionTests : GamePageTest
 		UnityHost.RunFor(2f);
 		Assert.Equal(1, BBGameController.instance.section.sectionID);
 		Assert.False(character.carryingItem("Sword"));
-		Assert.Equal("The road to the old keep runs between dark", texts()[0]);
+		Assert.Equal("The road to the old keep runs between", texts()[0]);
 
 		find("Page/PageButtons/RestartButton").SendMessage("doTouchUp");
 		Assert.Equal("Start the book again from the beginning?", popup.contentsLabel.text);
@@ -229,7 +229,7 @@ public class ActionTests : GamePageTest
 		UnityHost.Frames(3);
 		Assert.Equal("GamePage", Application.loadedLevelName);
 		Assert.Equal(18, character.inventoryItemQuantity("Stamina"));
-		Assert.Equal("The road to the old keep runs between dark", texts()[0]);
+		Assert.Equal("The road to the old keep runs between", texts()[0]);
 
 		load("BookCover");
 		find("Cover/RulesButton").SendMessage("doTouchUp");

@@ -32,7 +32,7 @@ public class ExampleTests : BookboundTest
 		host.print();
 		string first = screen.ToString();
 		Assert.Contains("== Section 1 ==", first);
-		Assert.Contains("The road to the old keep runs between dark", first);
+		Assert.Contains("The road to the old keep runs between", first);
 		Assert.Contains("-- page 1 of 3 --", first);
 		Assert.Contains("  buttons: InventoryButton HealButton BookmarkButton", first);
 		Assert.Contains("Nothing here is called Autoplay_activeLink 1.", seen("click Autoplay_activeLink 1"));		// its link is on page 3

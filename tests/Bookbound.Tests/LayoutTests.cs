@@ -52,7 +52,7 @@ public class LayoutTests : GamePageTest
 		page(1);
 		Assert.Equal(3, layout.pageCount);
 		List<BBMultiPassLayoutLine> shown = lines();
-		Assert.Equal("The road to the old keep runs between dark", text(shown[0]));
+		Assert.Equal("The road to the old keep runs between", text(shown[0]));
 		Assert.Equal(new Vector3(-307, 410, 0), shown[0].transform.localPosition);
 		Assert.Equal(368, shown[1].transform.localPosition.y);		// a line of 28 and half a line between
 		Assert.Equal(28, items(shown[0])[0].GetComponent<TextMesh>().fontSize);
@@ -209,7 +209,7 @@ public class LayoutTests : GamePageTest
 		page(8);
 		List<string> shown = texts();
 		Assert.Equal("Inside, the wheel that works the port-", shown[2]);		// hyphen:portcullis
-		Assert.Equal("cullis has been smashed with an axe, and a", shown[3]);
+		Assert.Equal("cullis has been smashed with an axe, and", shown[3]);
 		Assert.Equal("is banging in the bitter wind, thunder-", shown[6]);
 		Assert.Equal("ing against the stones.", shown[7]);
 		// a full line reaches the margin; a paragraph's last line keeps the regular space (9.216)
@@ -246,7 +246,7 @@ public class LayoutTests : GamePageTest
 
 		layout.jumpToSection(1);		// a section that ended inside a filter hides nothing of the next
 		UnityHost.RunFor(1f);
-		Assert.Equal("The road to the old keep runs between dark", texts()[0]);
+		Assert.Equal("The road to the old keep runs between", texts()[0]);
 
 		character.pickupItemWithID("Gem", 1);
 		layout.jumpToSection(9);

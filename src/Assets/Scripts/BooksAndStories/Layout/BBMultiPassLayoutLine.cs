@@ -144,7 +144,7 @@ public class BBMultiPassLayoutLine : MonoBehaviour
 		
 		float instanceWordWidth = newWord.relativeWordWidth();
 		
-		if (openSpace < instanceWordWidth) {
+		if (openSpace < instanceWordWidth + (hasAtLeastOneWord ? minSpace : 0)) {
 			// line full, stop placing words
 			BBWordPool.instance.returnWordToPool(newWord);
 			
