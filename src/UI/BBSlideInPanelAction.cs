@@ -62,9 +62,9 @@ public class BBSlideInPanelAction : MonoBehaviour {
         panelToPop.BroadcastMessage("updateDisplay", SendMessageOptions.DontRequireReceiver);
         lerpStartPosition = startPosition;
         if (BBOrientationController.instance.doubleColumn) {
-            lerpEndPosition = panelToPop.transform.localPosition + slideOutDistanceTwoColumn;
+            lerpEndPosition = startPosition + slideOutDistanceTwoColumn;
         } else {
-            lerpEndPosition = panelToPop.transform.localPosition + slideOutDistance;
+            lerpEndPosition = startPosition + slideOutDistance;
         }
 		lerpStartRotation = startRotation;
 		lerpEndRotation = endRotation;

@@ -3,6 +3,7 @@ using UnityEngine;
 public class BBMultipassLineFader : MonoBehaviour
 {
 	private bool isFading;
+	private bool shouldBeVisible;
 
 	public float fadeTime = 0.2f;
 
@@ -62,6 +63,7 @@ public class BBMultipassLineFader : MonoBehaviour
 
 	public void fadeIn()
 	{
+		shouldBeVisible = true;
 		if(isFading)
 			return;
 
@@ -74,11 +76,14 @@ public class BBMultipassLineFader : MonoBehaviour
 			this.setChildrenAlpha(this.transform, 1);
 			this.gameObject.SendMessage("roundToPosition", this.transform.localPosition, SendMessageOptions.DontRequireReceiver);
 			isFading = false;
+			if(!shouldBeVisible)
+				fadeOut();
 		});
 	}
 
 	public void fadeOut()
 	{
+		shouldBeVisible = false;
 		if(isFading)
 			return;
 		
@@ -88,6 +93,8 @@ public class BBMultipassLineFader : MonoBehaviour
 			this.setChildrenAlpha(this.transform, 1 - lerpValue);
 		}, delegate() {
 			isFading = false;
+			if(shouldBeVisible)
+				fadeIn();
 		});
 	}
 }

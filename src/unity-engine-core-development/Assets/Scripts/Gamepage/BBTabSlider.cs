@@ -43,12 +43,16 @@ public class BBTabSlider : MonoBehaviour
 	public void startShow()
 	{
 		if(areShowing) { return; }
+		areShowing = true;
+		StopAllCoroutines();
 		StartCoroutine(doShow());
 	}
 
 	public void startHide()
 	{
 		if(!areShowing) { return; }
+		areShowing = false;
+		StopAllCoroutines();
 		StartCoroutine(doHide());
 	}
 
