@@ -212,7 +212,9 @@ public class BBLayoutLine {
 			return false;
 		}
 		
-		addWord(word);
+		if (!addWord(word)) {
+			return false;
+		}
 		insertionPoint.x -= spaceWidth;
 		
 		subview.gameObject.transform.localPosition = insertionPoint + imageOffset(subview);

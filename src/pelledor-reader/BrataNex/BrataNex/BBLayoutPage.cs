@@ -256,7 +256,7 @@ public class BBLayoutPage : MonoBehaviour {
 		tempWord.textMesh.font = font;
 		tempWord.gameObject.renderer.material = font.material;
 		
-		if(dynamicFonts) {
+		if(BBFontController.instance.dynamicFonts) {
 			if(dropShadow) {
 				tempWord.textMesh.fontStyle = FontStyle.Bold;
 			} else {

@@ -93,7 +93,7 @@ public class BBOrientationTable : BBOrientationAnimation
 				p.x = cell.x * collum + cell.x / 2 - bounds.extents.x + sidePadding;
 				p.y = cell.y * row + cell.y / 2;
 				p.y *= -1;
-				p.z = transform.position.z;
+				p.z = 0f;
 		
 				return p;
 		}
