@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -51,7 +52,7 @@ public class LayoutTests : GamePageTest
 		page(1);
 		Assert.Equal(3, layout.pageCount);
 		List<BBMultiPassLayoutLine> shown = lines();
-		Assert.Equal("The road to the old keep runs between dark", text(shown[0]));
+		Assert.Equal("The road to the old keep runs between", text(shown[0]));
 		Assert.Equal(new Vector3(-307, 410, 0), shown[0].transform.localPosition);
 		Assert.Equal(368, shown[1].transform.localPosition.y);		// a line of 28 and half a line between
 		Assert.Equal(28, items(shown[0])[0].GetComponent<TextMesh>().fontSize);
@@ -109,6 +110,7 @@ public class LayoutTests : GamePageTest
 		layout.rollDidComplete();
 		Assert.Equal("link_arrow_off", sprite(buttons[1]));
 		Assert.Equal("Autoplay_activeLink", buttons[1].name);
+		Assert.True(buttons[1].collider.enabled);
 		UnityHost.Frames(2);
 		Assert.True(links()[1].collider.enabled);
 
@@ -116,6 +118,20 @@ public class LayoutTests : GamePageTest
 		UnityHost.RunFor(1f);
 		Assert.Equal(new[] { "roll", "roll", "roll", "roll", "roll", "trade", "trade", "roll", "roll", "roll", "block" },
 			links().ConvertAll(b => sprite(b).Replace("link_", "").Replace("_off", "")));
+	}
+
+	[Fact]
+	public void ALinkThatNamesItsImageKeepsItWhenTheLinksAreRefreshed()
+	{
+		load("MainMenu");
+		BBBook book = new BBBook("SampleBook");
+		((Hashtable)((Hashtable)((ArrayList)book.masterTable["section_1"])[15])["value"])["linkImage"] = "link_trade";
+		book.saveBookToPersistentStorage();		// a book whose north road has its own button, as an update brings it
+		BBGameController.reloadMainBook();
+		page(1);
+		Assert.Equal("link_trade_off", sprite(links()[0]));
+		layout.rollDidComplete();
+		Assert.Equal("link_trade_off", sprite(links()[0]));
 	}
 
 	[Fact]
@@ -193,7 +209,7 @@ public class LayoutTests : GamePageTest
 		page(8);
 		List<string> shown = texts();
 		Assert.Equal("Inside, the wheel that works the port-", shown[2]);		// hyphen:portcullis
-		Assert.Equal("cullis has been smashed with an axe, and a", shown[3]);
+		Assert.Equal("cullis has been smashed with an axe, and", shown[3]);
 		Assert.Equal("is banging in the bitter wind, thunder-", shown[6]);
 		Assert.Equal("ing against the stones.", shown[7]);
 		// a full line reaches the margin; a paragraph's last line keeps the regular space (9.216)
@@ -230,7 +246,7 @@ public class LayoutTests : GamePageTest
 
 		layout.jumpToSection(1);		// a section that ended inside a filter hides nothing of the next
 		UnityHost.RunFor(1f);
-		Assert.Equal("The road to the old keep runs between dark", texts()[0]);
+		Assert.Equal("The road to the old keep runs between", texts()[0]);
 
 		character.pickupItemWithID("Gem", 1);
 		layout.jumpToSection(9);

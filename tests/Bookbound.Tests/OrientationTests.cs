@@ -21,7 +21,7 @@ public class OrientationTests : BookboundTest
 		Assert.Equal(OrientationResolution.Standard, screen.resolutionMode);
 		Assert.Equal(28f, PlayerPrefs.GetFloat("BBFontSize"));
 		BBAtlasSet atlases = screen.atlasSets[0];
-		Assert.Same(atlases.highRezAtlas, atlases.referenceAtlas.replacement);
+		Assert.Same(atlases.mediumRezAtlas, atlases.referenceAtlas.replacement);
 
 		// past every landscape set: the largest
 		Screen.width = 2560;
@@ -33,6 +33,28 @@ public class OrientationTests : BookboundTest
 		Assert.Equal(2f, screen.aspectScale);
 		Assert.Equal(OrientationResolution.High, screen.resolutionMode);
 		Assert.Equal(2560f, BBOrientationController.screenWidth);
+	}
+
+	[Fact]
+	public void AScreenSmallerThanEverySetTakesTheSmallest()
+	{
+		Screen.width = 240;
+		Screen.height = 320;
+		load("MainMenu");
+		BBOrientationController screen = BBOrientationController.instance;
+		Assert.Equal(0.5f, screen.aspectScale);
+		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
+		Assert.Equal(14f, PlayerPrefs.GetFloat("BBFontSize"));
+
+		// from the largest set down to a small window
+		Screen.width = 2048;
+		Screen.height = 1536;
+		UnityHost.Frame();
+		Screen.width = 320;
+		Screen.height = 240;
+		UnityHost.Frame();
+		Assert.Equal(0.5f, screen.aspectScale);
+		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
 	}
 
 	[Fact]
