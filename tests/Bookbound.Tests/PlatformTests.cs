@@ -84,6 +84,21 @@ public class PlatformTests : BookboundTest
 	}
 
 	[Fact]
+	public void ATouchAfterASwipeWithTheSameIndexSwipesOrTapsAgain()
+	{
+		load("GamePage");
+		mainCamera();
+		BBCenterNavButton nav = wake<BBCenterNavButton>("CenterNav");
+		Heard heard = observer("BBFlipForward", "BBFlipBackward", "BBTogglePageButtons");
+		UnityHost.Frame();
+
+		touch(nav.gameObject, 0, 400, 300, 500);		// a swipe to the left
+		touch(nav.gameObject, 0, 400, 300, 500);		// another, the touch index used again
+		touch(nav.gameObject, 0, 50, 50, 500);			// a tap in the left quarter
+		Assert.Equal(new[] { "BBFlipForward", "BBFlipForward", "BBFlipBackward" }, heard.names.ToArray());
+	}
+
+	[Fact]
 	public void EscapeAsksToQuitOnTheMainMenuAndPressesTheBackButtonInGame()
 	{
 		play();

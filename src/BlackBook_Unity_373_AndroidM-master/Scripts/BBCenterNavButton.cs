@@ -39,6 +39,7 @@ public class BBCenterNavButton : BBTouchable {
         if (thisTouchID != touch.touchIndex) {
             touchDown = touch.screenPosition;
             thisTouchID = touch.touchIndex;
+            swipeTouchID = -1;
         } else {
             float deltaX = touchDown.x-touch.screenPosition.x;
             float deltaY = touchDown.y-touch.screenPosition.y;
@@ -68,6 +69,9 @@ public class BBCenterNavButton : BBTouchable {
                 } else {
                     BBNotificationServer.instance.postNotification("BBTogglePageButtons");
                 }
+            }
+            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
+                thisTouchID = -1;
             }
         }
     }
