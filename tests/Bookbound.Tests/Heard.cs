@@ -31,4 +31,7 @@ public class Heard : MonoBehaviour
 	void doMouseEnter() { names.Add("doMouseEnter"); }
 	void doMouseStay() { names.Add("doMouseStay"); }
 	void doMouseExit() { names.Add("doMouseExit"); }
+	void doTouchUp() { names.Add("doTouchUp"); }
+	void reportKeyEvent(string text) { names.Add("reportKeyEvent " + text); }
+	void reportKeyEventFinish(string text) { names.Add("reportKeyEventFinish " + text); }
 }

@@ -318,6 +318,29 @@ public class MediaTests : BookboundTest
 		Assert.Equal(3, button.names.Count);
 	}
 
+	[Fact]
+	public void AKeyHandlerRegisteredAfterAFinishedKeyboardGetsAFreshOne()
+	{
+		load("MainMenu");
+		BookboundScenes.mainCamera();
+		BBTouchController touches = BookboundScenes.touchController();
+		Heard first = heardOn("NameField");
+		touches.registerForKeyEvents(first.gameObject);
+		UnityHost.Frame();
+		TouchScreenKeyboard keyboard = TouchScreenKeyboard.lastOpened;
+		keyboard.text = "Ann";
+		keyboard.done = true;
+		UnityHost.Frame();
+		Assert.Equal("reportKeyEventFinish Ann", first.names[first.names.Count - 1]);
+		touches.deregisterForKeyEvents(first.gameObject);
+
+		Heard second = heardOn("RiddleField");		// a later field opens the keyboard again
+		touches.registerForKeyEvents(second.gameObject);
+		UnityHost.Frame();
+		Assert.NotSame(keyboard, TouchScreenKeyboard.lastOpened);
+		Assert.Equal(new List<string> { "reportKeyEvent " }, second.names);
+	}
+
 	// ---- T7: swipe and tap ----
 	[Fact]
 	public void ASwipeFiresOnceAndATapFiresInsideItsArea()

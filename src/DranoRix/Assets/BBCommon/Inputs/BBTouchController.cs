@@ -139,6 +139,10 @@ public class BBTouchController : MonoBehaviour {
                 obj.SendMessage("reportKeyEvent", touchKeyboard.text, SendMessageOptions.DontRequireReceiver);
             }
         }
+        if (touchKeyboard.done)
+        {
+            touchKeyboard = null;
+        }
         deregisterQueuedKeyListeners();
         reportingKeyEvents = false;
     }
