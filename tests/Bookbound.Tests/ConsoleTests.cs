@@ -42,6 +42,22 @@ public class ConsoleTests : BookboundTest
 	}
 
 	[Fact]
+	public void OnAPhoneTheOnScreenKeyboardTypesIntoTheConsole()
+	{
+		Application.platform = RuntimePlatform.Android;
+		load("MainMenu");
+		BookboundScenes.console();
+		UnityHost.Frame();
+		BBNotificationServer.instance.postNotification("BBConsoleOpenNotification");
+		UnityHost.RunFor(2.5f);
+		ConsolePixelBuffer buffer = Object.FindObjectOfType<ConsolePixelBuffer>();
+
+		TouchScreenKeyboard.lastOpened.text = "help";
+		UnityHost.Frames(2);
+		Assert.Equal(">HELP_", readLine(buffer, 0));
+	}
+
+	[Fact]
 	public void ALongPressOpensTheConsole()
 	{
 		load("MainMenu");

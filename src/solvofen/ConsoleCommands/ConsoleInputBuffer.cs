@@ -63,9 +63,10 @@ public class ConsoleInputBuffer : MonoBehaviour {
             }
 
             s = touchKeyboard.text;
+            touchKeyboard.text = string.Empty;
         }
 
-        foreach (char c in Input.inputString)
+        foreach (char c in s)
         {
             if (c == "\b"[0] /* BACKSPACE */)
             {
