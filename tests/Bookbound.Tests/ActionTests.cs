@@ -324,6 +324,27 @@ public class ActionTests : GamePageTest
 	}
 
 	[Fact]
+	public void ATapAlsoReportedAsAMouseClickPressesAStandaloneButtonOnce()
+	{
+		load("MainMenu");
+		GameObject button = new GameObject("Button");
+		BBStandaloneButton tap = button.AddComponent<BBStandaloneButton>();
+		tap.raycastCamera = BookboundScenes.mainCamera();
+		tap.cullingMask = -1;
+		button.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
+		button.transform.position = new Vector3(0, 0, -1);		// before the menu's buttons
+		Heard heard = button.AddComponent<Heard>();
+		UnityHost.Frame();
+
+		Vector3 at = tap.raycastCamera.WorldToScreenPoint(button.transform.position);
+		Input.touchList.Add(new Touch { position = at, phase = TouchPhase.Ended });
+		Input.mousePosition = at;		// the device reports the finger as the mouse too
+		Input.ReleaseMouse(0);
+		UnityHost.Frame();
+		Assert.Equal(new List<string> { "doTouchUp" }, heard.names);
+	}
+
+	[Fact]
 	public void SpacersFillTheEmptyPageInTheSkinsPaperAndTallyMarksCountTheFoes()
 	{
 		page(9);

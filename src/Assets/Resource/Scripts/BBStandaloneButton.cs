@@ -18,8 +18,7 @@ public class BBStandaloneButton : MonoBehaviour
 				}
 			}
 		}
-		
-		if(Input.GetMouseButtonUp(0))
+		else if(Input.GetMouseButtonUp(0))
 		{
 			if (Physics.Raycast(raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, cullingMask.value))
 			{
