@@ -75,7 +75,8 @@ public class StandardCommands : ConsoleCommands {
             return;
         }
 		
-		BBMasterLayout ml = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		GameObject mlObject = GameObject.FindGameObjectWithTag("masterLayout");
+		BBMasterLayout ml = mlObject == null ? null : mlObject.GetComponent<BBMasterLayout>();
 		
 		if(ml == null) {
 			commandParser.stdout.pushLine("Cannot find the master layout object");
@@ -125,7 +126,8 @@ public class StandardCommands : ConsoleCommands {
 		
 		// do we redraw
 		//show the items!!!
-		BBMasterLayout ml = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		GameObject mlObject = GameObject.FindGameObjectWithTag("masterLayout");
+		BBMasterLayout ml = mlObject == null ? null : mlObject.GetComponent<BBMasterLayout>();
 		
 		if(ml == null) {
 			commandParser.stdout.pushLine("Cannot find the master layout object");
@@ -160,7 +162,8 @@ public class StandardCommands : ConsoleCommands {
 		
 		// do we redraw
 		//show the items!!!
-		BBMasterLayout ml = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		GameObject mlObject = GameObject.FindGameObjectWithTag("masterLayout");
+		BBMasterLayout ml = mlObject == null ? null : mlObject.GetComponent<BBMasterLayout>();
 		
 		if(ml == null) {
 			commandParser.stdout.pushLine("Cannot find the master layout object");
@@ -180,7 +183,8 @@ public class StandardCommands : ConsoleCommands {
 		
 		BBGameController.instance.character.refreshStats();
 		
-		BBMasterLayout ml = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
+		GameObject mlObject = GameObject.FindGameObjectWithTag("masterLayout");
+		BBMasterLayout ml = mlObject == null ? null : mlObject.GetComponent<BBMasterLayout>();
 		
 		if(ml == null) {
 			commandParser.stdout.pushLine("Cannot find the master layout object");
