@@ -13,6 +13,7 @@ public class BBOpenConsole : MonoBehaviour
 		if (down)
 		{
 			stillPressed = true;
+			StopAllCoroutines();
 			StartCoroutine(checkPressLength());
 		}
 		Debug.Log("PRESS!");
