@@ -62,7 +62,7 @@ public class BookboundHost
 				BBNotificationServer.instance.postNotification("BBFlipBackward");
 				break;
 			case "type":
-				BBUIPopupPanel.sharedPopupPanel.inputLabel.text = rest;
+				if (BBUIPopupPanel.sharedPopupPanel != null) BBUIPopupPanel.sharedPopupPanel.inputLabel.text = rest;
 				break;
 			case "click":
 				GameObject target = find(rest);
