@@ -16,9 +16,12 @@ public class BookboundHost
 
 	public BookboundHost(TextWriter output) { this.output = output; }
 
-	// Continue from the main menu; a new player opens the book at its cover and starts it
+	// the first level (its sound effects stay for the run), then Continue from the main menu; a new
+	// player opens the book at its cover and starts it
 	public void boot()
 	{
+		Application.LoadLevel("Intro");
+		UnityHost.Frames(2);
 		Application.LoadLevel("MainMenu");
 		UnityHost.Frames(2);
 		UICamera.Tap(GameObject.Find("MainMenu/ContinueButton"), Vector2.zero);

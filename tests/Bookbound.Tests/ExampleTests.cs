@@ -96,4 +96,13 @@ public class ExampleTests : BookboundTest
 		Assert.DoesNotContain("popup:", closed);
 		Assert.True(character.carryingItem("Roll5"));
 	}
+
+	[Fact]
+	public void AZombieFightGoesOnAfterTheFirstBlow()
+	{
+		boot();
+		seen("turnto 42");
+		seen("click Autoplay_activeLink 1");
+		Assert.Contains("+-- popup: ", seen("click PopupButton0"));
+	}
 }
