@@ -133,7 +133,7 @@ public class BBSaveGamesController
 		BBCharacter theSavedCharacter = savedGame.savedCharacter();
 		if(theSavedCharacter == null)
 		{
-			return brandNewCharacter();
+			return new BBCharacter();
 		}
 		
 		return theSavedCharacter;

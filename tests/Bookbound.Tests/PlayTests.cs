@@ -76,6 +76,22 @@ public class PlayTests : BookboundTest
 	}
 
 	[Fact]
+	public void ANamedSaveWhoseFileIsMissingLeavesTheOtherSaves()
+	{
+		play();
+		BBGameController.instance.changeSection(2);
+		BBSaveGamesController saves = BBGameController.instance.saveGameController;
+		BBGameController.instance.autoSave();
+		saves.useNextBookmarkForCharacter(character, 27);
+		File.Delete(docs + "savegames_Bookmark at 27");
+
+		BBGameController.instance.loadSavedGame("Bookmark at 27");
+		Assert.Equal(1, PlayerPrefs.GetInt("BBUnusedBookmarkCount"));
+		BBGameController.instance.autoSave();		// the save names are written again
+		Assert.Equal(new[] { "Bookmark at 27" }, new BBSaveGamesController().saveGameNames().ToArray());
+	}
+
+	[Fact]
 	public void ContinueStartsANewPlayerAtTheBookCover()
 	{
 		load("MainMenu");
