@@ -49,6 +49,9 @@ public class BBGameEngineCommand : MonoBehaviour
 				discardable.Add(piece);						
 			}
 		}
+		if(discardable.Count == 0) {
+			return;
+		}
 		
 		int randIndex = UnityEngine.Random.Range(0, discardable.Count);
 		BBInventoryItem discardedItem = BBGameController.instance.character.inventoryItem(discardable[randIndex] as string);

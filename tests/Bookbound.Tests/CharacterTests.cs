@@ -162,6 +162,10 @@ public class CharacterTests : BookboundTest
 		Assert.StartsWith("In the scramble you lose your ", popup.contentsLabel.text);
 		press(0);
 		Assert.False(popup.isShowing);
+		character.dropItemWithID("Dagger", 9);
+		character.dropItemWithID("Provisions", 9);
+		BBGameEngineCommand.handleCommand("forestSection370RandomDrop_1");		// none of the list left to lose
+		Assert.False(popup.isShowing);
 
 		character.pickupItemWithID("max_Skill", 0);
 		BBGameEngineCommand.handleCommand("HoHSkillLuckSwap");
