@@ -8,7 +8,7 @@ public class BBHouseTortureRiddleLink : BBPopupLink
     public int hintGuessCount;
     public int hint2GuessCount;
     public string riddleQuestion;
-    public string riddleAnswers;
+    public string riddleAnswers = string.Empty;
     public string hint;
     public string hint2;
     

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +62,20 @@ public class LinkTests : GamePageTest
 		PlayerPrefs.SetInt("BBFreeReadActive", 1);
 		layout.rollDidComplete();
 		Assert.Equal(new[] { "on", "on", "on", "on" }, states());
+	}
+
+	// the player in a section whose records the book gives otherwise than the sample does
+	void pageEdited(int section, System.Action<ArrayList> change)
+	{
+		load("MainMenu");
+		BBGameController.loadMainBook();
+		change((ArrayList)BBGameController.instance.book.masterTable["section_" + section]);
+		page(section);
+	}
+	// the record of the link with these words
+	static Hashtable value(ArrayList records, string words)
+	{
+		return records.Cast<Hashtable>().Select(r => r["value"] as Hashtable).First(v => v != null && v["link"] as string == words);
 	}
 
 	[Fact]
@@ -228,6 +244,17 @@ public class LinkTests : GamePageTest
 		click("Climb the stairs, turn to 6");
 		UnityHost.RunFor(1f);
 		Assert.Contains("Choose well, Aldo.", string.Join(" ", texts()));
+	}
+
+	[Fact]
+	public void AHouseRiddleWithoutAnswersRecordsTheGuess()
+	{
+		pageEdited(5, records => value(records, "Answer the master").Remove("riddleAnswers"));
+		click("Answer the master");
+		answer("Gorgon");
+		Assert.Equal("You answered Gorgon", character.inventoryItem("riddleItemSection_5").name);
+		Assert.False(character.carryingItem("RiddleAnswer_gorgon"));
+		Assert.Equal("Autoplay_blockedLink", link("Answer the master").name);
 	}
 
 	// the riddle link of section 5 read afresh, as on a new visit
