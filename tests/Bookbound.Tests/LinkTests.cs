@@ -79,6 +79,22 @@ public class LinkTests : GamePageTest
 	}
 
 	[Fact]
+	public void QuantitiesGivenAsNumbersOfThreeDigitsOrNotAtAllAreRead()
+	{
+		pageEdited(20, records => {
+			value(records, "Pay the toll, turn to 21")["conditions"] = BBJSONParser.JsonDecode("[{\"required\": [{\"gameID\": \"Gold\", \"qty\": 12}]}]");
+			value(records, "Outwit the keeper, turn to 21")["conditions"] = BBJSONParser.JsonDecode("[{\"required\": [{\"gameID\": \"Gold\", \"qty\": \"100\"}]}]");
+			value(records, "Slip past while he counts, turn to 21")["conditions"] = BBJSONParser.JsonDecode("[{\"prohibited\": [{\"gameID\": \"Key\"}]}]");
+		});
+		// toll: 12 gold; outwit: 100 gold; slip past: no key
+		Assert.Equal(new[] { "off", "off", "off", "on" }, states());
+		character.pickupItemWithID("Gold", 90);
+		character.pickupItemWithID("Key", 1);
+		layout.rollDidComplete();
+		Assert.Equal(new[] { "on", "on", "off", "off" }, states());
+	}
+
+	[Fact]
 	public void ClickingAPlainLinkTurnsToItsSectionAndABlockedOneDoesNothing()
 	{
 		page(1);

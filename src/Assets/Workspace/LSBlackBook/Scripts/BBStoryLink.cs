@@ -174,10 +174,10 @@ public class BBStoryLink {
 				
 				Hashtable itemHash = condition as Hashtable;
 				string gameID = itemHash["gameID"] as string;
-				string qty = itemHash["qty"] as string;
+				string qty = itemHash["qty"] == null ? null : "" + itemHash["qty"];
 				
 				// could be a comparison between inventory items
-				if (qty != null && qty.Length > 2) {
+				if (qty != null && qty.Length > 2 && "<>=".IndexOf(qty[0]) >= 0) {
 					string comp = qty.Substring(0,1);
 					if (comp == "<" || comp == ">" || comp == "=") {
 						if (checkComparison(gameID, comp, qty.Substring(1), character)) {
@@ -233,7 +233,7 @@ public class BBStoryLink {
 
 				Hashtable itemHash = condition as Hashtable;
 				string gameID = itemHash["gameID"] as string;
-				int qty = int.Parse("" + itemHash["qty"]);
+				int qty = itemHash["qty"] == null ? 1 : int.Parse("" + itemHash["qty"]);
 				
 				if (character.inventoryItemQuantity(gameID) >= qty) {
 					return false;
