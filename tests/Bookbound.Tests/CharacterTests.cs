@@ -130,6 +130,17 @@ public class CharacterTests : BookboundTest
 	}
 
 	[Fact]
+	public void TheFirstItemOfATypeIsOfThatType()
+	{
+		play();
+		Assert.Equal("Stamina", character.firstItemOfType("lifeStat").gameID);
+		Assert.Null(character.firstItemOfType("ranged"));		// none carried
+		BBGameController.instance.autoSave();
+		BBCharacter saved = BBGameController.instance.saveGameController.loadAutosavedCharacter();
+		Assert.Null(saved.firstItemOfType("ranged"));			// before its type map is built
+	}
+
+	[Fact]
 	public void TheInventorySorterListsACategoryInPickupOrder()
 	{
 		play();

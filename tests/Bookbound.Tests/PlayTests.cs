@@ -21,6 +21,7 @@ public class PlayTests : BookboundTest
 		BBCharacter saved = BBGameController.instance.saveGameController.loadAutosavedCharacter();
 		Assert.True(saved.isDead());
 		Assert.Equal(2, saved.currentSectionID);
+		Assert.Equal("120,340", saved.mapPosition);		// where section 1 put the player
 	}
 
 	[Fact]

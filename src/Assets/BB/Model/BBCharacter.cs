@@ -36,6 +36,7 @@ public class BBCharacter {
         loadTypeArrays();
 
         if (BBConfigManager.instance.stringForKey("map_position") != null) { mapPosition = BBConfigManager.instance.stringForKey("map_position"); }
+        if (archive["mapPosition"] != null) { mapPosition = archive["mapPosition"] as string; }
     }
     public BBCharacter deepCopy() {
         BBCharacter anotherCharacter = new BBCharacter(false);
@@ -46,6 +47,7 @@ public class BBCharacter {
 
         anotherCharacter.currentSectionID   = currentSectionID;
         anotherCharacter.pickupIndex        = pickupIndex;
+        anotherCharacter.mapPosition        = mapPosition;
         foreach(string gameID in inventory.Keys) {
             BBInventoryItem item = ((BBInventoryItem)inventory[gameID]).deepCopy();
             anotherCharacter.inventory[gameID] = item;
@@ -62,6 +64,7 @@ public class BBCharacter {
         representation["inventory"]         = archiveFromInventoryHash(inventory);
         representation["stashedInventory"]  = archiveFromInventoryHash(stashedInventory);
         representation["pickupIndex"]       = pickupIndex;
+        representation["mapPosition"]       = mapPosition;
         return representation;
     }
     public Hashtable archiveFromInventoryHash(Hashtable hash) {
@@ -597,7 +600,7 @@ public class BBCharacter {
             if (item == null) {
                 continue;
             }
-            if (item.type == "lifeStat") {
+            if (item.type == "lifeStat" && itemType == "lifeStat") {
                 return item;
             }
             if (item.type == itemType) {
