@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,24 @@ public class ConfigTests : BookboundTest
 		config.resetBookConfig();
 		config.resetTempConfig();
 		Assert.Equal(12, config.intForKey("size"));
+	}
+
+	[Fact]
+	public void NumbersReadTheSameWhateverTheDevicesCulture()
+	{
+		load("MainMenu");
+		BBConfigManager config = BBConfigManager.instance;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");		// a comma before the decimals
+			config.addGameConfigEntries(new Hashtable { { "tint", "0.5,0.25,1" }, { "spot", "1.5,2,3" }, { "corner", "{4.5,5}" } });
+			Assert.Equal(0.75f, config.floatForKey("minButtonScale"));
+			Assert.Equal(new Color(0.5f, 0.25f, 1f), config.colorForKey("tint"));
+			Assert.Equal(new Vector3(1.5f, 2, 3), config.vector3ForKey("spot"));
+			Assert.Equal(new Vector3(4.5f, 5, 0), config.vector2ForKey("corner"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BBConfigManager : MonoBehaviour {
 	public BBMarketplace market = BBMarketplace.DEFAULT;
@@ -330,7 +331,7 @@ public class BBConfigManager : MonoBehaviour {
 			double nextValue = (double)targetHash[key];
 			return (int)nextValue;
 		}
-		return int.Parse(targetHash[key] as string);
+		return int.Parse(targetHash[key] as string, CultureInfo.InvariantCulture);
 	}
 	
 	public float floatForKey(string key)
@@ -348,7 +349,7 @@ public class BBConfigManager : MonoBehaviour {
 			double nextValue = (double)targetHash[key];
 			return (float)nextValue;
 		}
-		return float.Parse(targetHash[key] as string);	
+		return float.Parse(targetHash[key] as string, CultureInfo.InvariantCulture);	
 	}
 	
 	public Vector3 vector3ForKey(string key)
@@ -364,9 +365,9 @@ public class BBConfigManager : MonoBehaviour {
 		string  nextValue = targetHash[key] as string;
 		if ( nextValue == null) return Vector3.zero;	
 		string[] items = nextValue.Split(new char[] {","[0]});
-		v.x = float.Parse(items[0]);
-		v.y = float.Parse(items[1]);
-		v.z = float.Parse(items[2]);
+		v.x = float.Parse(items[0], CultureInfo.InvariantCulture);
+		v.y = float.Parse(items[1], CultureInfo.InvariantCulture);
+		v.z = float.Parse(items[2], CultureInfo.InvariantCulture);
 		return v;
 	}
 	
@@ -388,8 +389,8 @@ public class BBConfigManager : MonoBehaviour {
 		nextValue = nextValue.Trim(charsToTrim);
 		
 		string[] items = nextValue.Split(new char[] {","[0]});
-		v.x = float.Parse(items[0]);
-		v.y = float.Parse(items[1]);
+		v.x = float.Parse(items[0], CultureInfo.InvariantCulture);
+		v.y = float.Parse(items[1], CultureInfo.InvariantCulture);
 		return v;
 	}
 	
@@ -400,7 +401,7 @@ public class BBConfigManager : MonoBehaviour {
 		string processed = raw.Trim(charsToTrim);
 		
 		string[] items = processed.Split(new char[] {","[0]});
-		return new Vector2(float.Parse(items[0]),float.Parse(items[1]));
+		return new Vector2(float.Parse(items[0], CultureInfo.InvariantCulture),float.Parse(items[1], CultureInfo.InvariantCulture));
 	}
 	
 	public Color colorForKey(string key)
@@ -417,41 +418,41 @@ public class BBConfigManager : MonoBehaviour {
 		string  nextValue = targetHash[key] as string;
 		if ( nextValue == null) return c;	
 		string[] items = nextValue.Split(new char[] {","[0]});
-		if (float.Parse(items[0]) > 1f)
+		if (float.Parse(items[0], CultureInfo.InvariantCulture) > 1f)
 		{
-			c.r = float.Parse(items[0])/255f;
+			c.r = float.Parse(items[0], CultureInfo.InvariantCulture)/255f;
 		}
 		else
 		{
-			c.r = float.Parse(items[0]);
+			c.r = float.Parse(items[0], CultureInfo.InvariantCulture);
 		}
 			
-		if (float.Parse(items[1]) > 1f)
+		if (float.Parse(items[1], CultureInfo.InvariantCulture) > 1f)
 		{
-			c.g = float.Parse(items[1])/255f;
+			c.g = float.Parse(items[1], CultureInfo.InvariantCulture)/255f;
 		}
 		else
 		{
-			c.g = float.Parse(items[1]);
+			c.g = float.Parse(items[1], CultureInfo.InvariantCulture);
 		}
-		if (float.Parse(items[2]) > 1f)
+		if (float.Parse(items[2], CultureInfo.InvariantCulture) > 1f)
 		{
-			c.b = float.Parse(items[2])/255f;
+			c.b = float.Parse(items[2], CultureInfo.InvariantCulture)/255f;
 		}
 		else
 		{
-			c.b = float.Parse(items[2]);
+			c.b = float.Parse(items[2], CultureInfo.InvariantCulture);
 		}
 		
 		if (items.Length > 3)
 		{
-			if (float.Parse(items[3]) > 1f)
+			if (float.Parse(items[3], CultureInfo.InvariantCulture) > 1f)
 			{
-				c.a = float.Parse(items[3])/255f;
+				c.a = float.Parse(items[3], CultureInfo.InvariantCulture)/255f;
 			}
 			else
 			{
-				c.a = float.Parse(items[3]);
+				c.a = float.Parse(items[3], CultureInfo.InvariantCulture);
 			}
 			
 		}
