@@ -100,8 +100,9 @@ public class BBJSONParser
 				case 'r': builder.Append('\r'); break;
 				case 't': builder.Append('\t'); break;
 				case 'u':
-					if (index + 4 > json.Length) { success = false; return null; }
-					builder.Append((char)int.Parse(json.Substring(index, 4), NumberStyles.HexNumber));
+					int code;
+					if (index + 4 > json.Length || !int.TryParse(json.Substring(index, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code)) { success = false; return null; }
+					builder.Append((char)code);
 					index += 4;
 					break;
 				default: builder.Append(c); break;

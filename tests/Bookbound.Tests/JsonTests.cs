@@ -25,6 +25,8 @@ public class JsonTests
 	[InlineData("[1, 2")]
 	[InlineData("not json")]
 	[InlineData("{\"a\": 1} trailing")]
+	[InlineData("\"\\u12G4\"")]
+	[InlineData("\"\\u 41A\"")]
 	public void TextThatIsNotJsonGivesNull(string text)
 	{
 		Assert.Null(BBJSONParser.JsonDecode(text));
