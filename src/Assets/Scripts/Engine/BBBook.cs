@@ -34,7 +34,7 @@ public class BBBook {
 		
 		foreach( Hashtable  item in gameObjectsOfType("gameLevelConfig")) {
 			Hashtable inner = item["value"] as Hashtable;
-			BBConfigManager.instance.addBookConfigEntries(inner);
+			BBConfigManager.instance.addGameConfigEntries(inner);
 		}
 		foreach( Hashtable  item in gameObjectsOfType("bookLevelConfig")) {
 			Hashtable inner = item["value"] as Hashtable;

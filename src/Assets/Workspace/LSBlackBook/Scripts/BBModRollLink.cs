@@ -7,7 +7,7 @@ public class BBModRollLink : BBRollLink {
 	
 	public int baseValue;
 	public string modID;
-	public int multiplier;
+	public int multiplier = 1;
 	
 	int oldStatQuantity;	
 	int newStatQuantity;
