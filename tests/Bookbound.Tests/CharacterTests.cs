@@ -130,6 +130,17 @@ public class CharacterTests : BookboundTest
 	}
 
 	[Fact]
+	public void TheFirstItemOfATypeIsOfThatType()
+	{
+		play();
+		Assert.Equal("Stamina", character.firstItemOfType("lifeStat").gameID);
+		Assert.Null(character.firstItemOfType("ranged"));		// none carried
+		BBGameController.instance.autoSave();
+		BBCharacter saved = BBGameController.instance.saveGameController.loadAutosavedCharacter();
+		Assert.Null(saved.firstItemOfType("ranged"));			// before its type map is built
+	}
+
+	[Fact]
 	public void TheInventorySorterListsACategoryInPickupOrder()
 	{
 		play();
@@ -161,6 +172,10 @@ public class CharacterTests : BookboundTest
 		Assert.True(popup.isShowing);
 		Assert.StartsWith("In the scramble you lose your ", popup.contentsLabel.text);
 		press(0);
+		Assert.False(popup.isShowing);
+		character.dropItemWithID("Dagger", 9);
+		character.dropItemWithID("Provisions", 9);
+		BBGameEngineCommand.handleCommand("forestSection370RandomDrop_1");		// none of the list left to lose
 		Assert.False(popup.isShowing);
 
 		character.pickupItemWithID("max_Skill", 0);

@@ -21,6 +21,7 @@ public class PlayTests : BookboundTest
 		BBCharacter saved = BBGameController.instance.saveGameController.loadAutosavedCharacter();
 		Assert.True(saved.isDead());
 		Assert.Equal(2, saved.currentSectionID);
+		Assert.Equal("120,340", saved.mapPosition);		// where section 1 put the player
 	}
 
 	[Fact]
@@ -73,6 +74,22 @@ public class PlayTests : BookboundTest
 		Assert.Equal(2, BBGameController.instance.section.sectionID);
 		Assert.True(character.carryingItem("Key"));
 		Assert.True(BBGameController.instance.hasPlacedBookmarks());
+	}
+
+	[Fact]
+	public void ANamedSaveWhoseFileIsMissingLeavesTheOtherSaves()
+	{
+		play();
+		BBGameController.instance.changeSection(2);
+		BBSaveGamesController saves = BBGameController.instance.saveGameController;
+		BBGameController.instance.autoSave();
+		saves.useNextBookmarkForCharacter(character, 27);
+		File.Delete(docs + "savegames_Bookmark at 27");
+
+		BBGameController.instance.loadSavedGame("Bookmark at 27");
+		Assert.Equal(1, PlayerPrefs.GetInt("BBUnusedBookmarkCount"));
+		BBGameController.instance.autoSave();		// the save names are written again
+		Assert.Equal(new[] { "Bookmark at 27" }, new BBSaveGamesController().saveGameNames().ToArray());
 	}
 
 	[Fact]
