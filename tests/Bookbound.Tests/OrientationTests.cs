@@ -33,6 +33,13 @@ public class OrientationTests : BookboundTest
 		Assert.Equal(2f, screen.aspectScale);
 		Assert.Equal(OrientationResolution.High, screen.resolutionMode);
 		Assert.Equal(2560f, BBOrientationController.screenWidth);
+
+		// from the largest set down to a window smaller than every set: the smallest
+		Screen.width = 320;
+		Screen.height = 240;
+		UnityHost.Frame();
+		Assert.Equal(0.5f, screen.aspectScale);
+		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
 	}
 
 	[Fact]
@@ -45,16 +52,6 @@ public class OrientationTests : BookboundTest
 		Assert.Equal(0.5f, screen.aspectScale);
 		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
 		Assert.Equal(14f, PlayerPrefs.GetFloat("BBFontSize"));
-
-		// from the largest set down to a small window
-		Screen.width = 2048;
-		Screen.height = 1536;
-		UnityHost.Frame();
-		Screen.width = 320;
-		Screen.height = 240;
-		UnityHost.Frame();
-		Assert.Equal(0.5f, screen.aspectScale);
-		Assert.Equal(OrientationResolution.Low, screen.resolutionMode);
 	}
 
 	[Fact]

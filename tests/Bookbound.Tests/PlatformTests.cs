@@ -80,22 +80,11 @@ public class PlatformTests : BookboundTest
 		touch(nav.gameObject, 4, 400, 400, 600);		// a swipe up
 		Screen.width = 1024;							// the quarters follow the screen
 		touch(nav.gameObject, 5, 700, 700, 500);
-		Assert.Equal(new[] { "BBFlipForward", "BBTogglePageButtons", "BBFlipBackward", "BBFlipForward", "BBTogglePageButtons", "BBTogglePageButtons" }, heard.names.ToArray());
-	}
-
-	[Fact]
-	public void ATouchAfterASwipeWithTheSameIndexSwipesOrTapsAgain()
-	{
-		load("GamePage");
-		mainCamera();
-		BBCenterNavButton nav = wake<BBCenterNavButton>("CenterNav");
-		Heard heard = observer("BBFlipForward", "BBFlipBackward", "BBTogglePageButtons");
-		UnityHost.Frame();
-
-		touch(nav.gameObject, 0, 400, 300, 500);		// a swipe to the left
-		touch(nav.gameObject, 0, 400, 300, 500);		// another, the touch index used again
-		touch(nav.gameObject, 0, 50, 50, 500);			// a tap in the left quarter
-		Assert.Equal(new[] { "BBFlipForward", "BBFlipForward", "BBFlipBackward" }, heard.names.ToArray());
+		touch(nav.gameObject, 6, 400, 300, 500);		// a swipe, then another and a tap with its touch index again
+		touch(nav.gameObject, 6, 400, 300, 500);
+		touch(nav.gameObject, 6, 50, 50, 500);
+		Assert.Equal(new[] { "BBFlipForward", "BBTogglePageButtons", "BBFlipBackward", "BBFlipForward", "BBTogglePageButtons", "BBTogglePageButtons",
+			"BBFlipForward", "BBFlipForward", "BBFlipBackward" }, heard.names.ToArray());
 	}
 
 	[Fact]
