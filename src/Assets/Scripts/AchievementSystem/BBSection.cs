@@ -15,7 +15,7 @@ public class BBSection {
 	public bool hasStatRoll = false;
 	public bool hasTrade = false;
 	public bool hasSpecial = false;
-	private BBStoryLink rollingLink = (BBStoryLink)null;
+	private BBStoryLink rollingLink = null;
 	public ArrayList contentChunks = new ArrayList();
 	public ArrayList tokenList = new ArrayList();
 	public ArrayList metaList = new ArrayList();

@@ -207,7 +207,7 @@ public class BBFFCombatController : MonoBehaviour {
 	
 	public void startCombat( BBCombatLink theLink ) {
 		
-		storyLink = theLink as BBCombatLink;
+		storyLink = theLink;
 		character = BBGameController.instance.character;
 		
 		playerStamina = character.inventoryItemQuantity( BBConfigManager.instance.stringForKey("stamina gameID") );

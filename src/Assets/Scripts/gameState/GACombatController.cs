@@ -99,7 +99,7 @@ public class GACombatController : MonoBehaviour {
 	public bool checkProxy () {
 		if (storyLink.proxies.Count > 0) {
 			foreach (string aKey in storyLink.proxies) {
-				BBInventoryItem aProxy = character.inventoryItem(aKey) as BBInventoryItem;
+				BBInventoryItem aProxy = character.inventoryItem(aKey);
 				if (aProxy != null) {
 					if (aProxy.quantity > 0) {
 						proxy.setProxy(aProxy);

@@ -65,7 +65,7 @@ public class GACombatDiceResults : MonoBehaviour {
 		if (currentResults.Count <= index) {
 			return 0;
 		}
-		return (int) currentResults[index];
+		return currentResults[index];
 	}
 	
 	
@@ -111,7 +111,7 @@ public class GACombatDiceResults : MonoBehaviour {
 		for (int i = 0; i < currentResults.Count; i ++) {
 			setBigIndex(i);
 			otherDice.setBigIndex(i);
-			int attacker = (int) currentResults[i] + fitnessBonus;
+			int attacker = currentResults[i] + fitnessBonus;
 			int defender = otherDice.resultAtIndex(i);
 			
 			if (defender == 0) { //attacker has bigger than two dice. Catches out of bounds.

@@ -113,10 +113,10 @@ public class GACombatant : MonoBehaviour {
 			defense = defendItem.quantity;
 		}
 		
-		BBInventoryItem vitItem = (BBInventoryItem) aCharacter.bestStatOfType("lifeStat");
+		BBInventoryItem vitItem = aCharacter.bestStatOfType("lifeStat");
 		vitality = vitItem.quantity;
 
-		BBInventoryItem fitItem = (BBInventoryItem) aCharacter.bestStatOfType("talentStat");
+		BBInventoryItem fitItem = aCharacter.bestStatOfType("talentStat");
 		fitness = fitItem.quantity;
 
 		nameLabel.setLabelContent( aCharacter.name() );

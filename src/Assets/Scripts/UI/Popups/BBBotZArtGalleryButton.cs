@@ -75,7 +75,7 @@ public class BBBotZArtGalleryButton : MonoBehaviour {
 		} else {
 			bigImage.SendMessage("setFlagColor",Color.white,SendMessageOptions.DontRequireReceiver);
 		}
-		BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>() as BBBigImage;
+		BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>();
 		theBigImage.defaultImageWidth=imageWidth;
 		theBigImage.defaultImageHeight=imageHeight;
 		bigImage.SendMessage("showImageWithName",imageName,SendMessageOptions.DontRequireReceiver);
@@ -85,7 +85,7 @@ public class BBBotZArtGalleryButton : MonoBehaviour {
 	public void scaleSprite(float scaleFactor) {
 		mySprite.MakePixelPerfect();
 		mySprite.gameObject.transform.localScale=mySprite.gameObject.transform.localScale* scaleFactor;
-		BoxCollider gumpCollider = gameObject.GetComponent<BoxCollider>() as BoxCollider;
+		BoxCollider gumpCollider = gameObject.GetComponent<BoxCollider>();
 		if(gumpCollider==null) return;
 		gumpCollider.size=mySprite.gameObject.transform.localScale;
 	}

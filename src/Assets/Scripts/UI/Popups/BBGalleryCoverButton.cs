@@ -50,14 +50,14 @@ public class BBGalleryCoverButton : MonoBehaviour {
 		
 		if(forceBigTexture!=null) {
 			GameObject bigImage = GameObject.Find("bigImage");
-			BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>() as BBBigImage;
+			BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>();
 			theBigImage.setFlagColor(backdropColor);
 			theBigImage.showTexture(forceBigTexture,forceWidth,forceHeight);
 			return;
 		}
 		
 		GameObject fallbackBigImage = GameObject.Find("bigImage");
-		BBBigImage fallbackTheBigImage = fallbackBigImage.GetComponent<BBBigImage>() as BBBigImage;
+		BBBigImage fallbackTheBigImage = fallbackBigImage.GetComponent<BBBigImage>();
 		fallbackTheBigImage.setFlagColor(backdropColor);
 		fallbackTheBigImage.showTexture(forceBigTexture,forceWidth,forceHeight);
 	}

@@ -32,7 +32,7 @@ public class BBInlineImage : MonoBehaviour {
 		
 	public void checkBigifyStatus() {
 		if(BBConfigManager.instance.boolForKey("allow image zooming")==false) {
-			((BoxCollider)GetComponent<BoxCollider>()).enabled=false;
+			GetComponent<BoxCollider>().enabled=false;
 			return;
 		}
 		string exceptionList= BBConfigManager.instance.stringForKey("image zoom exception list");
@@ -40,12 +40,12 @@ public class BBInlineImage : MonoBehaviour {
 			string[] exceptions = exceptionList.Split(","[0]);
 			foreach(string exception in exceptions) {
 				if(exception == imageName) {
-					((BoxCollider)GetComponent<BoxCollider>()).enabled=false;
+					GetComponent<BoxCollider>().enabled=false;
 					return;
 				}
 			}
 		}
-		((BoxCollider)GetComponent<BoxCollider>()).enabled=true;
+		GetComponent<BoxCollider>().enabled=true;
 	}
 	
 	
@@ -61,7 +61,7 @@ public class BBInlineImage : MonoBehaviour {
 		
 		imageRenderer.gameObject.transform.localScale=new Vector3(finalWidth,finalHeight,1);
 		
-		BoxCollider theCollider = gameObject.GetComponent<BoxCollider>() as BoxCollider;
+		BoxCollider theCollider = gameObject.GetComponent<BoxCollider>();
 		if(theCollider!=null) {
 			theCollider.size=new Vector3(finalWidth,finalHeight,1);
 		}
