@@ -269,8 +269,7 @@ public class BBConfigManager : MonoBehaviour {
 		if (targetHash == null) return null;
 		if (!targetHash.Contains(key)) return null;
 		string  nextValue = targetHash[key] as string;
-		string[] items = nextValue.Split(new char[] {","[0]});
-		return items;	
+		return nextValue.Split(new char[] {","[0]});
 	}
 	
 	public ArrayList arrayListForKey(string key)
@@ -283,8 +282,7 @@ public class BBConfigManager : MonoBehaviour {
 		}
 		if (targetHash == null) return null;
 		if (!targetHash.Contains(key)) return null;
-		ArrayList items = targetHash[key] as ArrayList;
-		return items;	
+		return targetHash[key] as ArrayList;
 	}
 	
 	
@@ -298,9 +296,7 @@ public class BBConfigManager : MonoBehaviour {
 		}
 		if (targetHash == null) return null;
 		if (!targetHash.Contains(key)) return null;
-		string  nextValue = targetHash[key] as string;
-		
-		return nextValue;
+		return targetHash[key] as string;
 	}	
 	
 	public string atlasKeyForKey(string key)

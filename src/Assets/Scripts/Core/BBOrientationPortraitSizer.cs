@@ -28,9 +28,7 @@ public class BBOrientationPortraitSizer : BBOrientationAnimation {
   }
   public float largestHeightOfChild(Transform parent) {
     if (parent.childCount == 0) {
-      Vector3 scale = parent.localScale;
-      float fs = scale.y;
-      return fs;
+      return parent.localScale.y;
     }
     float tallest = 0f;
     float childHeight = 0f;

@@ -205,16 +205,12 @@ public class BBBook {
 		
 		ArrayList array = masterTable[sectionKey] as ArrayList;
 		
-		BBSection newSection = new BBSection(sectionID, array, sectionMap);
-		
-		return newSection;
+		return new BBSection(sectionID, array, sectionMap);
 	}
 	
 	public ArrayList sectionTokensWithID(int sectionID)
 	{
 		string sectionKey = "section_"+sectionID;
-		ArrayList array = masterTable[sectionKey] as ArrayList;
-		
-		return array;
+		return masterTable[sectionKey] as ArrayList;
 	}
 }

@@ -228,8 +228,7 @@ public class BBAchievementController : MonoBehaviour {
 		if(allItemsCollected.ContainsKey(gameID)==false) {
 			return 0;
 		}
-		int foundCount= (int)allItemsCollected[gameID];
-		return foundCount;
+		return (int)allItemsCollected[gameID];
 	}
 	
 	public string gameCenterPrefix="HOH_";
