@@ -75,7 +75,7 @@ public class GACombatController : MonoBehaviour {
 		character = BBGameController.instance.character;
 		player.setCharacter(character);
 
-		bool innerAlone = true;
+		bool oneVsOne = true;
 		if (theLink.enemies.Count > 0) {
 			Hashtable combatant1Object = BBGameController.instance.book.gameObjectWithID(theLink.enemies[0] as string);
 			enemy1.setEnemyRecord(combatant1Object);
@@ -83,14 +83,14 @@ public class GACombatController : MonoBehaviour {
 		if (theLink.enemies.Count > 1) {
 			Hashtable combatant2Object = BBGameController.instance.book.gameObjectWithID(theLink.enemies[1] as string);
 			enemy2.setEnemyRecord(combatant2Object);
-			innerAlone = false;
+			oneVsOne = false;
 		}
 
 		if (checkProxy ()) {
-			innerAlone = false;
+			oneVsOne = false;
 		}
 
-		this.SendMessage("showCombatSheet", innerAlone, SendMessageOptions.DontRequireReceiver);
+		this.SendMessage("showCombatSheet", oneVsOne, SendMessageOptions.DontRequireReceiver);
 		
 		newRound ();
 		this.Invoke("showStartingPopup", 0.45f);

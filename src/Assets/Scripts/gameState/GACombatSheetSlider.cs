@@ -31,9 +31,9 @@ public class GACombatSheetSlider : MonoBehaviour {
 
 
 		if (oneVsOne) {
-			Vector3 innerShowPosition = showPosition;
-			innerShowPosition.y += oneVsOneVerticalOffset;
-			transform.localPositionTo (slideInTime, innerShowPosition);
+			Vector3 oneVsOnePosition = showPosition;
+			oneVsOnePosition.y += oneVsOneVerticalOffset;
+			transform.localPositionTo (slideInTime, oneVsOnePosition);
 		} else {
 			transform.localPositionTo (slideInTime, showPosition);
 		}

@@ -297,10 +297,10 @@ public class BBMultiPassLayoutSection
 	
 	private void addBlankPageImage(float xOffset, GameObject placeholder)
 	{
-		Vector3 placeholderPositionRight = Vector3.zero;
-		placeholderPositionRight.x = xOffset + BBLinePool.instance.lineWidth / 2f;
+		Vector3 placeholderPosition = Vector3.zero;
+		placeholderPosition.x = xOffset + BBLinePool.instance.lineWidth / 2f;
 		
-		placeholder.transform.localPosition = placeholderPositionRight;
+		placeholder.transform.localPosition = placeholderPosition;
 		placeholder.SetActive(true);		
 	}
 	

@@ -12,10 +12,10 @@ public class BBAchievementPopup : MonoBehaviour {
 	ArrayList	achievementQueue = new ArrayList();
 	
 	public static void popupWithAchievement(string achievementID) {
-		GameObject theNameIs = GameObject.Find("BBAchievementPopup");
-		var theObject = theNameIs.GetComponent<BBAchievementPopup>();
-		theObject.addAchievementToQueue(achievementID);
-		theObject.startPopQueue();
+		GameObject popupObject = GameObject.Find("BBAchievementPopup");
+		var popup = popupObject.GetComponent<BBAchievementPopup>();
+		popup.addAchievementToQueue(achievementID);
+		popup.startPopQueue();
 			
 	}
 	

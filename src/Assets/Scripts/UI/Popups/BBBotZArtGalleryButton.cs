@@ -85,8 +85,8 @@ public class BBBotZArtGalleryButton : MonoBehaviour {
 	public void scaleSprite(float scaleFactor) {
 		mySprite.MakePixelPerfect();
 		mySprite.gameObject.transform.localScale=mySprite.gameObject.transform.localScale* scaleFactor;
-		BoxCollider gumpCollider = gameObject.GetComponent<BoxCollider>();
-		if(gumpCollider==null) return;
-		gumpCollider.size=mySprite.gameObject.transform.localScale;
+		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+		if(boxCollider==null) return;
+		boxCollider.size=mySprite.gameObject.transform.localScale;
 	}
 }
