@@ -695,14 +695,14 @@ public class BBMultiPassLayoutSection
 		float rightMarginPercent = BBConfigManager.instance.floatForKey("page layout portrait right margin");		
 		float leftMarginPercent = BBConfigManager.instance.floatForKey("page layout portrait left margin");
 		
-		// calculate 1/20th of a page width in inches for the left hand side
-		float leftMargin		= scale * rightMarginPercent;
-		
 		// calculate 1/20th of a page width in inches for the right hand side
-		float rightMargin	= scale * leftMarginPercent;
+		float rightMargin		= scale * rightMarginPercent;
+		
+		// calculate 1/20th of a page width in inches for the left hand side
+		float leftMargin	= scale * leftMarginPercent;
 		
 		// determine the physical lineWidth of the lines on this page.
-		BBLinePool.instance.lineWidth = scale - leftMargin - rightMargin;
+		BBLinePool.instance.lineWidth = scale - rightMargin - leftMargin;
 		
 		// pages are allways a full screen apart
 		pageDistance = BBOrientationController.screenWidth * 2;
@@ -721,7 +721,7 @@ public class BBMultiPassLayoutSection
 		minSpace = BBConfigManager.instance.floatForKey("page layout portrait min space") * scale;
 		normalSpace = BBConfigManager.instance.floatForKey("page layout portrait regular space") * scale;
 		
-		portraitXOffset = (rightMargin - leftMargin) / 2f;
+		portraitXOffset = (leftMargin - rightMargin) / 2f;
 	}
 	
 	public void updateLayoutValues()
