@@ -14,27 +14,27 @@ public class BBOrientationEdger : BBOrientationAnimation {
     startPos = transform.localPosition;
     endPos = Vector3.zero;
     endPos.z = transform.localPosition.z;
-    float fScreenWidth = BBOrientationController.screenWidth/2;
-    float fScreenHeight = BBOrientationController.screenHeight/2;
+    float halfScreenWidth = BBOrientationController.screenWidth/2;
+    float halfScreenHeight = BBOrientationController.screenHeight/2;
     if (edge == BBFrameEdge.NORTH_CENTER ||
     edge == BBFrameEdge.NORTH_EAST ||
     edge == BBFrameEdge.NORTH_WEST) {
-      endPos.y += fScreenHeight;
+      endPos.y += halfScreenHeight;
     }
     if (edge == BBFrameEdge.SOUTH_CENTER ||
     edge == BBFrameEdge.SOUTH_EAST ||
     edge == BBFrameEdge.SOUTH_WEST) {
-      endPos.y -= fScreenHeight;
+      endPos.y -= halfScreenHeight;
     }
     if (edge == BBFrameEdge.EAST ||
     edge == BBFrameEdge.NORTH_EAST ||
     edge == BBFrameEdge.SOUTH_EAST) {
-      endPos.x += fScreenWidth;
+      endPos.x += halfScreenWidth;
     }
     if (edge == BBFrameEdge.WEST ||
     edge == BBFrameEdge.NORTH_WEST ||
     edge == BBFrameEdge.SOUTH_WEST) {
-      endPos.x -= fScreenWidth;
+      endPos.x -= halfScreenWidth;
     }
   }
 
