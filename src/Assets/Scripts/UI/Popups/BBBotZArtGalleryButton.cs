@@ -75,7 +75,7 @@ public class BBBotZArtGalleryButton : MonoBehaviour {
 		} else {
 			bigImage.SendMessage("setFlagColor",Color.white,SendMessageOptions.DontRequireReceiver);
 		}
-		BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>() as BBBigImage;
+		BBBigImage theBigImage = bigImage.GetComponent<BBBigImage>();
 		theBigImage.defaultImageWidth=imageWidth;
 		theBigImage.defaultImageHeight=imageHeight;
 		bigImage.SendMessage("showImageWithName",imageName,SendMessageOptions.DontRequireReceiver);
@@ -85,8 +85,8 @@ public class BBBotZArtGalleryButton : MonoBehaviour {
 	public void scaleSprite(float scaleFactor) {
 		mySprite.MakePixelPerfect();
 		mySprite.gameObject.transform.localScale=mySprite.gameObject.transform.localScale* scaleFactor;
-		BoxCollider gumpCollider = gameObject.GetComponent<BoxCollider>() as BoxCollider;
-		if(gumpCollider==null) return;
-		gumpCollider.size=mySprite.gameObject.transform.localScale;
+		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+		if(boxCollider==null) return;
+		boxCollider.size=mySprite.gameObject.transform.localScale;
 	}
 }
