@@ -109,7 +109,7 @@ public class BBHouseTortureRiddleLink : BBPopupLink
     
     void showGuess()
     {
-        string content = (string) riddleQuestion;
+        string content = riddleQuestion;
         string hintLabel = BBConfigManager.instance.stringForKey("riddle hint");
 
         if(hintGuessCount>0)
