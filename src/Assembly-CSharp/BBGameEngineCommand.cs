@@ -74,19 +74,19 @@ public class BBGameEngineCommand : MonoBehaviour
 	
 	public static void HoHSkillLuckSwap()
 	{
-		BBInventoryItem skillTemplate = BBGameController.instance.character.inventoryItem("Luck");
-		BBInventoryItem skillInstance = BBGameController.instance.character.inventoryItem("Skill");
+		BBInventoryItem luckItem = BBGameController.instance.character.inventoryItem("Luck");
+		BBInventoryItem skillItem = BBGameController.instance.character.inventoryItem("Skill");
 		
-		int temp = skillInstance.preBonusQuantity;
-		skillInstance.resetQuantity(skillTemplate.preBonusQuantity);
-		skillTemplate.resetQuantity(temp);
+		int temp = skillItem.preBonusQuantity;
+		skillItem.resetQuantity(luckItem.preBonusQuantity);
+		luckItem.resetQuantity(temp);
 		
-		BBInventoryItem skillTemplateMax = BBGameController.instance.character.inventoryItem("max_Luck");
-		BBInventoryItem skillInstanceMax = BBGameController.instance.character.inventoryItem("max_Skill");
+		BBInventoryItem maxLuckItem = BBGameController.instance.character.inventoryItem("max_Luck");
+		BBInventoryItem maxSkillItem = BBGameController.instance.character.inventoryItem("max_Skill");
 		
-		temp = skillInstanceMax.preBonusQuantity;
-		skillInstanceMax.resetQuantity(skillTemplateMax.preBonusQuantity);
-		skillTemplateMax.resetQuantity(temp);
+		temp = maxSkillItem.preBonusQuantity;
+		maxSkillItem.resetQuantity(maxLuckItem.preBonusQuantity);
+		maxLuckItem.resetQuantity(temp);
 		
 		BBGameController.instance.character.refreshStats();
 	}
