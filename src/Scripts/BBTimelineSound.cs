@@ -18,7 +18,7 @@ public class BBTimelineSound : BBTimelineEvent {
 		var length = audio.clip.length;
 		
 		samples = new float[audio.clip.samples*audio.clip.channels];
-		var samplesPerSecond = length/samples.Length;
+		var secondsPerSample = length/samples.Length;
 		var totalLines = linesPerSecond*length;
 		var samplesPerLine = ((int)(samples.Length/totalLines));
 		audio.clip.GetData(samples, 0);
@@ -28,8 +28,8 @@ public class BBTimelineSound : BBTimelineEvent {
 		var vec2 = loc;		
 		while(sampleIndex < samples.Length)
 		{
-			vec2.x = loc.x + sampleIndex*samplesPerSecond;			
-			vec1.x = loc.x + sampleIndex*samplesPerSecond;			
+			vec2.x = loc.x + sampleIndex*secondsPerSample;			
+			vec1.x = loc.x + sampleIndex*secondsPerSample;			
 			
 			vec1.y = loc.y +samples[sampleIndex]/2;
 			vec2.y = loc.y -samples[sampleIndex]/2;
