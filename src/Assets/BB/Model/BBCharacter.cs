@@ -745,20 +745,20 @@ public class BBCharacter {
     }
     public void incrementItem(BBInventoryItem newItem) {
         BBInventoryItem item    = inventory[newItem.gameID] as BBInventoryItem;
-        int oldQuantity         = item.preBonusQuantity + newItem.quantity;
+        int newQuantity         = item.preBonusQuantity + newItem.quantity;
 
         item.slots              += newItem.slots;
 
-        if (item.slots > 0 && oldQuantity > item.slots) {
-            oldQuantity = item.slots;
+        if (item.slots > 0 && newQuantity > item.slots) {
+            newQuantity = item.slots;
         }
 
         string startingMaximumGameID    = maxItemGameIDforGameID(newItem.gameID);
         int startingMaximum             = inventoryItemQuantity(startingMaximumGameID);
-        if (startingMaximum > 0 && oldQuantity > startingMaximum) {
-            oldQuantity                 = startingMaximum;
+        if (startingMaximum > 0 && newQuantity > startingMaximum) {
+            newQuantity                 = startingMaximum;
         }
-        item.resetQuantity(oldQuantity);
+        item.resetQuantity(newQuantity);
     }
     public string maxItemGameIDforGameID(string gameID) {
         // _gameID is of the form - max_1234
@@ -768,17 +768,17 @@ public class BBCharacter {
 
     public void decrementItem(BBInventoryItem newItem) {
         BBInventoryItem item    = inventory[newItem.gameID] as BBInventoryItem;
-        int oldQuantity         = item.preBonusQuantity - newItem.quantity;
+        int newQuantity         = item.preBonusQuantity - newItem.quantity;
         item.slots              -= newItem.slots;
-        if (item.slots > 0 && oldQuantity > item.slots) {
-            oldQuantity = item.slots;
+        if (item.slots > 0 && newQuantity > item.slots) {
+            newQuantity = item.slots;
         }
 
-        if (oldQuantity < 0) {
-            oldQuantity = 0;
+        if (newQuantity < 0) {
+            newQuantity = 0;
         }
 
-        item.resetQuantity(oldQuantity);
+        item.resetQuantity(newQuantity);
     }
     public void dumpInventory() {
         string eqLabel  = string.Empty;
