@@ -56,8 +56,8 @@ public class BBRollLink : BBStoryLink {
 			diceCount = 6;
 		}
 		
-		ArrayList troll = randomDiceValues(diceCount);
-		thrower.rollDelegate.SendMessage(thrower.delegateMessage, troll, SendMessageOptions.DontRequireReceiver);	
+		ArrayList diceValues = randomDiceValues(diceCount);
+		thrower.rollDelegate.SendMessage(thrower.delegateMessage, diceValues, SendMessageOptions.DontRequireReceiver);	
 	}
 	
 	public virtual void rollDidCompleteWithTotal (int total) {
