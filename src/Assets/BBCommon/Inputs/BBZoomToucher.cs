@@ -229,10 +229,10 @@ public class BBZoomToucher : MonoBehaviour {
 			Vector2 newTouch1 = one.position;
 			Vector2 oldTouch1 = touchDown1;
 			
-			Vector3 worldOldTouch1 = Camera.main.ScreenToWorldPoint(new Vector3(newTouch1.x, newTouch1.y, 0));
-			Vector3 worldNewTouch1 = Camera.main.ScreenToWorldPoint(new Vector3(oldTouch1.x, oldTouch1.y, 0));
+			Vector3 worldNewTouch1 = Camera.main.ScreenToWorldPoint(new Vector3(newTouch1.x, newTouch1.y, 0));
+			Vector3 worldOldTouch1 = Camera.main.ScreenToWorldPoint(new Vector3(oldTouch1.x, oldTouch1.y, 0));
 			
-			Vector3 moveDelta = worldOldTouch1 - worldNewTouch1;
+			Vector3 moveDelta = worldNewTouch1 - worldOldTouch1;
 			transform.Translate(moveDelta.x, moveDelta.y, 0.0f);
 			
 			touchDown1 = one.position;
