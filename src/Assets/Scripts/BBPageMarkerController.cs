@@ -40,7 +40,7 @@ public class BBPageMarkerController : MonoBehaviour {
     }
 
     public void addNewMarker () {
-        GameObject newMarker = (GameObject)NGUITools.AddChild (this.gameObject, markerPrefab);
+        GameObject newMarker = NGUITools.AddChild (this.gameObject, markerPrefab);
         newMarker.transform.parent = transform;
 
         BBPageMarker script1 = newMarker.GetComponent (typeof(BBPageMarker)) as BBPageMarker;
