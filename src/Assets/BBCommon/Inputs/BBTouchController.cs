@@ -97,12 +97,12 @@ public class BBTouchController : MonoBehaviour {
         {
             return;
         }
-        float num = Input.GetAxis("Horizontal");
-        if (num > 0f)
+        float horizontalAxis = Input.GetAxis("Horizontal");
+        if (horizontalAxis > 0f)
         {
             BBNotificationServer.instance.postNotification("BBFlipForward");
         }
-        if (num < 0f)
+        if (horizontalAxis < 0f)
         {
             BBNotificationServer.instance.postNotification("BBFlipBackward");
         }
@@ -266,26 +266,26 @@ public class BBTouchController : MonoBehaviour {
             }
             return;
         }
-        BBTouchEvent obj = fakeMouse0Touch(touchID, Input.mousePosition);
-        if (obj == null)
+        BBTouchEvent mouseTouch = fakeMouse0Touch(touchID, Input.mousePosition);
+        if (mouseTouch == null)
         {
             return;
         }
-        if (obj.phase == TouchPhase.Began)
+        if (mouseTouch.phase == TouchPhase.Began)
         {
             if (Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift))
             {
                 fakeIsDown = true;
-                Vector3 vector = Input.mousePosition;
-                vector.x -= 160f;
-                fakeEvent = fakeMouse0Touch(touchID + 1, vector);
+                Vector3 secondTouchPosition = Input.mousePosition;
+                secondTouchPosition.x -= 160f;
+                fakeEvent = fakeMouse0Touch(touchID + 1, secondTouchPosition);
             }
         }
         if (fakeIsDown)
         {
-            fakeEvent.phase = obj.phase;
+            fakeEvent.phase = mouseTouch.phase;
         }
-        if (obj.phase == TouchPhase.Ended)
+        if (mouseTouch.phase == TouchPhase.Ended)
         {
             touchID++;
             fakeIsDown = false;
