@@ -43,9 +43,9 @@ public class BBPageMarkerController : MonoBehaviour {
         GameObject newMarker = NGUITools.AddChild (this.gameObject, markerPrefab);
         newMarker.transform.parent = transform;
 
-        BBPageMarker script1 = newMarker.GetComponent (typeof(BBPageMarker)) as BBPageMarker;
+        BBPageMarker marker = newMarker.GetComponent (typeof(BBPageMarker)) as BBPageMarker;
 
-        markers.Add (script1);
+        markers.Add (marker);
     }
 
     public void updateMarker () {
