@@ -1,4 +1,4 @@
-// The host's part of the scenes for what the player presses (step 4's actions): the game page's
+// The host's part of the scenes for what the player presses: the game page's
 // inventory, page buttons, settings, zoomed image and developer tools, the book cover's buttons,
 // the main menu's extras and languages; built in code like BookboundScenes' levels.
 using UnityEngine;

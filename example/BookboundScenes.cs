@@ -146,7 +146,7 @@ public static class BookboundScenes
 		return opener;
 	}
 
-	// ---- step 7: timeline, faders, sound and input ----
+	// ---- timeline, faders, sound and input ----
 	// the music and sound effects: the first scene holds them and they outlive it
 	public static BBSoundFX soundFX()
 	{
