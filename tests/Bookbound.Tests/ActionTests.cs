@@ -449,7 +449,7 @@ public class ActionTests : GamePageTest
 		Assert.Equal("20", force.GetComponentInChildren<UILabel>().text);		// from the thrower, between 1 and 50
 		force.sliderValue = 1f;
 		Assert.Equal(50f, thrower.jostleForce);
-		Assert.True(thrower.continueDiceTesting);		// the thrower tests until stopped (its throws are step 5's)
+		Assert.True(thrower.continueDiceTesting);		// the thrower tests until stopped (its throws are tested with the dice)
 		find("Page/DeveloperTools/DiceTestPanel(Clone)/StopDiceTest").SendMessage("OnClick");
 		Assert.False(thrower.continueDiceTesting);
 		UnityHost.RunFor(1f);

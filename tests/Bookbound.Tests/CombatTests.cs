@@ -54,7 +54,7 @@ public class CombatTests : GamePageTest
 	static string labelText(string path) { return GameObject.Find("Page/" + path).GetComponent<UILabel>().text; }
 	static void config(string key, string value) { BBConfigManager.instance.addTempConfigEntries(new Hashtable { { key, value } }); }
 
-	// ---- K1: Fighting Fantasy ----
+	// ---- Fighting Fantasy ----
 	[Fact]
 	public void AFightingFantasyFightAgainstTwoEnemiesIsWonWithTheStaminaLeftOnTheCharacter()
 	{
@@ -141,7 +141,7 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight" + section + "DRAW"));
 	}
 
-	// ---- K2: the House of Hell demon's whip ----
+	// ---- the House of Hell demon's whip ----
 	// a fifth die, shown on the sheet, is the demon's whip: below three it lashes the player for a point
 	[Fact]
 	public void TheDemonsWhipDieBelowThreeCostsAStaminaPoint()
@@ -163,7 +163,7 @@ public class CombatTests : GamePageTest
 		Assert.True(character.carryingItem("Fight41WIN"));
 	}
 
-	// ---- K3: zombies ----
+	// ---- zombies ----
 	static GameObject zombat(string path) { return GameObject.Find("Page/ZombatSheet/" + path); }
 	static int deadZombies(string row) { return new List<BBZombatZombieImage>(zombat("Zombies/" + row).GetComponentsInChildren<BBZombatZombieImage>()).FindAll(z => z.isDead).Count; }
 
@@ -257,7 +257,7 @@ public class CombatTests : GamePageTest
 		Assert.Equal(row.ToLower(), zombat("Zombies/" + row + "/Zombie0").GetComponent<UISprite>().spriteName);
 	}
 
-	// ---- K4: GA dice pools ----
+	// ---- GA dice pools ----
 	static GACombatController ga { get { return Object.FindObjectOfType<GACombatController>(); } }
 
 	// the hound fights first; each blow is the attacker's dice against the defender's, highest first; a six that the
@@ -344,7 +344,7 @@ public class CombatTests : GamePageTest
 		Assert.Contains(said, s => s.Contains("Your Hound defends"));		// the Ghoul still took its turns
 	}
 
-	// ---- K5, K6: the dice ----
+	// ---- the dice ----
 	public class Rolled : MonoBehaviour
 	{
 		public ArrayList values;

@@ -162,7 +162,7 @@ public class LinkTests : GamePageTest
 		Assert.True(BBAchievementController.instance.hasGainedAchievement("ACH_UnluckyRoller"));
 	}
 
-	// stands where the combat controller (step 5) will: takes the link and shows its sheet
+	// stands where a combat controller would: takes the link and shows its sheet
 	class CombatStandIn : MonoBehaviour
 	{
 		public BBCombatLink link;

@@ -9,7 +9,7 @@ public class MediaTests : BookboundTest
 		return new GameObject(name).AddComponent<Heard>();
 	}
 
-	// ---- T1, T2: timeline and clip effects ----
+	// ---- timeline and clip effects ----
 	[Fact]
 	public void ATimelinePlaysItsClipsInsideTheirWindows()
 	{
@@ -124,7 +124,7 @@ public class MediaTests : BookboundTest
 		Assert.Equal("timelineBackdrop", loader.GetComponent<UITexture>().mainTexture.name);
 	}
 
-	// ---- T3: the animation helper ----
+	// ---- the animation helper ----
 	[Fact]
 	public void TheAnimationHelperLerpsThenCompletesAndDefers()
 	{
@@ -152,7 +152,7 @@ public class MediaTests : BookboundTest
 		Assert.Null(BBAnimationHelper.instance.GetComponent<BBInputEventNotifier>());
 	}
 
-	// ---- T4: scene change with a fade, faders ----
+	// ---- scene change with a fade, faders ----
 	[Fact]
 	public void TheSceneLoaderCoversTheScreenThenLoadsTheScene()
 	{
@@ -206,7 +206,7 @@ public class MediaTests : BookboundTest
 		Assert.Equal(new List<string> { "OnClick" }, target.names);
 	}
 
-	// ---- T5: music and sound effects ----
+	// ---- music and sound effects ----
 	[Fact]
 	public void SoundNotificationsPlayTheirClipsAndTheMusicFades()
 	{
@@ -270,7 +270,7 @@ public class MediaTests : BookboundTest
 		Assert.False(fx.musicSourceCombat.audio.isPlaying);
 	}
 
-	// ---- T6: touches and keys ----
+	// ---- touches and keys ----
 	[Fact]
 	public void TouchesReachTheTouchedObjectAndKeysPostNotifications()
 	{
@@ -341,7 +341,7 @@ public class MediaTests : BookboundTest
 		Assert.Equal(new List<string> { "reportKeyEvent " }, second.names);
 	}
 
-	// ---- T7: swipe and tap ----
+	// ---- swipe and tap ----
 	[Fact]
 	public void ASwipeFiresOnceAndATapFiresInsideItsArea()
 	{
@@ -371,7 +371,7 @@ public class MediaTests : BookboundTest
 		Assert.Single(tapped.names.FindAll(m => m == "onSwipe"));
 	}
 
-	// ---- T8: pinch and pan zoom ----
+	// ---- pinch and pan zoom ----
 	[Fact]
 	public void APinchScalesTheMapWithinItsLimitsAndReleaseRecentresIt()
 	{
@@ -414,7 +414,7 @@ public class MediaTests : BookboundTest
 		UnityHost.Frame();
 	}
 
-	// ---- T9: TexturePacker sprites ----
+	// ---- TexturePacker sprites ----
 	[Fact]
 	public void ASpriteTakesItsFrameFromTheSheet()
 	{
