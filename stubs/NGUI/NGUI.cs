@@ -204,7 +204,7 @@ public static class NGUITools
 	}
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		if (parent != null)
 		{
 			Vector3 p = go.transform.localPosition; Quaternion r = go.transform.localRotation; Vector3 s = go.transform.localScale;

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
 		public Material(Shader shader) { this.shader = shader; }
-		internal override Object cloneAsset() { Material m = new Material(this); return m; }
+		internal override Object cloneAsset() { return new Material(this); }
 		public void SetFloat(string property, float f) { properties[property] = f; }
 		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
 	}
