@@ -29,7 +29,7 @@ namespace UnityEngine
 		// the height the text takes when wrapped to a width (TextMesh's size formula at 10 units a line)
 		public float CalcHeight(GUIContent content, float width)
 		{
-			int size = fontSize == 0 ? 13 : fontSize;
+			int size = fontSize == 0 ? TextMesh.defaultFontSize : fontSize;
 			float charWidth = size * 0.6f, lineHeight = size * 1.2f;
 			int perLine = Math.Max(1, (int)(width / charWidth));
 			int lines = 0;
