@@ -220,8 +220,8 @@ public static class ActionScenes
 		BBTestAction test = button<BBTestAction>(buttons, "TestButton");
 		test.gameObject.AddComponent<BBMoveOnPress>().movementVector = new Vector3(0, -4, 0);
 		test.gameObject.AddComponent<BBLogEventAction>().param = "test button";
-		BBPrefabulator later = child(tools, "Prefabulator").AddComponent<BBPrefabulator>();
-		later.prefabToFabulate = UnityHost.CreatePrefab("DebugOverlay");
+		BBPrefabulator prefabulator = child(tools, "Prefabulator").AddComponent<BBPrefabulator>();
+		prefabulator.prefabToFabulate = UnityHost.CreatePrefab("DebugOverlay");
 	}
 	static void slider<T>(GameObject panel, string name) where T : Component
 	{
