@@ -114,11 +114,10 @@ public class UISlider : MonoBehaviour
 {
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
-	public int numberOfSteps;
 	[SerializeField] float rawValue = 1f;
 	public float sliderValue
 	{
-		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
+		get { return rawValue; }
 		set { float v = Mathf.Clamp01(value); if (v != rawValue) { rawValue = v; notify(); } }
 	}
 	// sends the value to the receiver (its own object when none is set), as a change does
@@ -136,8 +135,6 @@ public class UICheckbox : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	public bool startsChecked = true;
-	public Transform radioButtonRoot;
-	public UISprite checkSprite;
 	[NonSerialized] bool mChecked = true;
 	[NonSerialized] bool mStarted;
 	void Start() { mStarted = true; mChecked = !startsChecked; Set(startsChecked); }
@@ -146,11 +143,7 @@ public class UICheckbox : MonoBehaviour
 	void Set(bool state)
 	{
 		if (mChecked == state) return;
-		if (radioButtonRoot != null && state)
-			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
-				if (cb != this && cb.mChecked) cb.Set(false);
 		mChecked = state;
-		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
 		current = this;
 		GameObject target = eventReceiver != null ? eventReceiver : gameObject;
 		target.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);

@@ -36,8 +36,6 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { write("", message); }
 		public static void Log(object message, Object context) { write("", message); }
-		public static void LogWarning(object message) { write("warning: ", message); }
-		public static void LogWarning(object message, Object context) { write("warning: ", message); }
 		public static void LogError(object message) { write("error: ", message); }
 		public static void LogError(object message, Object context) { write("error: ", message); }
 		public static void LogException(Exception e) { write("exception: ", e); }
@@ -82,7 +80,6 @@ namespace UnityEngine
 		}
 		public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
 		public static void Quit() { quitRequested = true; UnityHost.Quit(); }
-		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }

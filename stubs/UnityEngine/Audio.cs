@@ -63,9 +63,6 @@ namespace UnityEngine
 		[NonSerialized] float cuedAt;
 		public void Play() { startedAt = Time.time - cuedAt; cuedAt = 0f; paused = false; }
 		public void Play(ulong delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { if (c != null) { lastOneShot = c; } }
-		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
-		public AudioClip lastOneShot;
 		public void Stop() { startedAt = -1f; paused = false; }
 		public void Pause() { if (startedAt >= 0f) { pausedAt = time; paused = true; } }
 	}

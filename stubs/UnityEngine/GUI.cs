@@ -22,10 +22,9 @@ namespace UnityEngine
 		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle;
-		public bool wordWrap;
 		public TextAnchor alignment;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; wordWrap = other.wordWrap; alignment = other.alignment; }
+		public GUIStyle(GUIStyle other) { name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; }
 		// the height the text takes when wrapped to a width (TextMesh's size formula at 10 units a line)
 		public float CalcHeight(GUIContent content, float width)
 		{
@@ -110,11 +109,7 @@ namespace UnityEngine
 			return text;
 		}
 		public static string TextArea(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
-		public static string TextField(Rect position, string text) { return TextArea(position, text); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return TextArea(position, text); }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { building.Add("ScrollView"); return scrollPosition; }
 		public static void EndScrollView() { }
-		public static Rect Window(int id, Rect clientRect, GUI.WindowFunction func, string text) { building.Add("Window: " + text); func(id); return clientRect; }
-		public delegate void WindowFunction(int id);
 	}
 }

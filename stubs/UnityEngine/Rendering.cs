@@ -100,7 +100,6 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
 		public int vertexCount { get { return vertices.Length; } }
@@ -114,7 +113,7 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
 		internal override Object cloneAsset()
 		{
 			Mesh m = (Mesh)base.cloneAsset();

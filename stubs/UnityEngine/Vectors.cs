@@ -126,7 +126,7 @@ namespace UnityEngine
 			get
 			{
 				// rows of the rotation matrix R = Ry * Rx * Rz
-				float m01 = 2 * (x * y - z * w), m02 = 2 * (x * z + y * w);
+				float m02 = 2 * (x * z + y * w);
 				float m10 = 2 * (x * y + z * w), m11 = 1 - 2 * (x * x + z * z), m12 = 2 * (y * z - x * w);
 				float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - y * w), m22 = 1 - 2 * (x * x + y * y);
 				float ex, ey, ez;
