@@ -1,4 +1,4 @@
-// The host's part of the scenes for what the player presses (step 4's actions): the game page's
+// The host's part of the scenes for what the player presses: the game page's
 // inventory, page buttons, settings, zoomed image and developer tools, the book cover's buttons,
 // the main menu's extras and languages; built in code like BookboundScenes' levels.
 using UnityEngine;
@@ -220,8 +220,8 @@ public static class ActionScenes
 		BBTestAction test = button<BBTestAction>(buttons, "TestButton");
 		test.gameObject.AddComponent<BBMoveOnPress>().movementVector = new Vector3(0, -4, 0);
 		test.gameObject.AddComponent<BBLogEventAction>().param = "test button";
-		BBPrefabulator later = child(tools, "Prefabulator").AddComponent<BBPrefabulator>();
-		later.prefabToFabulate = UnityHost.CreatePrefab("DebugOverlay");
+		BBPrefabulator prefabulator = child(tools, "Prefabulator").AddComponent<BBPrefabulator>();
+		prefabulator.prefabToFabulate = UnityHost.CreatePrefab("DebugOverlay");
 	}
 	static void slider<T>(GameObject panel, string name) where T : Component
 	{

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
 		public Material(Shader shader) { this.shader = shader; }
-		internal override Object cloneAsset() { Material m = new Material(this); return m; }
+		internal override Object cloneAsset() { return new Material(this); }
 		public void SetFloat(string property, float f) { properties[property] = f; }
 		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
 	}
@@ -100,7 +100,6 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
 		public int vertexCount { get { return vertices.Length; } }
@@ -114,7 +113,7 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
 		internal override Object cloneAsset()
 		{
 			Mesh m = (Mesh)base.cloneAsset();
