@@ -71,7 +71,7 @@ public class BBDiceThrower : MonoBehaviour
 		if(!continueDiceTesting){
 			return;
 		}
-		for(int i = 0; i < 6; ++i){
+		for(int i = 0; i < maxDice; ++i){
 			setDiceColor(Color.grey, i);
 		}
 
@@ -82,7 +82,7 @@ public class BBDiceThrower : MonoBehaviour
 
 	public void TestDidFinishWithValues(ArrayList values)
 	{
-		for(int i = 0; i < 6; ++i){
+		for(int i = 0; i < maxDice; ++i){
 			Color c = Color.magenta;
 			c *= 0.5f;
 			c.a = 1f;
@@ -356,7 +356,7 @@ public class BBDiceThrower : MonoBehaviour
 
 	public void setAllDiceColor(Color meshColor)
 	{
-		for(int i = 0; i < 6; ++i){
+		for(int i = 0; i < maxDice; ++i){
 			setDiceColor(meshColor, i);
 		}
 	}
